@@ -1,0 +1,7 @@
+namespace Shared.Client.Interfaces
+{
+    public interface IReprintLabelsDialog
+    {
+        bool? ShowDialog();
+    }
+}

@@ -1,0 +1,48 @@
+using Microsoft.AspNetCore.Components;
+using MudBlazor;
+using Server.Client.Components;
+using Shared.Data.Entities;
+using Shared.Interfaces;
+
+namespace Server.Client.Dialogs;
+
+public partial class CustomerSearchDialog
+{
+    [Inject]
+    private ICustomerService CustomerService { get; set; }
+
+    public List<Customer> customers { get; set; } = new List<Customer>();
+    public Customer? selectedCustomer { get; set; }
+    MudTable<Customer> table;
+    private async Task<TableData<Customer>> ServerReload(TableState state, CancellationToken token)
+    {
+        List<Customer> all;
+        all = await CustomerService.GetAllAsync();
+        var page = all.Skip(state.Page * state.PageSize).Take(state.PageSize).ToArray();
+        int totalItems = all.Count();
+
+        return new TableData<Customer>() { TotalItems = totalItems, Items = page };
+    }
+
+    private string SelectedRowClassFunc(Customer element, int rowNumber)
+    {
+        if (selectedCustomer != null && selectedCustomer == element)
+        {
+            return "selected";
+        }
+        else
+        {
+            return string.Empty;
+        }
+    }
+
+    private void Cancel() => MudDialog.Close();
+
+    private void Confirm()
+    {
+        if (selectedCustomer == null) return;
+        MudDialog.Close(DialogResult.Ok(selectedCustomer));
+    }
+
+    [CascadingParameter] IMudDialogInstance MudDialog { get; set; }
+}

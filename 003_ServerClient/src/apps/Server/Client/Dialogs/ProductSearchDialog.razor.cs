@@ -1,0 +1,185 @@
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
+using MudBlazor;
+using MudBlazor.Utilities;
+using Server.Client.Services;
+using Shared.Data.Entities;
+using Shared.Data.Filters;
+using Shared.Interfaces;
+
+namespace Server.Client.Dialogs
+{
+    public class ProductSearchDialog : ComponentBase
+    {
+        private const string SearchIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M15.5 14h-.79l-.28-.27C15.41 12.59 16 11.11 16 9.5 16 5.91 13.09 3 9.5 3S3 5.91 3 9.5 5.91 16 9.5 16c1.61 0 3.09-.59 4.23-1.57l.27.28v.79l5 4.99L20.49 19l-4.99-5zm-6 0C7.01 14 5 11.99 5 9.5S7.01 5 9.5 5 14 7.01 14 9.5 11.99 14 9.5 14z\"/>";
+
+        [CascadingParameter]
+        private IMudDialogInstance MudDialog { get; set; }
+
+        [Inject]
+        private IProductService ProductService { get; set; }
+
+        private List<Product> products { get; set; } = new();
+
+        [Parameter]
+        public ProductFilter ProductFilter { get; set; }
+
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
+        {
+            builder.OpenComponent<MudBlazor.MudDialog>(0);
+            builder.AddComponentParameter(1, "DefaultFocus", DefaultFocus.FirstChild);
+            builder.AddComponentParameter(2, "ContentStyle", "padding: 0; margin: 0");
+            builder.AddComponentParameter(3, "TitleContent", (RenderFragment)(title =>
+            {
+                title.OpenComponent<MudText>(0);
+                title.AddComponentParameter(1, "Align", Align.Center);
+                title.AddComponentParameter(2, "ChildContent", TextContent("Pesquisa Produto"));
+                title.CloseComponent();
+            }));
+            builder.AddComponentParameter(4, "DialogContent", (RenderFragment)BuildProductTable);
+            builder.AddComponentParameter(5, "DialogActions", (RenderFragment)(actions =>
+            {
+                actions.OpenComponent<MudButton>(0);
+                actions.AddComponentParameter(1, "Color", Color.Primary);
+                actions.AddComponentParameter(2, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Cancel));
+                actions.AddComponentParameter(3, "ChildContent", TextContent("Cancelar"));
+                actions.CloseComponent();
+
+                actions.OpenComponent<MudButton>(4);
+                actions.AddComponentParameter(5, "Color", Color.Primary);
+                actions.AddComponentParameter(6, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Confirm));
+                actions.AddComponentParameter(7, "Disabled", selectedProduct == null);
+                actions.AddComponentParameter(8, "ChildContent", TextContent("Confirmar"));
+                actions.CloseComponent();
+            }));
+            builder.CloseComponent();
+        }
+
+        private void BuildProductTable(RenderTreeBuilder builder)
+        {
+            builder.OpenComponent<MudTable<Product>>(0);
+            builder.AddComponentParameter(1, "ServerData", new Func<TableState, CancellationToken, Task<TableData<Product>>>(ServerReload));
+            builder.AddComponentParameter(2, "Dense", true);
+            builder.AddComponentParameter(3, "Hover", true);
+            builder.AddComponentParameter(4, "RowsPerPage", 100);
+            builder.AddComponentParameter(5, "Breakpoint", Breakpoint.None);
+            builder.AddComponentParameter(6, "RowClass", "cursor-pointer");
+            builder.AddComponentParameter(7, "RowClassFunc", new Func<Product, int, string>(SelectedRowClassFunc));
+            builder.AddComponentParameter(8, "Class", "scrollTable");
+            builder.AddComponentParameter(9, "SelectedItem", selectedProduct);
+            builder.AddComponentParameter(10, "SelectedItemChanged", EventCallback.Factory.Create<Product>(this, value => { selectedProduct = value; }));
+            builder.AddComponentParameter(11, "ToolBarContent", (RenderFragment)(toolbar =>
+            {
+                toolbar.OpenComponent<MudTextField<string>>(0);
+                toolbar.AddComponentParameter(1, "Placeholder", "Pesquisar");
+                toolbar.AddComponentParameter(2, "Adornment", Adornment.Start);
+                toolbar.AddComponentParameter(3, "AdornmentIcon", SearchIcon);
+                toolbar.AddComponentParameter(4, "IconSize", Size.Medium);
+                toolbar.AddComponentParameter(5, "Class", "mt-0");
+                toolbar.CloseComponent();
+            }));
+            builder.AddComponentParameter(12, "HeaderContent", (RenderFragment)(header =>
+            {
+                header.OpenComponent<MudTh>(0);
+                header.AddComponentParameter(1, "ChildContent", TextContent("Referência"));
+                header.CloseComponent();
+
+                header.OpenComponent<MudTh>(2);
+                header.AddComponentParameter(3, "ChildContent", TextContent("Nome"));
+                header.CloseComponent();
+            }));
+            builder.AddComponentParameter(13, "RowTemplate", (RenderFragment<Product>)(product => row =>
+            {
+                row.OpenComponent<MudTd>(0);
+                row.AddComponentParameter(1, "DataLabel", "Referencia");
+                row.AddComponentParameter(2, "ChildContent", (RenderFragment)(cell => cell.AddContent(0, product.Reference)));
+                row.CloseComponent();
+
+                row.OpenComponent<MudTd>(3);
+                row.AddComponentParameter(4, "DataLabel", "Nome");
+                row.AddComponentParameter(5, "ChildContent", (RenderFragment)(cell => cell.AddContent(0, product.Name)));
+                row.CloseComponent();
+            }));
+            builder.AddComponentParameter(14, "NoRecordsContent", (RenderFragment)(empty =>
+            {
+                empty.OpenComponent<MudText>(0);
+                empty.AddComponentParameter(1, "ChildContent", TextContent("No matching records found"));
+                empty.CloseComponent();
+            }));
+            builder.AddComponentParameter(15, "LoadingContent", (RenderFragment)(loading =>
+            {
+                loading.OpenComponent<MudText>(0);
+                loading.AddComponentParameter(1, "ChildContent", TextContent("Loading..."));
+                loading.CloseComponent();
+            }));
+            builder.AddComponentParameter(16, "PagerContent", (RenderFragment)(pager =>
+            {
+                pager.OpenComponent<MudTablePager>(0);
+                pager.AddComponentParameter(1, "HideRowsPerPage", true);
+                pager.AddComponentParameter(2, "InfoFormat", "{first_item}-{last_item} de {all_items}");
+                pager.CloseComponent();
+            }));
+            builder.CloseComponent();
+        }
+
+        private static RenderFragment TextContent(string text)
+        {
+            return builder => builder.AddContent(0, text);
+        }
+
+        protected override async Task OnInitializedAsync()
+        {            
+        }
+
+
+
+        private async Task<TableData<Product>> ServerReload(TableState state, CancellationToken token)
+        {            
+            var productsCall = (await ProductService.GetAllAsync(ProductFilter));
+            var totalItems = productsCall.Count();
+            var toDisplayProducts = productsCall
+                .Skip(state.Page * state.PageSize)
+                .Take(state.PageSize)
+                .ToArray();
+            return new TableData<Product>() { TotalItems = totalItems, Items = toDisplayProducts };
+        }
+
+
+
+        private void RowClickEvent(TableRowClickEventArgs<Product> tableRowClickEventArgs)
+        {
+           
+        }
+        
+
+        Product selectedProduct { get; set; }
+
+        private string SelectedRowClassFunc(Product element, int rowNumber)
+        {
+            if (selectedProduct != null && selectedProduct == element)
+            {
+                return "selected";
+            }
+            else
+            {
+
+                return string.Empty;
+            }
+        }
+
+        void Cancel()
+        {
+            MudDialog.Close();
+        }
+
+        void Confirm()
+        {
+            if (selectedProduct == null)
+            {
+                return;
+            }
+            MudDialog.Close(DialogResult.Ok(selectedProduct));
+        }
+    }
+}

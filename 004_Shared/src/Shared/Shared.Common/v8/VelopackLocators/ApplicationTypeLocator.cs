@@ -1,0 +1,52 @@
+using NuGet.Versioning;
+using Shared.Common.Enums;
+using Shared.Interfaces;
+using Velopack;
+using Velopack.Locators;
+using Velopack.NuGet;
+
+
+namespace Shared.Common.VelopackLocators
+{
+	public class ApplicationTypeLocator : VelopackLocator
+	{
+
+
+		public override string AppId { get; }
+
+		public override string RootAppDir { get; }
+
+		public override string UpdateExePath { get; }
+
+		public override string AppContentDir { get; }
+
+		public override SemanticVersion CurrentlyInstalledVersion { get; }
+
+		public override string PackagesDir => CreateSubDirIfDoesNotExist(RootAppDir, "packages");
+
+		public override bool IsPortable => RootAppDir != null && File.Exists(Path.Combine(RootAppDir, ".portable"));
+
+		public override string Channel { get; }
+
+		public ApplicationTypeLocator(ApplicationType applicationType, IAppHelperService appHelperServer, Microsoft.Extensions.Logging.ILogger logger) : base(logger)
+        {
+
+			string dataDir = appHelperServer.PermanentDataDirectory;
+
+			string updateFile = Path.Combine(dataDir,"..", "Update.exe");
+
+			if (File.Exists(updateFile))
+			{
+				if (PackageManifest.TryParseFromFile(Path.Combine(appHelperServer.BaseDirectory, "sq.version"), out var manifest))
+				{
+					AppId = manifest.Id;
+					CurrentlyInstalledVersion = manifest.Version;
+					RootAppDir = Path.GetDirectoryName(updateFile);
+					UpdateExePath = updateFile;
+					AppContentDir = appHelperServer.BaseDirectory;
+					Channel = manifest.Channel;
+				}
+			}
+		}
+	}
+}

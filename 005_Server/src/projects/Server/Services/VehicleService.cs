@@ -1,0 +1,28 @@
+using System.Threading.Tasks;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Storage;
+using Shared.Data.DbContexts;
+using Shared.Data.Entities;
+using Shared.DB.Services;
+using Shared.DB.Interfaces;
+using Shared.Events;
+using Shared.Events.Interfaces;
+using Shared.Interfaces;
+
+namespace Shared.DB.Services
+{
+    public class VehicleService : BaseDBEntityService<Vehicle>, IVehicleService
+    {
+        private readonly IVehicleRepository _vehicleRepository;
+        public VehicleService(AppDbContext dbContext, IVehicleRepository vehicleRepository, IEntityEventStore entityEventStore) : base(dbContext, vehicleRepository, entityEventStore)
+        {
+            _vehicleRepository = vehicleRepository;
+        }
+
+        public async Task<Vehicle> FindByLicensePlateAsync(string licensePlate, string[]? includes = null)
+        {
+            var result = await _vehicleRepository.FindByLicensePlateAsync(licensePlate, includes);
+            return result;
+        }
+    }
+}

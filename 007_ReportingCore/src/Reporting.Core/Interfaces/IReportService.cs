@@ -1,0 +1,6 @@
+namespace Reporting.Interfaces;
+
+public interface IReportService
+{
+    public void Warmup();
+}
