@@ -48,7 +48,7 @@ public class VelopackService
     public async Task<VelopackAsset?> GetLocalUpdateInfo(ApplicationType applicationType)
     {
         var source = GetLocalSource(applicationType);
-        var releaseFeed = await source.GetReleaseFeed(_logger, VelopackRuntimeInfo.GetOsShortName(VelopackRuntimeInfo.SystemOs));
+        var releaseFeed = await source.GetReleaseFeed(Velopack.Logging.NullVelopackLogger.Instance, null, VelopackRuntimeInfo.GetOsShortName(VelopackRuntimeInfo.SystemOs));
 
         return releaseFeed.Assets
             .Where(r => r.Type == VelopackAssetType.Full)

@@ -20,7 +20,7 @@ namespace Shared.Common.VelopackLocators
 
 		public override string AppContentDir { get; }
 
-		public override SemanticVersion CurrentlyInstalledVersion { get; }
+		public override Velopack.SemanticVersion CurrentlyInstalledVersion { get; }
 
 		public override string PackagesDir => CreateSubDirIfDoesNotExist(RootAppDir, "packages");
 
@@ -28,7 +28,9 @@ namespace Shared.Common.VelopackLocators
 
 		public override string Channel { get; }
 
-		public ApplicationTypeLocator(ApplicationType applicationType, IAppHelperService appHelperServer, Microsoft.Extensions.Logging.ILogger logger) : base(logger)
+		public override IProcessImpl Process { get; } = new DefaultProcessImpl(Velopack.Logging.NullVelopackLogger.Instance);
+
+		public ApplicationTypeLocator(ApplicationType applicationType, IAppHelperService appHelperServer, Microsoft.Extensions.Logging.ILogger logger)
         {
 
 			string dataDir = appHelperServer.PermanentDataDirectory;

@@ -1,0 +1,11 @@
+namespace Data.Entities.Enums
+{
+	public enum StockMovementType
+	{
+		IN,
+		DAMAGED,
+		Consumption,
+		Purchase,
+		Correction
+	}
+}

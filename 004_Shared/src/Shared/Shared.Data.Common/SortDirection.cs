@@ -1,0 +1,8 @@
+namespace Shared.Data.Common
+{
+	public enum SortDirection
+	{
+		Ascending,
+		Descending
+	}
+}

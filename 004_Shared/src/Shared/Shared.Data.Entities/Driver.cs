@@ -1,0 +1,17 @@
+namespace Shared.Data.Entities
+{
+	public class Driver : BaseDBEntity
+	{
+		public string? Name { get; set; }
+
+		public bool Active { get; set; }
+
+		public Guid? EmployeeId { get; set; }
+
+		public Employee? Employee { get; set; }
+
+		public Guid? VehicleId { get; set; }
+
+		public Vehicle? Vehicle { get; set; }
+	}
+}

@@ -1,0 +1,19 @@
+namespace Shared.Data.Entities
+{
+	public class PackSpec : BaseDBEntity
+	{
+		public string? Code { get; set; }
+
+		public string? Name { get; set; }
+
+		public bool Active { get; set; }
+
+		public Guid? HandlingUnitTypeId { get; set; }
+
+		public HandlingUnitType? HandlingUnitType { get; set; }
+
+		public List<PackSpecLevel>? PackSpecLevels { get; set; }
+
+		public List<PackSpecProduct>? PackSpecProducts { get; set; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace Shared.Data.Entities
+{
+	public class StockTrackingType : BaseDBEntity
+	{
+		public string? Code { get; set; }
+	}
+}

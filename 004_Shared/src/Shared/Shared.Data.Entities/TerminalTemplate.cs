@@ -1,0 +1,9 @@
+namespace Shared.Data.Entities
+{
+	public class TerminalTemplate : BaseDBEntity
+	{
+		public string? Name { get; set; }
+
+		public List<TerminalTemplateScreen>? TerminalTemplateScreens { get; set; }
+	}
+}

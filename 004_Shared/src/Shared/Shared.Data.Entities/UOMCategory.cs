@@ -1,0 +1,7 @@
+namespace Shared.Data.Entities
+{
+	public class UOMCategory : BaseDBEntity
+	{
+		public string? Name { get; set; }
+	}
+}

@@ -1,0 +1,24 @@
+using Data.Entities.Enums;
+using Shared.Data.Entities;
+
+namespace Shared.Data.Models
+{
+	public class RawStockLevel
+	{
+		public Product? Product { get; set; }
+
+		public Location? Location { get; set; }
+
+		public HandlingUnit? HandlingUnit { get; set; }
+
+		public Lot? Lot { get; set; }
+
+		public UOM? UOM { get; set; }
+
+		public double UOMFactor { get; set; }
+
+		public double Quantity { get; set; }
+
+		public StockStatus Status { get; set; }
+	}
+}

@@ -1,0 +1,9 @@
+namespace Shared.Events.Interfaces
+{
+	public interface IEntityEventStore
+	{
+		void RegisterHandler<TEvent>(Action<TEvent> handler);
+
+		Task Raise<TEvent>(TEvent evt);
+	}
+}

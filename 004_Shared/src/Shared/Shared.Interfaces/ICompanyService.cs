@@ -1,0 +1,9 @@
+using Shared.Data.Entities;
+
+namespace Shared.Interfaces
+{
+	public interface ICompanyService
+	{
+		Task<Company?> GetAsync();
+	}
+}

@@ -1,0 +1,33 @@
+using Shared.Common;
+using Shared.Data.Common;
+using Shared.Data.Entities;
+
+namespace Shared.Interfaces
+{
+	public interface IDocumentService
+	{
+		Task<List<Document>> GetAllAsync(Guid? seriesId = null, string[]? includes = null, bool includeDeleted = false);
+		Task<List<Document>> GetByIdsAsync(IEnumerable<Guid> ids, string[]? includes = null);
+		Task<List<Document>> GetDocumentWithRelatedList(Guid id, string[]? includes = null);
+		Task<List<Document>> GetAllOfType(Guid documentTypeId, string[]? includes = null);
+		Task<List<Document>> GetAllOfTypeAndDate(Guid documentTypeId, DateTime date, string[]? includes = null);
+		Task<List<Document>> GetAllOfTypeDateAndDestinationLocation(Guid documentTypeId, DateTime date, Guid locationId, string[]? includes = null);
+		Task<List<Document>> GetAllOfTypeSeriesAndSupplier(Guid documentTypeId, Guid? seriesId, Guid? supplierId, string[]? includes = null);
+		Task<List<Document>> GetAllOfTypeSeriesAndCustomer(Guid documentTypeId, Guid? seriesId, Guid? customerId, string[]? includes = null);
+		Task<Document> SetDocumentStatusAsync(Guid documentId, string documentStatusCode);
+		Task<Document> SaveDocumentAsync(Document document);
+		Task<List<Document>> SyncManyAsync(List<Document> entities);
+		Task<DateTime?> GetLastDateAsync(Guid? documentTypeId, Guid? seriesId);
+		Task<DateTime?> GetLastUpdatedAtAsync(Guid? seriesId = null, Guid? destinationLocationId = null, bool includeDeleted = false);
+		Task<List<Document>> GetUpdatedSinceAsync(DateTime dateTime, Guid? seriesId, string[]? includes = null, bool includeDeleted = false);
+		Task<Document?> FindByIdAsync(Guid id, string[]? includes = null);
+		Task<Document?> FindByBarcodeAsync(string barcode, string[]? includes = null);
+		Task<Document?> FindByRelatedDocumentIdAsync(Guid id, string[]? includes = null);
+		Task<PaginatedResult<Document>> GetPaginatedAsync(int pageNumber, int pageSize, string? search = null, string[]? includes = null);
+		Task<PaginatedResult<Document>> GetPaginatedOfTypeAndSeriesAsync(Guid? documentTypeId, Guid? seriesId, int pageNumber, int pageSize, string? search = null, string[]? includeProperties = null);
+		Task<Document?> GetFirstAsync(Guid documentTypeId, Guid seriesId, List<OrderCriterion<Document>>? orderCriteria = null, string[]? includes = null);
+		Task<Document?> GetLastAsync(Guid documentTypeId, Guid seriesId, List<OrderCriterion<Document>>? orderCriteria = null, string[]? includes = null);
+		Task<Document?> GetNextAsync(Guid documentTypeId, Guid seriesId, Guid currentId, List<OrderCriterion<Document>>? orderCriteria = null, string[]? includes = null);
+		Task<Document?> GetPreviousAsync(Guid documentTypeId, Guid seriesId, Guid currentId, List<OrderCriterion<Document>>? orderCriteria = null, string[]? includes = null);
+	}
+}

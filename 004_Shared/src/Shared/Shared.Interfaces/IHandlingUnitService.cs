@@ -1,0 +1,15 @@
+using Shared.Data.Entities;
+using Shared.Data.Filters;
+
+namespace Shared.Interfaces
+{
+	public interface IHandlingUnitService
+	{
+		Task<HandlingUnit?> FindByLabelCodeAsync(string labelCode, string[]? includes = null);
+		Task<List<HandlingUnit>> GetAllAsync(HandlingUnitFilter? filter = null, string[]? includes = null, bool includeDeleted = false);
+		Task<DateTime?> GetLastUpdatedAtAsync(HandlingUnitFilter? filter = null, bool includeDeleted = false);
+		Task<List<HandlingUnit>> GetUpdatedSinceAsync(DateTime dateTime, HandlingUnitFilter? filter = null, string[]? includes = null, bool includeDeleted = false);
+		Task<List<HandlingUnit>> GetByIdsAsync(IEnumerable<Guid> ids, string[]? includes = null);
+		Task<List<HandlingUnit>> SyncManyAsync(List<HandlingUnit> entities);
+	}
+}

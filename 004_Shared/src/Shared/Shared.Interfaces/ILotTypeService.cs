@@ -1,0 +1,11 @@
+using Shared.Data.Entities;
+
+namespace Shared.Interfaces
+{
+	public interface ILotTypeService
+	{
+		Task<LotType?> FindByIdAsync(Guid id, string[]? includes = null);
+		Task<List<LotType>> GetAllAsync(string[]? includes = null, bool includeDeleted = false);
+		Task<List<LotType>> GetUpdatedSinceAsync(DateTime dateTime, string[]? includes = null, bool includeDeleted = false);
+	}
+}

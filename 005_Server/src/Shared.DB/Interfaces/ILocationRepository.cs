@@ -1,0 +1,11 @@
+using Shared.Data.Entities;
+using Shared.Data.Filters;
+
+namespace Shared.DB.Interfaces
+{
+    public interface ILocationRepository : IBaseEntityRepository<Location>
+    {
+        Task<List<Location>> GetAllAsync(LocationFilter? filter = null, string[]? includes = null, bool includeDeleted = false);
+        Task<List<Location>> GetPaginatedAsync(int pageNumber, int pageSize, string? search = null, LocationFilter? filter = null, string[]? includes = null);
+    }
+}

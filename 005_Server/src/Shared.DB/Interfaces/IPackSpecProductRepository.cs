@@ -1,0 +1,10 @@
+using Shared.Data.Entities;
+
+namespace Shared.DB.Interfaces
+{
+    public interface IPackSpecProductRepository : IBaseEntityRepository<PackSpecProduct>
+    {
+        Task<List<PackSpecProduct>> GetByProductIdAsync(Guid productId, string[] includes = null);
+        Task<List<PackSpecProduct>> GetByPackSpecIdAsync(Guid packSpecId, string[] includes = null);
+    }
+}
