@@ -1,4 +1,3 @@
-using Shared.Client.Exceptions;
 using Shared.Client.Interfaces;
 using Shared.Common;
 using Shared.Data.Common;
@@ -117,10 +116,10 @@ namespace Shared.Client.Services
             return deleted;
         }
 
-        public async Task<(int savedCount, int failedCount)> SaveManyAsync(List<Customer> customers)
+        public async Task<(int createdCount, int updatedCount)> SaveManyAsync(List<Customer> customers)
         {
             var result = await _apiClient.Hub.Customer_SaveManyAsync(customers);
-            _entityEventStore.Raise(new EntitiesChangedEvent<Customer>(result.savedCount, result.failedCount));
+            _entityEventStore.Raise(new EntitiesChangedEvent<Customer>(result.Item1, result.Item2));
             return result;
         }
     }

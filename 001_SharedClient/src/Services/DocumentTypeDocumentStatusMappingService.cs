@@ -1,9 +1,7 @@
 using Shared.Client.Interfaces;
-using Shared.Client.Services.Offline;
 using Shared.Common;
 using Shared.Data.Entities;
 using Shared.Events.Interfaces;
-using Shared.Helpers;
 using Shared.Interfaces;
 using System;
 

@@ -96,7 +96,7 @@ namespace Shared.Client.Services
             return deleted;
         }
 
-        public async Task<(int savedCount, int failedCount)> SaveManyAsync(List<Driver> drivers)
+        public async Task<(int createdCount, int updatedCount)> SaveManyAsync(List<Driver> drivers)
         {
             return await _apiClient.Hub.Driver_SaveManyAsync(drivers);
         }

@@ -97,7 +97,7 @@ public class EmployeeService : IEmployeeService
         return result;
     }
 
-    public async Task<(int savedCount, int failedCount)> SaveManyAsync(List<Employee> employees)
+    public async Task<(int createdCount, int updatedCount)> SaveManyAsync(List<Employee> employees)
     {
         var result = await _apiClient.Hub.Employee_SaveManyAsync(employees);
         _entityEventStore.Raise(new EntitiesChangedEvent<Employee>(result.Item1, result.Item2, 0));

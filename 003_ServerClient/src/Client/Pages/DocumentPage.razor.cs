@@ -11,17 +11,12 @@ using Shared.Events.Interfaces;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Components;
 using System.Text;
-using Shared.Common.StockAllocation;
-using CloneExtensions;
 using Server.Client.Components;
-using Shared.Client.Helpers;
-using Server.Client.Helpers;
 using Shared.Interfaces;
 using Microsoft.JSInterop;
 using Server.Client.Dialogs;
 using Shared.Events.Models;
 using Server.Client.Services;
-using Server.Client.Lib.QRLib;
 using Shared.Data.Enums;
 using System.Collections.ObjectModel;
 using Server.Client.Lib;
@@ -713,7 +708,7 @@ namespace Server.Client.Pages
                 $"{nameof(Shared.Data.Entities.Product.PackSpec)}.{nameof(Shared.Data.Entities.PackSpec.PackSpecLevels)}.{nameof(Shared.Data.Entities.PackSpecLevel.PackSpecMaterials)}"
                 };
 
-                PackSpecProduct? packSpecProduct = await PackSpecProductService.GetByProductIdAsync(product.Id.Value, includes);
+                PackSpecProduct? packSpecProduct = (await PackSpecProductService.GetByProductIdAsync(product.Id.Value, includes)).FirstOrDefault();
             }
 
             foreach (DocumentLineAllocationModel unpackedDocumentLineAllocation in unpackedDocumentLineAllocations)

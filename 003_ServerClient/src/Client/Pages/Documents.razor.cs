@@ -7,9 +7,7 @@ using Server.Client.Components;
 using Shared.Data.Entities;
 using Shared.Events;
 using Shared.Events.Interfaces;
-using Shared.Extensions;
 using Shared.Interfaces;
-using Shared.Services;
 using System.Threading.Tasks;
 
 namespace Server.Client.Pages

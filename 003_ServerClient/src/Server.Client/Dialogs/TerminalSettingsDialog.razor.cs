@@ -204,6 +204,13 @@ public class TerminalSettingsDialog : ComponentBase
 
     private void Cancel() => MudDialog.Close();
 
-    private void Confirm() => MudDialog.Close();
+    private void Confirm()
+    {
+        Terminal.LabelPrinterTerminalId = SelectedLabelTerminalPrinter?.TerminalId;
+        Terminal.LabelPrinter = SelectedLabelTerminalPrinter?.Name;
+        Terminal.DocumentPrinterTerminalId = SelectedDocumentTerminalPrinter?.TerminalId;
+        Terminal.DocumentPrinter = SelectedDocumentTerminalPrinter?.Name;
+        MudDialog.Close(DialogResult.Ok(Terminal));
+    }
 
 }

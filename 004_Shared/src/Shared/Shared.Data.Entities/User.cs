@@ -9,5 +9,7 @@ namespace Shared.Data.Entities
 		public string? Email { get; set; }
 
 		public string? PinCode { get; set; }
+
+		public string? PasswordHash { get; set; }
 	}
 }

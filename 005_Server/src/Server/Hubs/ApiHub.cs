@@ -2,7 +2,6 @@ using System.Collections.Concurrent;
 using Microsoft.AspNetCore.SignalR;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
-using Shared.Data.Context;
 using Shared.Interfaces;
 using Shared.Common;
 using Microsoft.EntityFrameworkCore;
@@ -14,6 +13,7 @@ using Shared.Data.Models;
 using Shared.Services;
 using Velopack;
 using NuGet.Versioning;
+using SemanticVersion = NuGet.Versioning.SemanticVersion;
 using Shared.DB.Services;
 
 namespace Server.Hubs;
@@ -274,7 +274,7 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
     {
         Console.WriteLine("Release_CheckForServerUpdatesAsync");
 
-        SemanticVersion version = null;
+        Velopack.SemanticVersion version = null;
         foreach (Shared.Common.Enums.ApplicationType application in Enum.GetValues(typeof(Shared.Common.Enums.ApplicationType)))
         {
             VelopackAsset asset = await _velopackService.GetLocalUpdateInfo(application);
@@ -304,7 +304,7 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
             _logger.LogInformation($"ApplyServerUpdateAsync ({version}) - asset is null");
             return false;
         }
-        else if (asset.Version != version)
+        else if (asset.Version.ToNormalizedString() != version.ToNormalizedString())
         {
             _logger.LogInformation($"ApplyServerUpdateAsync ({version}) - version mismatch: {asset.Version}");
             return false;
@@ -2253,7 +2253,7 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
     public async Task<ReportFile> ReportFile_AddAsync(ReportFile reportFile)
     {
         ReportFile newReportFile = await _reportFileService.AddAsync(reportFile);
-        Clients.Others.ReportFile_Created(reportFile);
+        Clients.Others.ReportFile_Created(newReportFile);
 
         return newReportFile;
     }
@@ -2261,7 +2261,7 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
     public async Task<ReportFile> ReportFile_UpdateAsync(ReportFile reportFile)
     {
         var updatedReportFile = await _reportFileService.UpdateAsync(reportFile);
-        Clients.Others.ReportFile_Updated(reportFile);
+        Clients.Others.ReportFile_Updated(updatedReportFile);
 
         return updatedReportFile;
     }

@@ -4,5 +4,7 @@ namespace Shared.DB.Interfaces
 {
     public interface ICustomerRepository : IBaseEntityRepository<Customer>
     {
+        Task<Customer?> FindByCodeAsync(string code, string[]? includes = null);
+        Task<Customer?> FindByVatNumberAsync(string vatNumber, string[]? includes = null);
     }
 }

@@ -4,5 +4,6 @@ namespace Shared.DB.Interfaces
 {
     public interface IEmployeeRepository : IBaseEntityRepository<Employee>
     {
+        Task<Employee?> FindByCodeAsync(string code, string[]? includes = null);
     }
 }

@@ -93,10 +93,12 @@ public class ApiClient : IApiClient
 
         // API hub client
         var apiHubClient = ServiceLocator.GetRequiredService<IApiHubClient>();
-        _connection.ClientRegistration(apiHubClient);
+        _connection.ClientRegistration<IApiHubClient>(apiHubClient);
 
         _connection.Remove(nameof(ITerminalApiHubClient.Terminal_PrintLabelsAsync));
         _connection.On<Guid, string, string, int, bool>(nameof(ITerminalApiHubClient.Terminal_PrintLabelsAsync), apiHubClient.Terminal_PrintLabelsAsync);
+        _connection.Remove(nameof(ITerminalApiHubClient.Terminal_PrintDocumentAsync));
+        _connection.On<Guid, string, string, int, bool>(nameof(ITerminalApiHubClient.Terminal_PrintDocumentAsync), apiHubClient.Terminal_PrintDocumentAsync);
 
         await Task.CompletedTask;
     }

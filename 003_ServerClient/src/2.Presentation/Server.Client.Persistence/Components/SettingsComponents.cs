@@ -27,7 +27,7 @@ namespace Server.Client.Components
                 __builder.AddAttribute(10, "type", "text");
                 __builder.AddAttribute(11, "style", "width: 100%; border: 1px solid #4B5563; padding: 4px ; background: #4B5563; color: #E5E7EB");
                 __builder.AddAttribute(12, "value", global::Microsoft.AspNetCore.Components.BindConverter.FormatValue(BarcodeText));
-                __builder.AddAttribute(13, "onchange", global::Microsoft.AspNetCore.Components.EventCallback.Factory.CreateBinder(this, __value => BarcodeText = __value, BarcodeText));
+                __builder.AddAttribute(13, "onchange", global::Microsoft.AspNetCore.Components.EventCallback.Factory.CreateBinder(this, __value => { BarcodeText = __value; return BarcodeTextChanged.InvokeAsync(__value); }, BarcodeText));
                 __builder.SetUpdatesAttributeName("value");
             __builder.CloseElement(); // input
         __builder.CloseElement(); // div
@@ -45,6 +45,7 @@ namespace Server.Client.Components
             __builder.CloseElement();
         }
         [Parameter] public required string BarcodeText { get; set; }
+        [Parameter] public EventCallback<string> BarcodeTextChanged { get; set; }
         [Parameter] public required EventCallback<KeyboardEventArgs> OnBarcodeKeyDown { get; set; }
         [Parameter] public required EventCallback<MouseEventArgs> OnTerminalSettingsClick { get; set; }
 

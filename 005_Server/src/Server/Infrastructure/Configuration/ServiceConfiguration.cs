@@ -33,9 +33,9 @@ namespace Server.Infrastructure
 
             services.AddSingleton<IAppHelperService>(serviceProvider =>
             {
-                var velopackLocator = Velopack.Locators.VelopackLocator.GetDefault(null);
+                var velopackLocator = Velopack.Locators.VelopackLocator.CreateDefaultForPlatform();
                 var isInstalled = velopackLocator.CurrentlyInstalledVersion != null;
-                var version = velopackLocator.CurrentlyInstalledVersion;
+                var version = isInstalled ? NuGet.Versioning.SemanticVersion.Parse(velopackLocator.CurrentlyInstalledVersion.ToFullString()) : null;
 
                 return new AppHelperService(Shared.Common.Enums.ApplicationType.Server, isInstalled, version);
             });

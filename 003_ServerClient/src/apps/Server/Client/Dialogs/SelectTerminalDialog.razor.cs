@@ -9,7 +9,6 @@ using System.Threading.Tasks;
 using Shared.Events;
 using Shared.Events.Interfaces;
 using Shared.Interfaces;
-using Shared.Services;
 using System.Collections.Generic;
 
 namespace Server.Client.Dialogs

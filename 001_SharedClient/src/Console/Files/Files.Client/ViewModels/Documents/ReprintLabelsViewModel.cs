@@ -94,6 +94,7 @@ public partial class ReprintLabelsViewModel : ObservableObject
         var dm = SelectedHandlingUnit.Value.Key;
         await _documentPrintingService.PrintLabels(dm.Id!.Value, _printer, _reportFile, 1);
     }
+    bool CanPrint() => SelectedHandlingUnit.HasValue;
 
     #endregion Commands
 

@@ -1,0 +1,8 @@
+namespace Server.Configuration
+{
+    public enum DatabaseProvider
+    {
+        Sqlite,
+        SqlServer
+    }
+}
