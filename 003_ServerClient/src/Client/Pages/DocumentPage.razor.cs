@@ -851,7 +851,7 @@ namespace Server.Client.Pages
             }
 
 
-            Shared.Data.Entities.Product? product = await ProductService.FindBySupplierGTINAsync(documentModel.SupplierId.Value, gtin);
+            Shared.Data.Entities.Product? product = await ProductService.FindBySupplierGTINAsync(documentModel.Supplier.Id.Value, gtin);
 
             if (product == null)
             {

@@ -206,6 +206,11 @@ namespace Shared.Data.DbContexts
             modelBuilder.Entity<ProductType>().HasData(
                 new ProductType { Id = new Guid("5e0d5a7a-0007-4000-8000-000000000001"), Code = "rawegg", Name = "Ovo Cru", CreatedAt = seedDate, UpdatedAt = seedDate });
 
+            // Products and BOMs need one (ProductService refuses them without) and the hub can only list them.
+            modelBuilder.Entity<ActivityStatus>().HasData(
+                new ActivityStatus { Id = new Guid("5e0d5a7a-0009-4000-8000-000000000001"), Code = "active", Description = "Ativo", CreatedAt = seedDate, UpdatedAt = seedDate },
+                new ActivityStatus { Id = new Guid("5e0d5a7a-0009-4000-8000-000000000002"), Code = "inactive", Description = "Inativo", CreatedAt = seedDate, UpdatedAt = seedDate });
+
             modelBuilder.Entity<TerminalType>().HasData(
                 new TerminalType { Id = new Guid("5e0d5a7a-0008-4000-8000-000000000001"), Code = "handheld", CreatedAt = seedDate, UpdatedAt = seedDate },
                 new TerminalType { Id = new Guid("5e0d5a7a-0008-4000-8000-000000000002"), Code = "fixed", CreatedAt = seedDate, UpdatedAt = seedDate },

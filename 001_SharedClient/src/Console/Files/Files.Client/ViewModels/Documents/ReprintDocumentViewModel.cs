@@ -45,10 +45,15 @@ public partial class ReprintDocumentViewModel : ObservableObject
         );
     }
 
+    int _refreshCount;
+
     public async Task RefreshDocuments()
     {
-        Documents.Clear();
+        var refresh = ++_refreshCount;
         var data = await _documentService.GetAllOfTypeDateAndDestinationLocation(_documentType.Id!.Value, SelectedDate, SelectedWarehouse.Id!.Value, null);
+        if (refresh != _refreshCount)
+            return; // a later refresh (another warehouse or date) has started: its answer is the one to show
+        Documents.Clear();
         foreach (var dt in data)
             Documents.Add(dt);
     }

@@ -46,9 +46,11 @@ public partial class ReprintLabelsViewModel : ObservableObject
         );
     }
 
+    int _refreshCount;
+
     public async Task RefreshHandlingUnits()
     {
-        HandlingUnits.Clear();
+        var refresh = ++_refreshCount;
         string[] includes = [
             nameof(Document.DocumentType),
             nameof(Document.OriginLocation),
@@ -68,6 +70,8 @@ public partial class ReprintLabelsViewModel : ObservableObject
         var handlingUnitPairs = new List<KeyValuePair<DocumentModel, HandlingUnit>>();
 
         var data = await _documentService.GetAllOfTypeDateAndDestinationLocation(_documentType.Id!.Value, SelectedDate, SelectedWarehouse.Id!.Value, includes);
+        if (refresh != _refreshCount)
+            return; // a later refresh (another warehouse or date) has started: its answer is the one to show
         foreach (var dt in data)
         {
             var dm = new DocumentModel(dt);
@@ -77,6 +81,7 @@ public partial class ReprintLabelsViewModel : ObservableObject
 
         handlingUnitPairs = handlingUnitPairs.OrderByDescending(x => x.Key.Barcode).ToList();
 
+        HandlingUnits.Clear();
         foreach (var hup in handlingUnitPairs)
             HandlingUnits.Add(hup);
     }
