@@ -258,7 +258,7 @@ namespace Shared.DB.Repositories
             var query = allocations.Select(dla => new StockMovement
             {
                 Date = dla.Document.Date,
-                Quantity = dla.Quantity * dla.UOMFactor / dla.Product.UOM.Factor,
+                Quantity = -dla.Quantity * dla.UOMFactor / dla.Product.UOM.Factor,
                 Location = dla.OriginLocation!,
                 Document = dla.Document
             })
@@ -266,7 +266,7 @@ namespace Shared.DB.Repositories
                 allocations.Select(dla => new StockMovement
                 {
                     Date = dla.Document.Date,
-                    Quantity = -dla.Quantity * dla.UOMFactor / dla.Product.UOM.Factor,
+                    Quantity = dla.Quantity * dla.UOMFactor / dla.Product.UOM.Factor,
                     Location = dla.DestinationLocation!,
                     Document = dla.Document
                 })
