@@ -642,6 +642,8 @@ namespace Server.Client.Pages
                 $"{nameof(Shared.Data.Entities.Document.Supplier)}.SupplierLayingHouses",
                 nameof(Shared.Data.Entities.Document.OriginLocation),
                 nameof(Shared.Data.Entities.Document.DestinationLocation),
+                nameof(Shared.Data.Entities.Document.Driver),
+                nameof(Shared.Data.Entities.Document.Vehicle),
                 $"{nameof(Shared.Data.Entities.Document.DocumentLines)}.{nameof(Shared.Data.Entities.DocumentLine.Product)}",
                 $"{nameof(Shared.Data.Entities.Document.DocumentLines)}.{nameof(Shared.Data.Entities.DocumentLine.Product)}.{nameof(Shared.Data.Entities.Product.StockTrackingType)}",
                 $"{nameof(Shared.Data.Entities.Document.DocumentLines)}.{nameof(Shared.Data.Entities.DocumentLine.Product)}.{nameof(Shared.Data.Entities.Product.ProductType)}",
@@ -1218,6 +1220,17 @@ namespace Server.Client.Pages
                             if (documentLineAllocation.Lot.Series == null)
                             {
                                 documentLineAllocation.Lot.Series = document.Series;
+                            }
+
+                            // A lot made on this page (from a scan) is a purchased lot of the allocation's product.
+                            if (documentLineAllocation.Lot.LotTypeId == null && documentLineAllocation.Lot.LotType == null)
+                            {
+                                documentLineAllocation.Lot.LotType = LotTypes.First(lt => lt.Code == "purchased");
+                            }
+
+                            if (documentLineAllocation.Lot.ProductId == null && documentLineAllocation.Lot.Product == null)
+                            {
+                                documentLineAllocation.Lot.Product = documentLineAllocation.Product;
                             }
 
                             if (documentLineAllocation.Lot.LayDate.HasValue)

@@ -1,0 +1,183 @@
+using Bunit;
+using Microsoft.AspNetCore.Components;
+using MudBlazor;
+using Reporting.Interfaces;
+using Server.Client.Components;
+using Server.Client.Dialogs;
+using Server.Client.Layout;
+using Server.Client.Pages;
+using Shared.Data.Entities;
+using Shared.Interfaces;
+using Tests.Client;
+using Tests.Server;
+using static Tests.ScanTerminal.ScanTerminalApp;
+
+namespace Tests.ScanTerminal
+{
+	// DocumentPage: a document made or worked on at the scan terminal, against the real Server.
+	[Collection("Client")]
+	public class DocumentPageTests
+	{
+		private readonly ServerProcess _server;
+
+		public DocumentPageTests(ServerFixture fixture)
+		{
+			_server = fixture.Server;
+		}
+
+		private int Port => new Uri(_server.Url).Port;
+
+		[Fact]
+		public async Task A_receipt_is_made_from_the_supplier_header_gs1_and_supplier_reference_scans_then_saved_finished_and_its_labels_printed()
+		{
+			await using var client = await TestClient.StartAsync(Port);
+			var data = await ScanTerminalData.CreateAsync(client, _server);
+			var printer = await data.AddPrinterTerminalAsync(client);
+			data.Terminal.LabelPrinterTerminalId = printer.Id;
+			data.Terminal.LabelPrinter = "Zebra";
+			data.Terminal.LabelReport = (await client.Get<IReportFileService>().AddAsync(new ReportFile { ReportTypeId = ReportType.PalletLabels, Name = "Etiqueta" + data.Tag })).Id;
+			await client.Get<ITerminalService>().UpdateAsync(data.Terminal);
+			await using var app = await ScanTerminalApp.StartAsync(Port, data.Terminal.Id);
+			await using var office = await TestClient.StartAsync(Port, printer.Id);
+
+			// What the GS1 module answers for the codes read below; anything else is not GS1.
+			var gs1 = app.Context.JSInterop.SetupModule(invocation => invocation.Identifier == "GS1Module.createEncoder");
+			gs1.Setup<bool>("trySetDataStr", "^02" + ScanTerminalData.Gtin + "3712^10LOT1").SetResult(true);
+			gs1.Setup<bool>("trySetDataStr", "^0205601234567899").SetResult(true);
+			var hri = gs1.Setup<string[]>("getHRI");
+			hri.SetResult(["(02) " + ScanTerminalData.Gtin, "(37) 12", "(10) LOT1"]);
+
+			var layout = app.Render<DocumentPage>(("DocTypeCode", "RM"));
+
+			// Header: the supplier from its search dialog, the warehouse the goods go to.
+			layout.WaitForAssertion(() => layout.Find(".mud-dialog .fa-list").Click(), Wait);
+			layout.WaitForAssertion(() => layout.FindAll("tr").First(row => row.TextContent.Contains(data.Supplier.Name!)).Click(), Wait);
+			ClickButton(layout, "Confirmar");
+			WaitForText(layout, data.Supplier.Name!);
+			var header = layout.FindComponent<DocumentHeaderDialog>();
+			Location? warehouse = null;
+			layout.WaitForAssertion(() => warehouse = header.Instance.DestinationLocations.Values.SelectMany(l => l).Single(l => l.Id == data.WarehouseA.Id), Wait);
+			await ChooseAsync(layout.FindComponent<MudSelect<Location>>(), warehouse);
+			ClickButton(layout, "Confirmar");
+			layout.WaitForAssertion(() => Assert.Empty(layout.FindComponents<DocumentHeaderDialog>()), Wait);
+
+			// A GS1 code: the product of that GTIN, 12 of lot LOT1.
+			await Scan(layout, "02" + ScanTerminalData.Gtin + "3712\u001d10LOT1");
+			WaitForText(layout, data.Eggs.Name!);
+			WaitForText(layout, "LOT1");
+
+			// The supplier's reference, typed in the settings panel's manual field, then its lot read: the quantity dialog adds 5.
+			layout.Find(".fa-gear").Click();
+			var manual = layout.Find("input[type=text]");
+			manual.Change(data.SupplierReference);
+			manual.KeyUp(Key.Enter);
+			WaitForText(layout, data.LargeEggs.Name!);
+			await Scan(layout, "LOT2");
+			layout.WaitForAssertion(() => layout.Find(".mud-dialog input").Change("5"), Wait);
+			ClickButton(layout, "Confirmar");
+			WaitForText(layout, "LOT2");
+
+			// A GS1 code of a GTIN the supplier has not: reported.
+			hri.SetResult(["(02) 05601234567899"]);
+			await Scan(layout, "0205601234567899");
+			WaitForText(layout, "Codigo não encontrado");
+			layout.WaitForAssertion(() => Assert.Contains(app.Context.JSInterop.Invocations, i => i.Identifier == "playAudio" && (string?)i.Arguments[0] == "audio/training-program-incorrect2-88735.mp3"), Wait);
+
+			// Each pallet's detail: lay date and producer.
+			for (var i = 0; i < 2; i++)
+			{
+				layout.FindAll("button").Where(b => b.QuerySelector(".fa-pen-to-square") != null).ElementAt(i).Click();
+				layout.WaitForComponent<DocumentLineAllocationDetailDialog>(Wait);
+				var datePicker = layout.FindComponent<MudDatePicker>();
+				await datePicker.InvokeAsync(() => datePicker.Instance.DateChanged.InvokeAsync(DateTime.Today));
+				await ChooseAsync(layout.FindComponent<MudSelect<string>>(), data.ProducerCode);
+				ClickButton(layout, "Confirmar");
+				layout.WaitForAssertion(() => Assert.Empty(layout.FindComponents<DocumentLineAllocationDetailDialog>()), Wait);
+			}
+
+			ClickButton(layout, "Gravar");
+			WaitForText(layout, "Documento Atualizado!");
+			ClickButton(layout, "OK");
+			var saved = Assert.Single(await client.Get<IDocumentService>().GetAllOfType(data.Types["RM"].Id!.Value, ["DocumentStatus", "DocumentLines", "DocumentLines.DocumentLineAllocations", "DocumentLines.DocumentLineAllocations.Lot"]), d => d.SeriesId == data.Series.Id);
+			Assert.Equal((data.Supplier.Id, data.WarehouseA.Id, "open"), (saved.SupplierId, saved.DestinationLocationId, saved.DocumentStatus!.Code));
+			Assert.Equal([(data.LargeEggs.Id, 6.0, "LOT2"), (data.Eggs.Id, 12.0, "LOT1")],
+				saved.DocumentLines!.OrderBy(l => l.Quantity).Select(l => (l.ProductId, l.Quantity, Assert.Single(l.DocumentLineAllocations!).Lot!.Code)));
+
+			ClickButton(layout, "Finalizar");
+			WaitForText(layout, "Documento Finalizado!");
+			ClickButton(layout, "OK");
+			var finished = await client.Get<IDocumentService>().FindByIdAsync(saved.Id!.Value, ["DocumentStatus"]);
+			Assert.Equal("finished", finished!.DocumentStatus!.Code);
+			Assert.Contains($"Barcode = {saved.Barcode}", Assert.Single(office.Prints("Zebra")));
+			layout.WaitForAssertion(() => Assert.EndsWith("/scan-terminal/Documents/RM", app.Get<NavigationManager>().Uri), Wait);
+		}
+
+		[Fact]
+		public async Task A_transport_guide_is_saved_in_transit_and_its_document_printed()
+		{
+			await using var client = await TestClient.StartAsync(Port);
+			var data = await ScanTerminalData.CreateAsync(client, _server);
+			var guide = await data.SaveDocumentAsync(client, "GT", "open", data.WarehouseA, data.OtherSiteWarehouse);
+			var printer = await data.AddPrinterTerminalAsync(client);
+			data.Terminal.DocumentPrinterTerminalId = printer.Id;
+			data.Terminal.DocumentPrinter = "HP";
+			data.Terminal.DocumentReport = (await client.Get<IReportFileService>().AddAsync(new ReportFile { ReportTypeId = ReportType.Documents, Name = "Guia" + data.Tag })).Id;
+			await client.Get<ITerminalService>().UpdateAsync(data.Terminal);
+			await using var app = await ScanTerminalApp.StartAsync(Port, data.Terminal.Id);
+			await using var office = await TestClient.StartAsync(Port, printer.Id);
+
+			var layout = app.Render<DocumentPage>(("DocTypeCode", "GT"), ("Barcode", guide.Barcode!));
+			WaitForText(layout, data.Eggs.Name!);
+			Assert.Empty(layout.FindAll("button").Where(b => b.TextContent.Trim() == "Finalizar"));
+			ClickButton(layout, "Em Trânsito");
+			WaitForText(layout, "Documento em Transito!");
+			ClickButton(layout, "OK");
+
+			Assert.Equal("in_transit", (await client.Get<IDocumentService>().FindByIdAsync(guide.Id!.Value, ["DocumentStatus"]))!.DocumentStatus!.Code);
+			Assert.Contains($"Barcode = {guide.Barcode}", Assert.Single(office.Prints("HP")));
+			layout.WaitForAssertion(() => Assert.EndsWith("/scan-terminal/Documents/GT", app.Get<NavigationManager>().Uri), Wait);
+		}
+
+		[Fact]
+		public async Task An_internal_move_reads_pallets_of_its_origin_and_adds_more_from_the_location_stock_search()
+		{
+			await using var client = await TestClient.StartAsync(Port);
+			var data = await ScanTerminalData.CreateAsync(client, _server);
+			var pallets = new List<string>();
+			for (var i = 0; i < 2; i++)
+			{
+				var receipt = await data.SaveDocumentAsync(client, "RM", "finished", null, data.WarehouseA);
+				var read = await client.Get<IDocumentService>().FindByIdAsync(receipt.Id!.Value, ["DocumentLines", "DocumentLines.DocumentLineAllocations", "DocumentLines.DocumentLineAllocations.DestinationHandlingUnit"]);
+				pallets.Add(read!.DocumentLines!.Single().DocumentLineAllocations!.Single().DestinationHandlingUnit!.LabelCode!);
+			}
+			await using var app = await ScanTerminalApp.StartAsync(Port, data.Terminal.Id);
+
+			// Header: from warehouse A to another warehouse of the same site.
+			var layout = app.Render<DocumentPage>(("DocTypeCode", "MS"));
+			var header = layout.WaitForComponent<DocumentHeaderDialog>(Wait);
+			Location? origin = null;
+			layout.WaitForAssertion(() => origin = header.Instance.OriginLocations.Values.SelectMany(l => l).Single(l => l.Id == data.WarehouseA.Id), Wait);
+			await ChooseAsync(layout.FindComponents<MudSelect<Location>>()[0], origin);
+			Location? destination = null;
+			layout.WaitForAssertion(() => destination = Assert.Single(header.Instance.DestinationLocations.Values.SelectMany(l => l).Where(l => l.Name!.EndsWith(data.Tag))), Wait);
+			Assert.Equal(data.WarehouseB.Id, destination!.Id);
+			await ChooseAsync(layout.FindComponents<MudSelect<Location>>()[1], destination);
+			ClickButton(layout, "Confirmar");
+			layout.WaitForAssertion(() => Assert.Empty(layout.FindComponents<DocumentHeaderDialog>()), Wait);
+
+			// The first pallet read; read again it is refused.
+			await Scan(layout, pallets[0]);
+			WaitForText(layout, pallets[0]);
+			await Scan(layout, pallets[0]);
+			WaitForText(layout, "Volume já lido");
+
+			// The second from the stock of the origin.
+			layout.Find(".mud-card .fa-plus").Click();
+			layout.WaitForAssertion(() => layout.FindAll("tr").First(row => row.TextContent.Contains(pallets[1])).Click(), Wait);
+			ClickButton(layout, "Confirmar");
+			WaitForText(layout, pallets[1]);
+			var line = Assert.Single(layout.FindComponents<DocumentLineComponent>()).Instance.DocumentLine;
+			Assert.Equal((data.Eggs.Id, 360.0, 2), (line.Product!.Id, line.Quantity, line.DocumentLineAllocations.Count));
+		}
+	}
+}
