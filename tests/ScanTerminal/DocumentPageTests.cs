@@ -67,10 +67,9 @@ namespace Tests.ScanTerminal
 			WaitForText(layout, "LOT1");
 
 			// The supplier's reference, typed in the settings panel's manual field, then its lot read: the quantity dialog adds 5.
-			layout.Find(".fa-gear").Click();
-			var manual = layout.Find("input[type=text]");
-			manual.Change(data.SupplierReference);
-			manual.KeyUp(Key.Enter);
+			layout.WaitForAssertion(() => layout.Find(".fa-gear").Click(), Wait);
+			layout.WaitForAssertion(() => layout.Find("input[type=text]").Change(data.SupplierReference), Wait);
+			layout.WaitForAssertion(() => layout.Find("input[type=text]").KeyUp(Key.Enter), Wait);
 			WaitForText(layout, data.LargeEggs.Name!);
 			await Scan(layout, "LOT2");
 			layout.WaitForAssertion(() => layout.Find(".mud-dialog input").Change("5"), Wait);
@@ -86,7 +85,7 @@ namespace Tests.ScanTerminal
 			// Each pallet's detail: lay date and producer.
 			for (var i = 0; i < 2; i++)
 			{
-				layout.FindAll("button").Where(b => b.QuerySelector(".fa-pen-to-square") != null).ElementAt(i).Click();
+				layout.WaitForAssertion(() => layout.FindAll("button").Where(b => b.QuerySelector(".fa-pen-to-square") != null).ElementAt(i).Click(), Wait);
 				layout.WaitForComponent<DocumentLineAllocationDetailDialog>(Wait);
 				var datePicker = layout.FindComponent<MudDatePicker>();
 				await datePicker.InvokeAsync(() => datePicker.Instance.DateChanged.InvokeAsync(DateTime.Today));
@@ -172,7 +171,7 @@ namespace Tests.ScanTerminal
 			WaitForText(layout, "Volume já lido");
 
 			// The second from the stock of the origin.
-			layout.Find(".mud-card .fa-plus").Click();
+			layout.WaitForAssertion(() => layout.Find(".mud-card .fa-plus").Click(), Wait);
 			layout.WaitForAssertion(() => layout.FindAll("tr").First(row => row.TextContent.Contains(pallets[1])).Click(), Wait);
 			ClickButton(layout, "Confirmar");
 			WaitForText(layout, pallets[1]);

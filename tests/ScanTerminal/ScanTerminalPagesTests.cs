@@ -94,13 +94,13 @@ namespace Tests.ScanTerminal
 			Assert.Contains(data.Supplier.Name!, layout.Markup);
 			Assert.NotEmpty(layout.FindAll($"a[href='Documents/RM/{open.Barcode}']"));
 
-			layout.Find(".mud-menu button").Click();
+			layout.WaitForAssertion(() => layout.Find(".mud-menu button").Click(), Wait);
 			layout.WaitForAssertion(() => layout.FindAll(".mud-menu-item").First(item => item.TextContent.Contains("Requisição a Fornecedor")).Click());
 			layout.WaitForAssertion(() => Assert.EndsWith("/scan-terminal/Documents/RM/new?fromRF=true", navigation.Uri), Wait);
 
 			var guides = app.Render<Documents>(("DocType", "GT"));
 			guides.WaitForAssertion(() => Assert.Contains(guides.FindComponents<DocumentCardComponent>(), card => card.Instance.Document.Id == guide.Id), Wait);
-			guides.Find(".mud-fab").Click();
+			guides.WaitForAssertion(() => guides.Find(".mud-fab").Click(), Wait);
 			guides.WaitForAssertion(() => Assert.EndsWith("/scan-terminal/Documents/GT/new", navigation.Uri), Wait);
 		}
 	}
