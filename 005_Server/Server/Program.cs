@@ -19,7 +19,7 @@ builder.WebHost.UseStaticWebAssets();
 builder.Logging.ClearProviders();
 ServiceConfiguration.ConfigureServices(builder.Services);
 
-builder.Services.AddSignalR()
+builder.Services.AddSignalR(options => options.EnableDetailedErrors = true)
     .AddJsonProtocol(options =>
     {
         options.PayloadSerializerOptions.ReferenceHandler = ReferenceHandler.Preserve;

@@ -60,7 +60,7 @@ namespace Tests.Data
 			var uoms = data.Get<IUOMService>();
 			var unit = await uoms.AddAsync(new UOM { Name = "Unidade", Abbreviation = "UN", Factor = 1, IsSystemBaseUnit = true });
 			var active = await ((ActivityStatusService)data.Get<IActivityStatusService>()).AddAsync(new ActivityStatus { Code = "active", Description = "Ativo" });
-			var stockType = await ((LocationTypeService)data.Get<ILocationTypeService>()).AddAsync(new LocationType { Name = "Armazém", HasStock = true });
+			var stockType = (await data.Get<ILocationTypeService>().GetAllAsync()).Single(t => t.HasStock);
 			var locations = data.Get<ILocationService>();
 			var products = data.Get<IProductService>();
 			var eggs = await products.AddAsync(new Product

@@ -18,19 +18,19 @@ namespace Tests.Data
 			Guid eggs = md.Eggs.Id!.Value, warehouse1 = md.Warehouse1.Id!.Value, warehouse2 = md.Warehouse2.Id!.Value;
 
 			// Open receipt: incoming, not yet on hand.
-			var receipt = await documents.SaveDocumentAsync(md.Receipt(Day, md.Open, md.Allocation(30, md.Warehouse1, "L1"), md.Allocation(20, md.Warehouse1, "L1")));
+			var receipt = await documents.SaveDocumentAsync(md.Receipt(Day, md.Open, md.Allocation(20, md.Warehouse1, "L1"), md.Allocation(20, md.Warehouse1, "L1")));
 			var balance = await inventory.GetStockBalanceAsync(eggs);
-			Assert.Equal((0.0, 50.0), (balance.OnHand, balance.Incoming));
+			Assert.Equal((0.0, 40.0), (balance.OnHand, balance.Incoming));
 			Assert.Empty(await inventory.GetStockLevelsAsync(new InventoryFilter { ProductId = eggs }));
 
 			await documents.SetDocumentStatusAsync(receipt.Id!.Value, "finished");
 			balance = await inventory.GetStockBalanceAsync(eggs);
-			Assert.Equal((50.0, 0.0), (balance.OnHand, balance.Incoming));
+			Assert.Equal((40.0, 0.0), (balance.OnHand, balance.Incoming));
 			var levels = (await inventory.GetStockLevelsAsync(new InventoryFilter { LocationId = warehouse1 })).OrderBy(l => l.Quantity).ToList();
-			Assert.Equal([20.0, 30.0], levels.Select(l => l.Available));
+			Assert.Equal([20.0, 20.0], levels.Select(l => l.Available));
 			Assert.All(levels, l => Assert.Equal(("L1", eggs), (l.Lot!.Code, l.Product!.Id!.Value)));
 
-			// A finished internal move of the 20-egg pallet from warehouse 1 to warehouse 2.
+			// A finished internal move of one pallet from warehouse 1 to warehouse 2.
 			var pallet = levels[0].HandlingUnit!;
 			await documents.SaveDocumentAsync(new Document
 			{
@@ -57,17 +57,18 @@ namespace Tests.Data
 				]
 			});
 
-			Assert.Equal([30.0], (await inventory.GetStockLevelsAsync(new InventoryFilter { LocationId = warehouse1 })).Select(l => l.Quantity).Where(q => q != 0));
+			Assert.Equal([20.0], (await inventory.GetStockLevelsAsync(new InventoryFilter { LocationId = warehouse1 })).Select(l => l.Quantity).Where(q => q != 0));
 			var moved = (await inventory.GetStockLevelsAsync(new InventoryFilter { LocationId = warehouse2 })).Single();
 			Assert.Equal((20.0, pallet.Id), (moved.Quantity, moved.HandlingUnit!.Id));
 			Assert.Empty(await inventory.GetStockLevelsAsync(new InventoryFilter { LocationId = warehouse2, EndDate = Day }));
 			Assert.Equal([pallet.Id], (await inventory.GetHandlingUnitsInLocationAsync(warehouse2)).Select(h => h.Id));
-			Assert.Equal(50.0, (await inventory.GetStockBalanceAsync(eggs)).OnHand);
-			Assert.Equal(50.0, (await inventory.GetCurrentStockForProductsAsync([eggs]))[eggs]);
+			Assert.Equal([levels[1].HandlingUnit!.Id], (await inventory.GetHandlingUnitsInLocationAsync(warehouse1)).Select(h => h.Id));
+			Assert.Equal(40.0, (await inventory.GetStockBalanceAsync(eggs)).OnHand);
+			Assert.Equal(40.0, (await inventory.GetCurrentStockForProductsAsync([eggs]))[eggs]);
 
-			// History: what enters a location counts positive there, what leaves it negative.
+			// History: what enters a location counts positive there, what leaves it negative; identical movements each count.
 			var history = await inventory.GetStockHistoryAsync(eggs);
-			Assert.Equal([-20.0, 20.0, 30.0], history.Where(m => m.Location?.Id == warehouse1).Select(m => m.Quantity).Order());
+			Assert.Equal([-20.0, 20.0, 20.0], history.Where(m => m.Location?.Id == warehouse1).Select(m => m.Quantity).Order());
 			Assert.Equal([20.0], history.Where(m => m.Location?.Id == warehouse2).Select(m => m.Quantity));
 		}
 	}

@@ -2,6 +2,7 @@ using Shared.Data.Common;
 using Shared.Data.Entities;
 using Shared.DB.Services;
 using Shared.Interfaces;
+using Shared.Util;
 
 namespace Tests.Data
 {
@@ -105,7 +106,7 @@ namespace Tests.Data
 		public async Task UsersLogInWithTheirPasswordOrPinOnly()
 		{
 			using var data = new DataServices();
-			var ana = await data.Get<IUserService>().AddAsync(new User { Username = "ana", Name = "Ana", PinCode = "4321", PasswordHash = AuthService.HashPassword("segredo") });
+			var ana = await data.Get<IUserService>().AddAsync(new User { Username = "ana", Name = "Ana", PinCode = "4321", PasswordHash = PasswordUtil.HashPassword("segredo") });
 			var auth = data.Get<IAuthService>();
 
 			var login = await auth.Login("ana", "segredo");

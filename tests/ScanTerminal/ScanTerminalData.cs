@@ -1,5 +1,3 @@
-using Microsoft.EntityFrameworkCore;
-using Shared.Data.DbContexts;
 using Shared.Data.Entities;
 using Shared.Interfaces;
 using Tests.Client;
@@ -39,13 +37,7 @@ namespace Tests.ScanTerminal
 			var tag = data.Tag;
 			var hub = client.ApiClient.Hub;
 
-			// The hub has no way to add location types: the one that holds stock is written straight into the Server's database.
-			var stockType = new LocationType { Id = Guid.NewGuid(), Name = "Armazém " + tag, HasStock = true, CreatedAt = DateTime.Now, UpdatedAt = DateTime.Now };
-			await using (var db = new AppDbContext(new DbContextOptionsBuilder<AppDbContext>().UseSqlite($"Data Source={Path.Join(server.DataDirectory, "server.db")}").Options))
-			{
-				db.Add(stockType);
-				await db.SaveChangesAsync();
-			}
+			var stockType = (await hub.LocationType_GetAllAsync()).Single(t => t.HasStock);
 
 			var locations = client.Get<ILocationService>();
 			var site = await locations.AddAsync(new Location { Code = "S" + tag, Name = "Sede " + tag, Active = true });

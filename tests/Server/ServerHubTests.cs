@@ -1,9 +1,10 @@
 using System.Net;
+using Microsoft.AspNetCore.SignalR;
 using Microsoft.AspNetCore.SignalR.Client;
 using NuGet.Versioning;
 using Shared.Data.Entities;
-using Shared.DB.Services;
 using Shared.Services;
+using Shared.Util;
 
 namespace Tests.Server
 {
@@ -65,7 +66,7 @@ namespace Tests.Server
 			var hub = await _server.ConnectAsync();
 			var username = "user-" + Guid.NewGuid().ToString("N")[..8];
 			var pinCode = Random.Shared.Next(100000, 999999).ToString();
-			var user = await hub.InvokeAsync<User>("User_AddAsync", new User { Username = username, Name = "Ana", PinCode = pinCode, PasswordHash = AuthService.HashPassword("segredo") });
+			var user = await hub.InvokeAsync<User>("User_AddAsync", new User { Username = username, Name = "Ana", PinCode = pinCode, PasswordHash = PasswordUtil.HashPassword("segredo") });
 
 			var login = await hub.InvokeAsync<(User, string)?>("Auth_Login", username, "segredo");
 			Assert.Equal(user.Id, login!.Value.Item1.Id);
@@ -75,6 +76,16 @@ namespace Tests.Server
 			var pinLogin = await hub.InvokeAsync<(User, string)?>("Auth_LoginWithPinCode", pinCode);
 			Assert.Equal(user.Id, pinLogin!.Value.Item1.Id);
 			Assert.Null(await hub.InvokeAsync<(User, string)?>("Auth_LoginWithPinCode", "000"));
+		}
+
+		[Fact]
+		public async Task A_refused_save_reaches_the_client_with_its_reason()
+		{
+			var hub = await _server.ConnectAsync();
+			var exit = (await hub.InvokeAsync<List<DocumentType>>("DocumentType_GetAllAsync", null, false)).Single(t => t.Code == "GR");
+
+			var refusal = await Assert.ThrowsAsync<HubException>(() => hub.InvokeAsync<Document>("Document_SaveDocumentAsync", new Document { DocumentType = exit, Series = new Series(), DocumentStatus = new DocumentStatus() }));
+			Assert.Contains("Documento inválido: Cliente inválido ou vazio", refusal.Message);
 		}
 
 		[Fact]
@@ -126,6 +137,7 @@ namespace Tests.Server
 			var hub = await server.ConnectAsync();
 			var codes = (await hub.InvokeAsync<List<DocumentType>>("DocumentType_GetAllAsync", null, false)).Select(t => t.Code).ToList();
 			Assert.Subset(codes.ToHashSet(), new HashSet<string?> { "RM", "GT", "MS" });
+			Assert.Equal(["L", "M", "S", "XL"], (await hub.InvokeAsync<List<EggSize>>("EggSize_GetAllAsync", null, false)).Select(e => e.Name).Order());
 			var customer = await hub.InvokeAsync<Customer>("Customer_AddAsync", new Customer { Code = "C1", Name = "Cliente" });
 			var settingsWritten = File.GetLastWriteTimeUtc(settingsFile);
 

@@ -45,6 +45,8 @@ namespace Tests.Shared
 			Assert.Null(updated.Content);
 			Assert.Equal(new byte[] { 1, 2, 3 }, (await _service.FindByIdAsync(added.Id, includeContent: true))!.Content);
 			Assert.Equal(updated.LastModified, await _service.GetLastUpdatedAt());
+			// Adding a name that exists keeps its content.
+			Assert.Equal(3, (await _service.AddAsync(new ReportFile { ReportTypeId = ReportType.Documents, Name = "Fatura" })).Size);
 
 			Assert.True(await _service.DeleteAsync(added));
 			Assert.False(File.Exists(path));

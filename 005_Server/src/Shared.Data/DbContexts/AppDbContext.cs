@@ -177,12 +177,15 @@ namespace Shared.Data.DbContexts
             var rm = new Guid("5e0d5a7a-0002-4000-8000-000000000001");
             var gt = new Guid("5e0d5a7a-0002-4000-8000-000000000002");
             var ms = new Guid("5e0d5a7a-0002-4000-8000-000000000003");
+            var gr = new Guid("5e0d5a7a-0002-4000-8000-000000000005");
             modelBuilder.Entity<DocumentType>().HasData(
                 new DocumentType { Id = rm, Code = "RM", Description = "Recepção de Mercadoria", OperationType = OperationType.Entry, AffectsStock = true, CreatedAt = seedDate, UpdatedAt = seedDate },
                 new DocumentType { Id = gt, Code = "GT", Description = "Guia de Transporte", OperationType = OperationType.Transport, AffectsStock = true, CreatedAt = seedDate, UpdatedAt = seedDate },
                 new DocumentType { Id = ms, Code = "MS", Description = "Movimento Interno", OperationType = OperationType.Transfer, AffectsStock = true, CreatedAt = seedDate, UpdatedAt = seedDate },
                 // Supplier requests, that a receipt can start from (DocumentRFSearchDialog).
-                new DocumentType { Id = new Guid("5e0d5a7a-0002-4000-8000-000000000004"), Code = "RF", Description = "Requisição a Fornecedor", OperationType = OperationType.Purchase, AffectsStock = false, CreatedAt = seedDate, UpdatedAt = seedDate });
+                new DocumentType { Id = new Guid("5e0d5a7a-0002-4000-8000-000000000004"), Code = "RF", Description = "Requisição a Fornecedor", OperationType = OperationType.Purchase, AffectsStock = false, CreatedAt = seedDate, UpdatedAt = seedDate },
+                // Deliveries to a customer (DocumentHeaderDialog's Exit branch).
+                new DocumentType { Id = gr, Code = "GR", Description = "Guia de Remessa", OperationType = OperationType.Exit, AffectsStock = true, CreatedAt = seedDate, UpdatedAt = seedDate });
 
             // Which status of which document type moves stock (DBInventoryRepository reads these).
             modelBuilder.Entity<DocumentTypeDocumentStatusMapping>().HasData(
@@ -192,7 +195,22 @@ namespace Shared.Data.DbContexts
                 new DocumentTypeDocumentStatusMapping { Id = new Guid("5e0d5a7a-0003-4000-8000-000000000004"), DocumentTypeId = gt, DocumentStatusId = inTransit, MovesStockOut = true, CreatedAt = seedDate, UpdatedAt = seedDate },
                 new DocumentTypeDocumentStatusMapping { Id = new Guid("5e0d5a7a-0003-4000-8000-000000000005"), DocumentTypeId = gt, DocumentStatusId = finished, MovesStockOut = true, MovesStockIn = true, CreatedAt = seedDate, UpdatedAt = seedDate },
                 new DocumentTypeDocumentStatusMapping { Id = new Guid("5e0d5a7a-0003-4000-8000-000000000006"), DocumentTypeId = ms, DocumentStatusId = open, MovesOutgoing = true, CreatedAt = seedDate, UpdatedAt = seedDate },
-                new DocumentTypeDocumentStatusMapping { Id = new Guid("5e0d5a7a-0003-4000-8000-000000000007"), DocumentTypeId = ms, DocumentStatusId = finished, MovesStockOut = true, MovesStockIn = true, CreatedAt = seedDate, UpdatedAt = seedDate });
+                new DocumentTypeDocumentStatusMapping { Id = new Guid("5e0d5a7a-0003-4000-8000-000000000007"), DocumentTypeId = ms, DocumentStatusId = finished, MovesStockOut = true, MovesStockIn = true, CreatedAt = seedDate, UpdatedAt = seedDate },
+                new DocumentTypeDocumentStatusMapping { Id = new Guid("5e0d5a7a-0003-4000-8000-000000000008"), DocumentTypeId = gr, DocumentStatusId = open, MovesOutgoing = true, CreatedAt = seedDate, UpdatedAt = seedDate },
+                new DocumentTypeDocumentStatusMapping { Id = new Guid("5e0d5a7a-0003-4000-8000-000000000009"), DocumentTypeId = gr, DocumentStatusId = finished, MovesStockOut = true, CreatedAt = seedDate, UpdatedAt = seedDate });
+
+            // Inventory counts only locations whose type has stock, and the hub can only list location types.
+            modelBuilder.Entity<LocationType>().HasData(
+                new LocationType { Id = new Guid("5e0d5a7a-000a-4000-8000-000000000001"), Name = "Armazém", HasStock = true, CreatedAt = seedDate, UpdatedAt = seedDate },
+                new LocationType { Id = new Guid("5e0d5a7a-000a-4000-8000-000000000002"), Name = "Instalação", HasStock = false, CreatedAt = seedDate, UpdatedAt = seedDate });
+
+            // Egg reference data that products carry; the hub can only list it.
+            modelBuilder.Entity<EggProductionSystem>().HasData(
+                new[] { "Biológico", "Ar Livre", "Solo", "Gaiola" }.Select((name, i) => new EggProductionSystem { Id = new Guid($"5e0d5a7a-000b-4000-8000-00000000000{i + 1}"), Name = name, CreatedAt = seedDate, UpdatedAt = seedDate }));
+            modelBuilder.Entity<EggSize>().HasData(
+                new[] { "S", "M", "L", "XL" }.Select((name, i) => new EggSize { Id = new Guid($"5e0d5a7a-000c-4000-8000-00000000000{i + 1}"), Name = name, CreatedAt = seedDate, UpdatedAt = seedDate }));
+            modelBuilder.Entity<EggGrade>().HasData(
+                new[] { "A", "B" }.Select((name, i) => new EggGrade { Id = new Guid($"5e0d5a7a-000d-4000-8000-00000000000{i + 1}"), Name = name, CreatedAt = seedDate, UpdatedAt = seedDate }));
 
             modelBuilder.Entity<StockTrackingType>().HasData(
                 new StockTrackingType { Id = new Guid("5e0d5a7a-0004-4000-8000-000000000001"), Code = "lot", CreatedAt = seedDate, UpdatedAt = seedDate });

@@ -214,7 +214,7 @@ public class LocalReportFileService : IReportFileService
             }
             
             // The 'using' statement ensures the file handle is closed and disposed
-            using var _ = File.Create(filePath);
+            using var _ = new FileStream(filePath, FileMode.OpenOrCreate);
         }
         catch (Exception ex)
         {

@@ -222,6 +222,7 @@ namespace Shared.DB.Repositories
             });
 
             var handlingUnitIds = stockLevels
+                .Where(sl => sl.Quantity > 0)
                 .Select(sl => sl.HandlingUnit?.Id)
                 .Distinct()
                 .ToList();
@@ -262,7 +263,7 @@ namespace Shared.DB.Repositories
                 Location = dla.OriginLocation!,
                 Document = dla.Document
             })
-            .Union(
+            .Concat(
                 allocations.Select(dla => new StockMovement
                 {
                     Date = dla.Document.Date,
