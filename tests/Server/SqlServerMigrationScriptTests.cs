@@ -1,5 +1,7 @@
+using System.Text.RegularExpressions;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Metadata;
 using Microsoft.EntityFrameworkCore.Migrations;
 using Shared.Data.DbContexts;
 
@@ -19,6 +21,7 @@ namespace Tests.Server
 
 			var statements = new Dictionary<string, string?>
 			{
+				["20250408090000_InitialCreate"] = "CREATE TABLE [Terminals] (",
 				["20250409103452_AddPrinterTerminalIdFieldsToTerminal"] = "ALTER TABLE [Terminals] ADD CONSTRAINT [FK_Terminals_Terminals_LabelPrinterTerminalId] FOREIGN KEY ([LabelPrinterTerminalId]) REFERENCES [Terminals] ([Id])",
 				["20250414125947_FixCodeUniqueIndexInTerminalType"] = null,
 				["20250414170249_UpdateEggProductionSystemNames"] = "UPDATE [EggProductionSystems] SET [Name] = CASE [Name] WHEN N'Organic' THEN N'Biológico'",
@@ -35,6 +38,7 @@ namespace Tests.Server
 				["20250603141220_AddPackSpecLevel"] = "CONSTRAINT [FK_PackSpecLevels_PackSpecs_PackSpecId] FOREIGN KEY ([PackSpecId]) REFERENCES [PackSpecs] ([Id])",
 				["20250603141721_MigratePackSpecsToPackSpecLevel"] = "UPDATE [m] SET [PackSpecLevelId] = [l].[Id] FROM [PackSpecMaterials] AS [m]",
 				["20250612104256_AddPackSpecMaterialTypeToPackSpecMaterial"] = "ALTER TABLE [PackSpecMaterials] ADD [PackSpecMaterialType] int NOT NULL",
+				["20261210120000_AlignWithModel"] = "ALTER TABLE [PackagingMaterialAllocations] ADD [BaseQuantity] float NOT NULL",
 			};
 
 			foreach (var (id, statement) in statements)
@@ -43,6 +47,58 @@ namespace Tests.Server
 				if (statement != null)
 					Assert.Contains(statement, script);
 			}
+		}
+
+		// Run in order from empty, the script creates every table and column of the model, each table before any
+		// statement uses it, and inserts every seeded row with its values (or sets them in a later UPDATE).
+		[Fact]
+		public void Script_builds_the_model_from_empty_with_its_reference_rows()
+		{
+			var options = new DbContextOptionsBuilder<AppDbContext>()
+				.UseSqlServer("Server=none;Database=none", o => o.MigrationsAssembly("Migrations.SqlServer"))
+				.Options;
+			using var dbContext = new AppDbContext(options);
+			var script = dbContext.GetService<IMigrator>().GenerateScript();
+			var model = dbContext.GetService<IDesignTimeModel>().Model;
+
+			const string renameTable = @"sp_rename N'\[(\w+)\]', N'(\w+)', 'OBJECT'";
+			var tables = Regex.Matches(script, $@"CREATE TABLE \[(\w+)\]|{renameTable}").Select(m => m.Groups[1].Value + m.Groups[3].Value).ToHashSet();
+			var columns = new Dictionary<string, HashSet<string>>();
+			foreach (var statement in Regex.Split(script, @";\r?\n"))
+			{
+				var created = Regex.Match(statement, @"CREATE TABLE \[(\w+)\]").Groups[1].Value;
+				var early = Regex.Matches(statement, @"\[(\w+)\]").Select(m => m.Groups[1].Value)
+					.Where(name => tables.Contains(name) && name != created && !columns.ContainsKey(name)).ToList();
+				Assert.True(early.Count == 0, $"{string.Join(", ", early)} used before it is created: {statement}");
+
+				if (created != "")
+					columns[created] = Regex.Matches(statement, @"^\s+\[(\w+)\] ", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToHashSet();
+				var added = Regex.Match(statement, @"ALTER TABLE \[(\w+)\] ADD \[(\w+)\]");
+				if (added.Success)
+					columns.GetValueOrDefault(added.Groups[1].Value)?.Add(added.Groups[2].Value);
+				var renamed = Regex.Match(statement, renameTable);
+				if (renamed.Success)
+					columns[renamed.Groups[2].Value] = columns[renamed.Groups[1].Value];
+			}
+			foreach (var table in model.GetRelationalModel().Tables)
+				foreach (var column in table.Columns)
+					Assert.True(columns.GetValueOrDefault(table.Name)?.Contains(column.Name) == true, $"{table.Name}.{column.Name} is never created");
+
+			foreach (var entityType in model.GetEntityTypes())
+				foreach (var seed in entityType.GetSeedData())
+				{
+					var table = entityType.GetTableName();
+					var id = entityType.FindProperty("Id")!.GetRelationalTypeMapping().GenerateSqlLiteral(seed["Id"]);
+					var row = Regex.Match(script, $@"INSERT INTO \[{table}\] [^;]*?\({Regex.Escape(id)}, [^\n]*").Value;
+					Assert.True(row != "", $"{table} row {id} is never inserted");
+					var updates = Regex.Matches(script, $@"UPDATE \[{table}\] [^;]*").Select(m => m.Value)
+						.Where(update => update.Contains(id) || !update.Contains("WHERE [Id]")).ToList();
+					foreach (var property in entityType.GetProperties().Where(p => seed.TryGetValue(p.Name, out var value) && value != null))
+					{
+						var literal = property.GetRelationalTypeMapping().GenerateSqlLiteral(seed[property.Name]);
+						Assert.True(row.Contains(literal) || updates.Any(update => update.Contains(literal)), $"{table} row {id}: {property.Name} is not {literal}");
+					}
+				}
 		}
 	}
 }
