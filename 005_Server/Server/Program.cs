@@ -54,6 +54,8 @@ app.UseStaticFiles();
 
 app.MapHub<ApiHub>("/apiHub");
 app.MapFallbackToFile("scan-terminal/{*path:nonfile}", "scan-terminal/index.html");
+// A document page ends in its barcode (RM.T1000003), which looks like a file name: it is a page all the same.
+app.MapFallbackToFile("scan-terminal/Documents/{*path}", "scan-terminal/index.html");
 
 app.Run();
 

@@ -117,5 +117,33 @@ namespace Tests.ScanTerminal
 			var model = Assert.IsType<DummyQualityControlModel>((await qualityControl.Result.WaitAsync(Wait))!.Data);
 			Assert.Equal((false, true, false), (model.Parameter1, model.Parameter2, model.Parameter3));
 		}
+
+		[Fact]
+		public async Task A_search_narrows_the_rows_of_the_search_dialogs()
+		{
+			await using var client = await TestClient.StartAsync(Port);
+			var data = await ScanTerminalData.CreateAsync(client, _server);
+			var otherSupplier = await client.Get<ISupplierService>().AddAsync(new Supplier { Code = "G" + data.Tag, Name = "Granja " + data.Tag, Active = true });
+			var customer = await client.ApiClient.Hub.Customer_AddAsync(new Customer { Code = "C" + data.Tag, Name = "Mercearia " + data.Tag, Active = true });
+			var otherCustomer = await client.ApiClient.Hub.Customer_AddAsync(new Customer { Code = "D" + data.Tag, Name = "Padaria " + data.Tag, Active = true });
+			await using var app = await ScanTerminalApp.StartAsync(Port, data.Terminal.Id);
+			var layout = app.Render<Home>();
+			layout.WaitForAssertion(() => Assert.Contains("Operações Disponíveis", layout.Markup), Wait);
+			var dialogs = app.Get<IDialogService>();
+
+			async Task SearchAsync<TDialog>(string search, string kept, string dropped) where TDialog : IComponent
+			{
+				var dialog = await layout.InvokeAsync(() => dialogs.ShowAsync<TDialog>());
+				WaitForText(layout, dropped);
+				layout.WaitForAssertion(() => layout.Find(".mud-dialog input").Change(search), Wait);
+				layout.WaitForAssertion(() => Assert.DoesNotContain(dropped, layout.Markup), Wait);
+				Assert.Contains(kept, layout.Markup);
+				await layout.InvokeAsync(() => dialog.Close());
+			}
+
+			await SearchAsync<ProductSearchDialog>("Ovos L " + data.Tag, data.LargeEggs.Name!, data.Eggs.Name!);
+			await SearchAsync<SupplierSearchDialog>(data.Supplier.Name!, data.Supplier.Name!, otherSupplier.Name!);
+			await SearchAsync<CustomerSearchDialog>(customer.Code!, customer.Name!, otherCustomer.Name!);
+		}
 	}
 }

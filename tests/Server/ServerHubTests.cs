@@ -120,6 +120,17 @@ namespace Tests.Server
 			Assert.True(await hub.InvokeAsync<bool>("ReportFile_DeleteAsync", added));
 			Assert.False(File.Exists(path));
 		}
+
+		[Fact]
+		public async Task A_link_to_a_document_page_gets_the_scan_terminal_while_a_missing_file_stays_missing()
+		{
+			using var http = new HttpClient();
+
+			var page = await http.GetAsync($"{_server.Url}/scan-terminal/Documents/RM/RM.T1000003");
+			Assert.Equal(HttpStatusCode.OK, page.StatusCode);
+			Assert.Contains("<base href=\"/scan-terminal/\" />", await page.Content.ReadAsStringAsync());
+			Assert.Equal(HttpStatusCode.NotFound, (await http.GetAsync($"{_server.Url}/scan-terminal/appsettings.json")).StatusCode);
+		}
 	}
 
 	[Collection("Server")]

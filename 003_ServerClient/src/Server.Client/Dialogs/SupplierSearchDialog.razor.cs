@@ -50,6 +50,7 @@ public class SupplierSearchDialog : ComponentBase
                 toolbar.AddComponentParameter(24, "AdornmentIcon", SearchIcon);
                 toolbar.AddComponentParameter(25, "IconSize", Size.Medium);
                 toolbar.AddComponentParameter(26, "Class", "mt-0");
+                toolbar.AddComponentParameter(27, "ValueChanged", EventCallback.Factory.Create<string>(this, OnSearch));
                 toolbar.CloseComponent();
             }));
             content.AddAttribute(27, "HeaderContent", new RenderFragment(header =>
@@ -141,20 +142,25 @@ public class SupplierSearchDialog : ComponentBase
     
     private async Task<TableData<Supplier>> ServerReload(TableState state, CancellationToken token)
     {
-        List<Supplier> data = await SupplierService.GetAllAsync();
-        int totalItems = data.Count();
+        var data = await SupplierService.GetPaginatedAsync(state.Page + 1, state.PageSize, searchString);
+        int totalItems = data.TotalItems;
 
         
-        Supplier[] pagedData = data
-            .Skip(state.Page * state.PageSize)
-            .Take(state.PageSize)
-            .ToArray();
+        Supplier[] pagedData = data.Items.ToArray();
 
         return new TableData<Supplier>()
         {
             TotalItems = totalItems,
             Items = pagedData
         };
+    }
+
+    private string searchString;
+
+    private Task OnSearch(string text)
+    {
+        searchString = text;
+        return table.ReloadServerData();
     }
 
     private void RowClickEvent(TableRowClickEventArgs<Product> tableRowClickEventArgs)

@@ -14,14 +14,20 @@ public partial class CustomerSearchDialog
     public List<Customer> customers { get; set; } = new List<Customer>();
     public Customer? selectedCustomer { get; set; }
     MudTable<Customer> table;
+    string searchString;
     private async Task<TableData<Customer>> ServerReload(TableState state, CancellationToken token)
     {
-        List<Customer> all;
-        all = await CustomerService.GetAllAsync();
-        var page = all.Skip(state.Page * state.PageSize).Take(state.PageSize).ToArray();
-        int totalItems = all.Count();
+        var all = await CustomerService.GetPaginatedAsync(state.Page + 1, state.PageSize, searchString);
+        var page = all.Items.ToArray();
+        int totalItems = all.TotalItems;
 
         return new TableData<Customer>() { TotalItems = totalItems, Items = page };
+    }
+
+    private Task OnSearch(string text)
+    {
+        searchString = text;
+        return table.ReloadServerData();
     }
 
     private string SelectedRowClassFunc(Customer element, int rowNumber)

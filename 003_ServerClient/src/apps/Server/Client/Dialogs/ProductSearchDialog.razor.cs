@@ -22,6 +22,10 @@ namespace Server.Client.Dialogs
 
         private List<Product> products { get; set; } = new();
 
+        private MudTable<Product> table;
+
+        private string searchString;
+
         [Parameter]
         public ProductFilter ProductFilter { get; set; }
 
@@ -77,6 +81,7 @@ namespace Server.Client.Dialogs
                 toolbar.AddComponentParameter(3, "AdornmentIcon", SearchIcon);
                 toolbar.AddComponentParameter(4, "IconSize", Size.Medium);
                 toolbar.AddComponentParameter(5, "Class", "mt-0");
+                toolbar.AddComponentParameter(6, "ValueChanged", EventCallback.Factory.Create<string>(this, OnSearch));
                 toolbar.CloseComponent();
             }));
             builder.AddComponentParameter(12, "HeaderContent", (RenderFragment)(header =>
@@ -120,6 +125,7 @@ namespace Server.Client.Dialogs
                 pager.AddComponentParameter(2, "InfoFormat", "{first_item}-{last_item} de {all_items}");
                 pager.CloseComponent();
             }));
+            builder.AddComponentReferenceCapture(17, value => table = (MudTable<Product>)value);
             builder.CloseComponent();
         }
 
@@ -136,16 +142,19 @@ namespace Server.Client.Dialogs
 
         private async Task<TableData<Product>> ServerReload(TableState state, CancellationToken token)
         {            
-            var productsCall = (await ProductService.GetAllAsync(ProductFilter));
-            var totalItems = productsCall.Count();
-            var toDisplayProducts = productsCall
-                .Skip(state.Page * state.PageSize)
-                .Take(state.PageSize)
-                .ToArray();
+            var productsCall = (await ProductService.GetPaginatedAsync(state.Page + 1, state.PageSize, searchString, ProductFilter));
+            var totalItems = productsCall.TotalItems;
+            var toDisplayProducts = productsCall.Items.ToArray();
             return new TableData<Product>() { TotalItems = totalItems, Items = toDisplayProducts };
         }
 
 
+
+        private Task OnSearch(string text)
+        {
+            searchString = text;
+            return table.ReloadServerData();
+        }
 
         private void RowClickEvent(TableRowClickEventArgs<Product> tableRowClickEventArgs)
         {
