@@ -27,14 +27,26 @@ namespace Tests.ScanTerminal
 
 		private int Port => new Uri(_server.Url).Port;
 
+		// The header dialog: the warehouse the goods go to, confirmed.
+		private static async Task ConfirmDestinationAsync(IRenderedComponent<MainLayout> layout, Location destination)
+		{
+			var header = layout.WaitForComponent<DocumentHeaderDialog>(Wait);
+			Location? warehouse = null;
+			layout.WaitForAssertion(() => warehouse = header.Instance.DestinationLocations.Values.SelectMany(l => l).Single(l => l.Id == destination.Id), Wait);
+			await ChooseAsync(layout.FindComponent<MudSelect<Location>>(), warehouse);
+			ClickButton(layout, "Confirmar");
+			layout.WaitForAssertion(() => Assert.Empty(layout.FindComponents<DocumentHeaderDialog>()), Wait);
+		}
+
 		[Fact]
-		public async Task A_receipt_is_made_from_the_supplier_header_gs1_and_supplier_reference_scans_then_saved_finished_and_its_labels_printed()
+		public async Task A_receipt_is_made_from_the_supplier_header_gs1_and_supplier_reference_scans_then_saved_finished_and_its_labels_printed_in_the_terminals_copies()
 		{
 			await using var client = await TestClient.StartAsync(Port);
 			var data = await ScanTerminalData.CreateAsync(client, _server);
 			var printer = await data.AddPrinterTerminalAsync(client);
 			data.Terminal.LabelPrinterTerminalId = printer.Id;
 			data.Terminal.LabelPrinter = "Zebra";
+			data.Terminal.LabelNumCopies = 2;
 			data.Terminal.LabelReport = (await client.Get<IReportFileService>().AddAsync(new ReportFile { ReportTypeId = ReportType.PalletLabels, Name = "Etiqueta" + data.Tag })).Id;
 			await client.Get<ITerminalService>().UpdateAsync(data.Terminal);
 			await using var app = await ScanTerminalApp.StartAsync(Port, data.Terminal.Id);
@@ -54,12 +66,7 @@ namespace Tests.ScanTerminal
 			layout.WaitForAssertion(() => layout.FindAll("tr").First(row => row.TextContent.Contains(data.Supplier.Name!)).Click(), Wait);
 			ClickButton(layout, "Confirmar");
 			WaitForText(layout, data.Supplier.Name!);
-			var header = layout.FindComponent<DocumentHeaderDialog>();
-			Location? warehouse = null;
-			layout.WaitForAssertion(() => warehouse = header.Instance.DestinationLocations.Values.SelectMany(l => l).Single(l => l.Id == data.WarehouseA.Id), Wait);
-			await ChooseAsync(layout.FindComponent<MudSelect<Location>>(), warehouse);
-			ClickButton(layout, "Confirmar");
-			layout.WaitForAssertion(() => Assert.Empty(layout.FindComponents<DocumentHeaderDialog>()), Wait);
+			await ConfirmDestinationAsync(layout, data.WarehouseA);
 
 			// A GS1 code: the product of that GTIN, 12 of lot LOT1.
 			await Scan(layout, "02" + ScanTerminalData.Gtin + "3712\u001d10LOT1");
@@ -107,12 +114,16 @@ namespace Tests.ScanTerminal
 			ClickButton(layout, "OK");
 			var finished = await client.Get<IDocumentService>().FindByIdAsync(saved.Id!.Value, ["DocumentStatus"]);
 			Assert.Equal("finished", finished!.DocumentStatus!.Code);
-			Assert.Contains($"Barcode = {saved.Barcode}", Assert.Single(office.Prints("Zebra")));
+			var labels = Assert.Single(office.Prints("Zebra"));
+			Assert.Contains($"Barcode = {saved.Barcode}", labels);
+			Assert.Contains("Copies: 2", labels);
 			layout.WaitForAssertion(() => Assert.EndsWith("/scan-terminal/Documents/RM", app.Get<NavigationManager>().Uri), Wait);
 		}
 
-		[Fact]
-		public async Task A_transport_guide_is_saved_in_transit_and_its_document_printed()
+		[Theory]
+		[InlineData(3, 3)]
+		[InlineData(0, 1)]
+		public async Task A_transport_guide_is_saved_in_transit_and_its_document_printed_in_the_terminals_copies(int copies, int printed)
 		{
 			await using var client = await TestClient.StartAsync(Port);
 			var data = await ScanTerminalData.CreateAsync(client, _server);
@@ -120,6 +131,7 @@ namespace Tests.ScanTerminal
 			var printer = await data.AddPrinterTerminalAsync(client);
 			data.Terminal.DocumentPrinterTerminalId = printer.Id;
 			data.Terminal.DocumentPrinter = "HP";
+			data.Terminal.DocumentNumCopies = copies;
 			data.Terminal.DocumentReport = (await client.Get<IReportFileService>().AddAsync(new ReportFile { ReportTypeId = ReportType.Documents, Name = "Guia" + data.Tag })).Id;
 			await client.Get<ITerminalService>().UpdateAsync(data.Terminal);
 			await using var app = await ScanTerminalApp.StartAsync(Port, data.Terminal.Id);
@@ -133,7 +145,9 @@ namespace Tests.ScanTerminal
 			ClickButton(layout, "OK");
 
 			Assert.Equal("in_transit", (await client.Get<IDocumentService>().FindByIdAsync(guide.Id!.Value, ["DocumentStatus"]))!.DocumentStatus!.Code);
-			Assert.Contains($"Barcode = {guide.Barcode}", Assert.Single(office.Prints("HP")));
+			var print = Assert.Single(office.Prints("HP"));
+			Assert.Contains($"Barcode = {guide.Barcode}", print);
+			Assert.Contains($"Copies: {printed}", print);
 			layout.WaitForAssertion(() => Assert.EndsWith("/scan-terminal/Documents/GT", app.Get<NavigationManager>().Uri), Wait);
 		}
 
@@ -177,6 +191,88 @@ namespace Tests.ScanTerminal
 			WaitForText(layout, pallets[1]);
 			var line = Assert.Single(layout.FindComponents<DocumentLineComponent>()).Instance.DocumentLine;
 			Assert.Equal((data.Eggs.Id, 360.0, 2), (line.Product!.Id, line.Quantity, line.DocumentLineAllocations.Count));
+		}
+
+		[Fact]
+		public async Task The_loader_stays_under_the_header_dialog_so_its_fields_can_be_reached()
+		{
+			await using var client = await TestClient.StartAsync(Port);
+			var data = await ScanTerminalData.CreateAsync(client, _server);
+			await using var app = await ScanTerminalApp.StartAsync(Port, data.Terminal.Id);
+
+			// The loader is on while the header dialog waits: it lies under the dialog, so a tap reaches the dialog's fields.
+			var layout = app.Render<DocumentPage>(("DocTypeCode", "RM"));
+			layout.WaitForComponent<DocumentHeaderDialog>(Wait);
+			var loader = layout.FindComponents<MudOverlay>().Single(o => o.FindAll(".mud-progress-circular").Count > 0);
+			Assert.True(loader.Instance.ZIndex < (layout.FindComponent<MudThemeProvider>().Instance.Theme ?? new MudTheme()).ZIndex.Dialog);
+		}
+
+		[Fact]
+		public async Task A_page_or_barcode_dialog_that_was_left_no_longer_acts_on_scans()
+		{
+			await using var client = await TestClient.StartAsync(Port);
+			var data = await ScanTerminalData.CreateAsync(client, _server);
+			var guide = await data.SaveDocumentAsync(client, "GT", "in_transit", data.WarehouseA, data.OtherSiteWarehouse);
+			var receipt = await data.SaveDocumentAsync(client, "RM", "open", null, data.WarehouseA);
+			await using var app = await ScanTerminalApp.StartAsync(Port, data.Terminal.Id);
+
+			// The transport's barcode dialog opened and cancelled; the receipt's page left with a line selected, then shown again.
+			var layout = app.Render<Transport>();
+			layout.WaitForAssertion(() => layout.FindAll("a").First(a => a.QuerySelector(".fa-barcode") != null).Click(), Wait);
+			ClickButton(layout, "Cancelar");
+			layout.WaitForAssertion(() => Assert.Empty(layout.FindComponents<DocumentBarcodeDialog>()), Wait);
+			for (var i = 0; i < 2; i++)
+			{
+				layout = app.Render<DocumentPage>(("DocTypeCode", "RM"), ("Barcode", receipt.Barcode!));
+				WaitForText(layout, data.Eggs.Name!);
+				await Scan(layout, data.SupplierReference);
+				WaitForText(layout, data.LargeEggs.Name!);
+			}
+
+			// The guide's barcode read as a lot: only the page shown asks its quantity, and the transport is not finished.
+			await Scan(layout, guide.Barcode!);
+			ClickButton(layout, "Confirmar");
+			layout.WaitForAssertion(() => Assert.Equal(2, layout.FindComponents<DocumentLineComponent>().Last().Instance.DocumentLine.Quantity), Wait);
+			Assert.Empty(layout.FindComponents<QuantityDialog>());
+			Assert.Equal("in_transit", (await client.Get<IDocumentService>().FindByIdAsync(guide.Id!.Value, ["DocumentStatus"]))!.DocumentStatus!.Code);
+		}
+
+		[Fact]
+		public async Task A_receipt_from_a_supplier_request_is_saved_with_a_producer_code_of_that_supplier()
+		{
+			await using var client = await TestClient.StartAsync(Port);
+			var data = await ScanTerminalData.CreateAsync(client, _server);
+			var request = await client.Get<IDocumentService>().SaveDocumentAsync(new Document
+			{
+				DocumentType = data.Types["RF"], DocumentStatus = data.Statuses["open"], Series = data.Series, Date = DateTime.Today, Supplier = data.Supplier,
+				DocumentLines = [new DocumentLine { Product = data.Eggs, UOM = data.Unit, Quantity = 12 }]
+			});
+			await using var app = await ScanTerminalApp.StartAsync(Port, data.Terminal.Id);
+
+			var layout = app.Render<DocumentPage>(("DocTypeCode", "RM"), ("fromRF", true));
+			layout.WaitForAssertion(() => layout.FindAll("tr").First(row => row.TextContent.Contains(request.Barcode!)).Click(), Wait);
+			ClickButton(layout, "Confirmar");
+			await ConfirmDestinationAsync(layout, data.WarehouseA);
+
+			// The ordered eggs arrive: all 12, of one lot, laid today by a producer picked from the supplier's.
+			layout.WaitForAssertion(() => layout.FindAll(".mud-card").First(card => card.TextContent.Contains(data.Eggs.Name!)).QuerySelector(".fa-plus")!.Click(), Wait);
+			layout.WaitForComponent<DocumentLineAllocationDetailDialog>(Wait);
+			ClickButton(layout, "12");
+			layout.WaitForAssertion(() => layout.FindAll(".mud-dialog .mud-grid-item").Last(item => item.TextContent.Contains("Código Lote")).QuerySelector("input")!.Change("LOT3"), Wait);
+			var datePicker = layout.FindComponent<MudDatePicker>();
+			await datePicker.InvokeAsync(() => datePicker.Instance.DateChanged.InvokeAsync(DateTime.Today));
+			string? producer = null;
+			layout.WaitForAssertion(() => producer = Assert.Single(layout.FindComponents<MudSelectItem<string>>()).Instance.Value, Wait);
+			await ChooseAsync(layout.FindComponent<MudSelect<string>>(), producer);
+			ClickButton(layout, "Confirmar");
+			layout.WaitForAssertion(() => Assert.Single(layout.FindComponents<DocumentLineComponent>().Last().Instance.DocumentLine.DocumentLineAllocations), Wait);
+			ClickButton(layout, "Gravar");
+			WaitForText(layout, "Documento Atualizado!");
+
+			var saved = Assert.Single(await client.Get<IDocumentService>().GetAllOfType(data.Types["RM"].Id!.Value, ["DocumentLines", "DocumentLines.DocumentLineAllocations", "DocumentLines.DocumentLineAllocations.Lot"]), d => d.SeriesId == data.Series.Id);
+			var kept = Assert.Single(saved.DocumentLines!.SelectMany(l => l.DocumentLineAllocations!)).Lot!;
+			Assert.Equal((data.Supplier.Id, "LOT3", data.ProducerCode), (saved.SupplierId, kept.Code, kept.EggProducerCode));
+			Assert.Contains($"{data.Types["RM"].Description} {saved.Barcode}", layout.Markup);
 		}
 	}
 }

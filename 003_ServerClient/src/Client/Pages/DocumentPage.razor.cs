@@ -25,7 +25,7 @@ namespace Server.Client.Pages
 {
     [Route("/Documents/{DocTypeCode}/new")]
     [Route("/Documents/{DocTypeCode}/{Barcode}")]
-    public partial class DocumentPage : ComponentBase
+    public partial class DocumentPage : ComponentBase, IDisposable
     {
         [Inject]
         LayoutService layoutService { get; set; } = default!;
@@ -151,7 +151,7 @@ namespace Server.Client.Pages
             {
                 if (documentModel.Id.HasValue)
                 {
-                    return DocumentType?.Description + " " + Barcode;
+                    return DocumentType?.Description + " " + documentModel.Barcode;
                 }
                 else
                 {
@@ -450,10 +450,7 @@ namespace Server.Client.Pages
 
 
 
-            layoutService.OnTextInputAction += async (string text) =>
-            {
-                await ProcessBarcode(text);
-            };
+            layoutService.OnTextInputAction += HandleTextInput;
 
 
 
@@ -500,6 +497,7 @@ namespace Server.Client.Pages
             }
 
             documentModel.DocumentLines.RemoveAt(index);
+            selectedLine = null;
         }
 
         protected async Task PrepareNewDocumentFromRF()
@@ -527,6 +525,8 @@ namespace Server.Client.Pages
 
             string[] includes = {
                 nameof(DocumentModel.Supplier),
+                $"{nameof(DocumentModel.Supplier)}.SupplierProductTypes",
+                $"{nameof(DocumentModel.Supplier)}.SupplierLayingHouses",
                 $"{nameof(DocumentModel.DocumentLines)}.{nameof(DocumentLine.Product)}",
                 $"{nameof(DocumentModel.DocumentLines)}.{nameof(DocumentLine.Product)}.{nameof(Shared.Data.Entities.Product.ProductType)}",
                 $"{nameof(DocumentModel.DocumentLines)}.{nameof(DocumentLine.Product)}.{nameof(Shared.Data.Entities.Product.StockTrackingType)}",
@@ -552,7 +552,7 @@ namespace Server.Client.Pages
                 Series = CurrentTerminal.Series,
                 DocumentStatus = openDocumentStatus,
                 Barcode = Barcode,
-                Supplier = resultDocument.Supplier
+                Supplier = originDocument.Supplier
             });
 
             newDocuemntModel.DocumentLines.Add(new DocumentLineModel
@@ -733,6 +733,17 @@ namespace Server.Client.Pages
             if (selectedLine == documentLine) return;
             selectedLine = documentLine;
             StateHasChanged();
+        }
+
+        private async void HandleTextInput(string text)
+        {
+            await ProcessBarcode(text);
+            StateHasChanged();
+        }
+
+        public void Dispose()
+        {
+            layoutService.OnTextInputAction -= HandleTextInput;
         }
 
         private async Task HandleBarcodeKeyDown(KeyboardEventArgs e)
@@ -1320,7 +1331,8 @@ namespace Server.Client.Pages
                             bool output = await apiClient.Hub.Terminal_PrintLabelsAsync(CurrentTerminal.LabelPrinterTerminalId.Value,
                                 savedDocument.Id.Value,
                                     CurrentTerminal.LabelPrinter,
-                                    CurrentTerminal.LabelReport);
+                                    CurrentTerminal.LabelReport,
+                                    Math.Max(1, CurrentTerminal.LabelNumCopies));
                             if (!output)
                             {
                                 Snackbar.Add("Ocorreu um erro ao imprimir as etiquetas", Severity.Error, c => c.SnackbarVariant = Variant.Filled);
@@ -1373,7 +1385,8 @@ namespace Server.Client.Pages
                             CurrentTerminal.DocumentPrinterTerminalId.Value,
                             savedDocument.Id.Value,
                                 CurrentTerminal.DocumentPrinter,
-                                CurrentTerminal.DocumentReport);
+                                CurrentTerminal.DocumentReport,
+                                Math.Max(1, CurrentTerminal.DocumentNumCopies));
                         if (!output)
                         {
                             Snackbar.Add("Ocorreu um erro ao imprimir o documento", Severity.Error, c => c.SnackbarVariant = Variant.Filled);

@@ -7,7 +7,7 @@ using Shared.Interfaces;
 
 namespace Server.Client.Dialogs;
 
-public partial class DocumentBarcodeDialog
+public partial class DocumentBarcodeDialog : IDisposable
 {
     [CascadingParameter] IMudDialogInstance MudDialog { get; set; }
 
@@ -22,11 +22,12 @@ public partial class DocumentBarcodeDialog
 
     protected override async Task OnInitializedAsync()
     {
-        layoutService.OnTextInputAction += async (text) =>
-        {
-            await ParseText(text);
-        };
+        layoutService.OnTextInputAction += HandleTextInput;
     }
+
+    private async void HandleTextInput(string text) => await ParseText(text);
+
+    public void Dispose() => layoutService.OnTextInputAction -= HandleTextInput;
 
     private async Task ParseText(string text)
     {
