@@ -23,7 +23,7 @@ namespace Tests.Server
 			{
 				["20250408090000_InitialCreate"] = "CREATE TABLE [Terminals] (",
 				["20250409103452_AddPrinterTerminalIdFieldsToTerminal"] = "ALTER TABLE [Terminals] ADD CONSTRAINT [FK_Terminals_Terminals_LabelPrinterTerminalId] FOREIGN KEY ([LabelPrinterTerminalId]) REFERENCES [Terminals] ([Id])",
-				["20250414125947_FixCodeUniqueIndexInTerminalType"] = null,
+				["20250414125947_FixCodeUniqueIndexInTerminalType"] = "CREATE UNIQUE INDEX [ux_code] ON [tran_type] ([code])",
 				["20250414170249_UpdateEggProductionSystemNames"] = "UPDATE [EggProductionSystems] SET [Name] = CASE [Name] WHEN N'Organic' THEN N'Biológico'",
 				["20250417124703_CreateSupplierLayingHouse"] = "CONSTRAINT [FK_SupplierLayingHouses_Suppliers_SupplierId] FOREIGN KEY ([SupplierId]) REFERENCES [Suppliers] ([Id])",
 				["20250421140902_AddReceivesEggsToLocation"] = "ALTER TABLE [Locations] ADD [ReceivesEggs] bit NOT NULL",
@@ -34,7 +34,7 @@ namespace Tests.Server
 				["20250506111018_UpdateProductsStockTrackingType"] = "UPDATE [Products] SET [StockTrackingTypeId] = (SELECT TOP 1 [Id] FROM [StockTrackingTypes] WHERE [Code] = N'lot')",
 				["20250526110712_AddAffectsStockToDocumentType"] = "ALTER TABLE [DocumentTypes] ADD [AffectsStock] bit NOT NULL",
 				["20250527091342_MakePackingMaterialTransportTerminalScreenInactive"] = "UPDATE [TerminalScreens] SET [IsDeleted] = CAST(1 AS bit)",
-				["20250530040018_UpdatePackagingMaterialAllocationStockMovementType"] = null,
+				["20250530040018_UpdatePackagingMaterialAllocationStockMovementType"] = "INSERT INTO [StockMovementTypes] ([Id], [Code], [DefaultSign], [DisplayOrder], [Name])",
 				["20250603141220_AddPackSpecLevel"] = "CONSTRAINT [FK_PackSpecLevels_PackSpecs_PackSpecId] FOREIGN KEY ([PackSpecId]) REFERENCES [PackSpecs] ([Id])",
 				["20250603141721_MigratePackSpecsToPackSpecLevel"] = "UPDATE [m] SET [PackSpecLevelId] = [l].[Id] FROM [PackSpecMaterials] AS [m]",
 				["20250612104256_AddPackSpecMaterialTypeToPackSpecMaterial"] = "ALTER TABLE [PackSpecMaterials] ADD [PackSpecMaterialType] int NOT NULL",
@@ -50,7 +50,9 @@ namespace Tests.Server
 		}
 
 		// Run in order from empty, the script creates every table and column of the model, each table before any
-		// statement uses it, and inserts every seeded row with its values (or sets them in a later UPDATE).
+		// statement uses it and each description before it is dropped, ends with no other table, and inserts every
+		// seeded row with its values (or sets them in a later UPDATE). Names compare as on a server with the usual
+		// case-insensitive collation.
 		[Fact]
 		public void Script_builds_the_model_from_empty_with_its_reference_rows()
 		{
@@ -62,14 +64,24 @@ namespace Tests.Server
 			var model = dbContext.GetService<IDesignTimeModel>().Model;
 
 			const string renameTable = @"sp_rename N'\[(\w+)\]', N'(\w+)', 'OBJECT'";
-			var tables = Regex.Matches(script, $@"CREATE TABLE \[(\w+)\]|{renameTable}").Select(m => m.Groups[1].Value + m.Groups[3].Value).ToHashSet();
-			var columns = new Dictionary<string, HashSet<string>>();
+			var tables = Regex.Matches(script, $@"CREATE TABLE \[(\w+)\]|{renameTable}").Select(m => m.Groups[1].Value + m.Groups[3].Value).ToHashSet(StringComparer.OrdinalIgnoreCase);
+			var columns = new Dictionary<string, HashSet<string>>(StringComparer.OrdinalIgnoreCase);
+			var descriptions = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 			foreach (var statement in Regex.Split(script, @";\r?\n"))
 			{
 				var created = Regex.Match(statement, @"CREATE TABLE \[(\w+)\]").Groups[1].Value;
-				var early = Regex.Matches(statement, @"\[(\w+)\]").Select(m => m.Groups[1].Value)
-					.Where(name => tables.Contains(name) && name != created && !columns.ContainsKey(name)).ToList();
+				var aliases = Regex.Matches(statement, @" AS \[(\w+)\]").Select(m => m.Groups[1].Value);
+				var targets = Regex.Matches(statement, @"(?:ALTER TABLE|INSERT INTO|UPDATE|DELETE FROM|DROP TABLE| ON) \[(\w+)\](?!\.)|'TABLE', N'(\w+)'")
+					.Select(m => m.Groups[1].Value + m.Groups[2].Value).Except(aliases);
+				var early = Regex.Matches(statement, @"\[(\w+)\]").Select(m => m.Groups[1].Value).Where(tables.Contains).Union(targets)
+					.Where(name => !name.Equals(created, StringComparison.OrdinalIgnoreCase) && !columns.ContainsKey(name)).ToList();
 				Assert.True(early.Count == 0, $"{string.Join(", ", early)} used before it is created: {statement}");
+				// A description can only be added where there is none, and dropped where there is one.
+				foreach (Match description in Regex.Matches(statement, @"sp_(add|drop)extendedproperty 'MS_Description', (?:@\w+, )?'SCHEMA', @\w+, 'TABLE', N'(\w+)'(?:, 'COLUMN', N'(\w+)')?"))
+				{
+					var key = $"{description.Groups[2].Value}.{description.Groups[3].Value}";
+					Assert.True(description.Groups[1].Value == "add" ? descriptions.Add(key) : descriptions.Remove(key), $"{key} description: {statement}");
+				}
 
 				if (created != "")
 					columns[created] = Regex.Matches(statement, @"^\s+\[(\w+)\] ", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToHashSet();
@@ -78,8 +90,12 @@ namespace Tests.Server
 					columns.GetValueOrDefault(added.Groups[1].Value)?.Add(added.Groups[2].Value);
 				var renamed = Regex.Match(statement, renameTable);
 				if (renamed.Success)
-					columns[renamed.Groups[2].Value] = columns[renamed.Groups[1].Value];
+					columns[renamed.Groups[2].Value] = columns.Remove(renamed.Groups[1].Value, out var renamedColumns) ? renamedColumns : [];
+				var dropped = Regex.Match(statement, @"DROP TABLE \[(\w+)\]");
+				if (dropped.Success)
+					columns.Remove(dropped.Groups[1].Value);
 			}
+			Assert.Equal(model.GetRelationalModel().Tables.Select(table => table.Name).Append("__EFMigrationsHistory").Order(), columns.Keys.Order());
 			foreach (var table in model.GetRelationalModel().Tables)
 				foreach (var column in table.Columns)
 					Assert.True(columns.GetValueOrDefault(table.Name)?.Contains(column.Name) == true, $"{table.Name}.{column.Name} is never created");

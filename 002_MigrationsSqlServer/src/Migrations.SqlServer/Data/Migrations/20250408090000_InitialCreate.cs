@@ -2276,6 +2276,94 @@ namespace Migrations.SqlServer.Data.Migrations
                 name: "IX_VersionInfos_UpdatedAt",
                 table: "VersionInfos",
                 column: "UpdatedAt");
+
+            CreateOtherProductTables(migrationBuilder);
+        }
+
+        // Tables of another product, as 20250414125947_FixCodeUniqueIndexInTerminalType and
+        // 20250530040018_UpdatePackagingMaterialAllocationStockMovementType expect to find them (each column they alter,
+        // with its old comment); AlignWithModel drops them again. Their `locations` is this model's `Locations` on a
+        // server with the usual case-insensitive collation.
+        internal static readonly string[] OtherProductTables =
+        {
+            "version", "user", "tran_type", "subscribe", "printers", "prefix_data", "platform_user", "payment_option",
+            "outlet_user", "merchant_biller", "master_policies", "master_fee", "machine_otp", "host_fee", "help_media",
+            "feature", "merchant_terminal", "file_upload", "file_info", "fees_tran_type", "fee_type", "fee_setup_temp",
+            "fee_master", "external_login", "device_token", "currency", "country", "config", "commproduct", "commclass",
+            "cms", "merchant_terminal_type", "tran_detail", "user_invite", "terminal_product", "tran_type_physical",
+            "transaction_param", "tran_info", "transaction", "transaction_param_format", "transaction_param_option",
+            "urls_role", "user_role", "voucher_code", "voucher_code_deleted", "z_activity_log", "z_authorization",
+            "z_merchant_biller", "z_outlet_biller", "z_role_action", "StockMovementTypes", "PackagingStocks"
+        };
+
+        private static void CreateOtherProductTables(MigrationBuilder migrationBuilder)
+        {
+            // The last two get their own columns below.
+            foreach (var name in OtherProductTables[..^2])
+            {
+                migrationBuilder.CreateTable(
+                    name: name,
+                    columns: table => new
+                    {
+                        Id = table.Column<int>(type: "int", nullable: true)
+                    });
+            }
+
+            migrationBuilder.AlterTable(
+                name: "merchant_terminal",
+                comment: "One one most used, stores terminal information");
+
+            migrationBuilder.AddColumn<string>(
+                name: "code",
+                table: "tran_type",
+                type: "nvarchar(50)",
+                maxLength: 50,
+                nullable: true);
+
+            migrationBuilder.AddColumn<decimal>(
+                name: "share_amt",
+                table: "tran_detail",
+                type: "decimal(10,0)",
+                precision: 10,
+                nullable: true,
+                comment: "CASH-IN,CASH-OUT commission");
+
+            migrationBuilder.AddColumn<string>(
+                name: "currency_eme",
+                table: "tran_detail",
+                type: "char(3)",
+                maxLength: 3,
+                nullable: true,
+                comment: "Should have been here instead of maka_transaction");
+
+            migrationBuilder.AddColumn<Guid>(
+                name: "tran_type_physical_id",
+                table: "transaction_param",
+                type: "uniqueidentifier",
+                nullable: true,
+                comment: "Derived from transaction type master");
+
+            migrationBuilder.CreateTable(
+                name: "StockMovementTypes",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "int", nullable: false),
+                    Code = table.Column<string>(type: "nvarchar(max)", nullable: true),
+                    DefaultSign = table.Column<short>(type: "smallint", nullable: false),
+                    DisplayOrder = table.Column<int>(type: "int", nullable: false),
+                    Name = table.Column<string>(type: "nvarchar(max)", nullable: true),
+                    CreatedBy = table.Column<string>(type: "nvarchar(max)", nullable: true),
+                    LastUpdatedBy = table.Column<string>(type: "nvarchar(max)", nullable: true)
+                });
+
+            migrationBuilder.CreateTable(
+                name: "PackagingStocks",
+                columns: table => new
+                {
+                    Id = table.Column<Guid>(type: "uniqueidentifier", nullable: false),
+                    CreatedBy = table.Column<string>(type: "nvarchar(max)", nullable: true),
+                    Date = table.Column<DateOnly>(type: "date", nullable: false)
+                });
         }
 
         /// <inheritdoc />

@@ -173,6 +173,17 @@ namespace Migrations.SqlServer.Data.Migrations
                 columns: new[] { "AffectsStock" },
                 columnTypes: new[] { "bit" },
                 values: new object[] { true });
+
+            // The other product's tables that InitialCreate made for two of its migrations are not part of this model.
+            foreach (var name in InitialCreate.OtherProductTables)
+            {
+                migrationBuilder.DropTable(
+                    name: name);
+            }
+
+            migrationBuilder.AlterTable(
+                name: "Locations",
+                oldComment: "Table to host locations including hierarchical ones via value of type related to value");
         }
 
         /// <inheritdoc />
