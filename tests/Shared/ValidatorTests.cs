@@ -119,6 +119,7 @@ namespace Tests.Shared
 				(a => a.Lot.Code = " ", "Existem detalhes de linha sem Lote atribuido"),
 				(a => a.LayDate = null, "Existem detalhes de linha sem Data Postura"),
 				(a => a.Lot.EggProducerCode = "", "Existem detalhes de linha sem Cod. Produtor"),
+				(a => { a.Product.StockTrackingType.Code = "none"; a.Lot = null; }, "Existem detalhes de linha sem Cod. Produtor"),
 				(a => { a.Product.ProductType.Code = "egg"; a.LayDate = null; a.Lot.EggProducerCode = null; }, ""));
 		}
 

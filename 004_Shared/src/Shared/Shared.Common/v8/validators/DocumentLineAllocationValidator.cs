@@ -50,7 +50,7 @@ namespace Shared.Common.Validators
 				if (documentLineAllocation.LayDate == null)
 					return ValidationResult.Fail("Existem detalhes de linha sem Data Postura");
 
-				if (string.IsNullOrWhiteSpace(documentLineAllocation.Lot.EggProducerCode))
+				if (string.IsNullOrWhiteSpace(documentLineAllocation.Lot?.EggProducerCode))
 					return ValidationResult.Fail("Existem detalhes de linha sem Cod. Produtor");
 			}
 
