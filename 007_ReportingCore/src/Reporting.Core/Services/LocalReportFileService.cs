@@ -99,6 +99,7 @@ public class LocalReportFileService : IReportFileService
             {
                 // Log or handle the error (e.g., file locked, permissions)
                 Console.WriteLine($"Error reading file '{fullPath}': {ex.Message}");
+                throw;
             }
         }
     }
@@ -159,6 +160,7 @@ public class LocalReportFileService : IReportFileService
         }
         catch (Exception)
         {
+            throw;
         }
         
         if (includeContent)
@@ -219,6 +221,7 @@ public class LocalReportFileService : IReportFileService
         catch (Exception ex)
         {
             Console.WriteLine($"Error creating file: {ex.Message}");
+            throw;
         }
     }
 
@@ -306,17 +309,17 @@ public class LocalReportFileService : IReportFileService
         }
         
         // 1. Update the LastWriteTime using the new 'LastModified' value
-        File.SetLastWriteTime(fullPath, reportFile.LastModified);
+        File.SetLastWriteTimeUtc(fullPath, reportFile.LastModified);
         
         // 2. Conditionally update the CreationTime to ensure correct order if the file is new or was just changed earlier.
         //    We check against the *new* LastModified time to see if the current CreationTime is later
         //    than the LastModified time that was just assigned.
-        if (File.GetCreationTime(fullPath) > reportFile.LastModified)
+        if (File.GetCreationTimeUtc(fullPath) > reportFile.LastModified)
         {
             // This happens if the file was just newly written (so CreationTime is "now"), 
             // but the LastModified is set to an earlier time.
             // We sync CreationTime to the new LastModified time to enforce consistency.
-            File.SetCreationTime(fullPath, reportFile.LastModified); 
+            File.SetCreationTimeUtc(fullPath, reportFile.LastModified); 
         }
         
         // Use the async Find method that doesn't include content initially
