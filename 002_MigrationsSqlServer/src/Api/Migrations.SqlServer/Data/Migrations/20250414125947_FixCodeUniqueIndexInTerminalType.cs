@@ -368,7 +368,7 @@ namespace Migrations.SqlServer.Data.Migrations
 
             migrationBuilder.AlterTable(
                 name: "tran_info",
-                comment: "Metadata or tran_info table. Joins to the controller. Sort of a log table");
+                oldComment: "Metadata or tran_info table. Joins to the controller. Sort of a log table");
 
             migrationBuilder.AlterTable(
                 name: "tran_type",
@@ -392,7 +392,128 @@ namespace Migrations.SqlServer.Data.Migrations
 
             migrationBuilder.AlterTable(
                 name: "terminal_product",
-                comment: "To be deleted");
+                oldComment: "To be deleted");
+
+            migrationBuilder.AlterTable(
+                name: "subscribe",
+                oldComment: "Bank Account howeever merchant views it");
+
+            migrationBuilder.AlterTable(
+                name: "printers",
+                oldComment: "Printers at any level. Identify what to print and via which formatter before printing");
+
+            migrationBuilder.AlterTable(
+                name: "prefix_data",
+                oldComment: "Track Prefix per Terminal Types owned per merchant");
+
+            migrationBuilder.AlterTable(
+                name: "platform_user",
+                oldComment: "Should have been column. Note the useId here");
+
+            migrationBuilder.AlterTable(
+                name: "payment_option",
+                oldComment: "How Bank Account table");
+
+            migrationBuilder.AlterTable(
+                name: "outlet_user",
+                oldComment: "User by outlet. Not sure why this was implemented at all");
+
+            migrationBuilder.AlterTable(
+                name: "merchant_terminal_type",
+                oldComment: "Terminal Type, completely dynamic as assigned to terminal and middleware");
+
+            migrationBuilder.AlterTable(
+                name: "merchant_terminal",
+                comment: "One one most used, stores terminal information",
+                oldComment: "One of most used, stores terminal information");
+
+            migrationBuilder.AlterTable(
+                name: "merchant_biller",
+                oldComment: "Banks, Card Companies, Mobile Money that merchant has account with");
+
+            migrationBuilder.AlterTable(
+                name: "master_policies",
+                oldComment: "Currently not used. Implement host setting policy before transaction occurs at all levels");
+
+            migrationBuilder.AlterTable(
+                name: "master_fee",
+                oldComment: "Commonly used for middleware, transaction type, or biller");
+
+            migrationBuilder.AlterTable(
+                name: "machine_otp",
+                oldComment: "OTPs, not sure of the PK status and why has machine_id also used as FK");
+
+            migrationBuilder.AlterTable(
+                name: "locations",
+                oldComment: "Table to host locations including hierarchical ones via value of type related to value");
+
+            migrationBuilder.AlterTable(
+                name: "host_fee",
+                oldComment: "Attach fee before trancsaction");
+
+            migrationBuilder.AlterTable(
+                name: "help_media",
+                oldComment: "Currently under merchant_id as part of policy. Can be platform, merchant, outlet, or terminal");
+
+            migrationBuilder.AlterTable(
+                name: "file_upload",
+                oldComment: "To be abandoned. Unrelated file uploads");
+
+            migrationBuilder.AlterTable(
+                name: "file_info",
+                oldComment: "File Upload information");
+
+            migrationBuilder.AlterTable(
+                name: "fees_tran_type",
+                oldComment: "Fees by transaction type");
+
+            migrationBuilder.AlterTable(
+                name: "fee_type",
+                oldComment: "Currently not used. Soon to replace constant and other FeeTypeCode base fees");
+
+            migrationBuilder.AlterTable(
+                name: "fee_setup_temp",
+                oldComment: "Not used");
+
+            migrationBuilder.AlterTable(
+                name: "fee_master",
+                oldComment: "Not used");
+
+            migrationBuilder.AlterTable(
+                name: "feature",
+                oldComment: "Should have been a column");
+
+            migrationBuilder.AlterTable(
+                name: "external_login",
+                oldComment: "Email logins, not one tied to a provider like Facebook, Google");
+
+            migrationBuilder.AlterTable(
+                name: "device_token",
+                oldComment: "Firebase token");
+
+            migrationBuilder.AlterTable(
+                name: "currency",
+                oldComment: "Currency, not used");
+
+            migrationBuilder.AlterTable(
+                name: "country",
+                oldComment: "Country, not used");
+
+            migrationBuilder.AlterTable(
+                name: "config",
+                oldComment: "Config, on top of the Env");
+
+            migrationBuilder.AlterTable(
+                name: "commproduct",
+                oldComment: "Commissions product table, currently not in use");
+
+            migrationBuilder.AlterTable(
+                name: "commclass",
+                oldComment: "Commissions class, currently not in use");
+
+            migrationBuilder.AlterTable(
+                name: "cms",
+                oldComment: "CMS contents");
 
             migrationBuilder.AlterTable(
                 name: "user_invite",
@@ -404,7 +525,7 @@ namespace Migrations.SqlServer.Data.Migrations
                 type: "char(3)",
                 maxLength: 3,
                 nullable: true,
-                comment: "Should have been here instead of maka_transaction and it is emerchantpay's number",
+                comment: "Should have been here instead of maka_transaction",
                 oldClrType: typeof(char),
                 oldType: "char(3)",
                 oldMaxLength: 3,
@@ -430,28 +551,11 @@ namespace Migrations.SqlServer.Data.Migrations
 
             migrationBuilder.AlterTable(
                 name: "tran_detail",
-                comment: "Part of transaction transaction detail, like maka payment, 3rd party code, terminal response info, currency",
-                oldComment: "Part of transaction transaction detail, like maka_payment, 3rd party code, terminal response info, currency");
+                oldComment: "Part of transaction transaction detail, like maka payment, 3rd party code, terminal response info, currency");
 
             migrationBuilder.AlterTable(
                 name: "tran_type",
-                comment: "Transaction Type master table");
-
-            migrationBuilder.AlterTable(
-                name: "transaction_param_option",
-                oldComment: "Multiple choice type parameters, including 3rd party APIs and page-to-page parameters on Hosted. Soft deleted. Table exists but service not implemented yet");
-
-            migrationBuilder.AlterTable(
-                name: "transaction_param_format",
-                oldComment: "Formatters, such as for phone numbers if we have to manipulate numbers. 3rd party APIs use this");
-
-            migrationBuilder.AlterTable(
-                name: "transaction_param",
-                oldComment: "Per transaction type parameters, including 3rd party APIs and page-to-page parameters on Hosted. Soft deleted");
-
-            migrationBuilder.AlterTable(
-                name: "transaction",
-                oldComment: "Transaction table, the main transaction table");
+                oldComment: "Transaction Type master table");
 
             migrationBuilder.AlterTable(
                 name: "tran_type_physical",
@@ -462,47 +566,11 @@ namespace Migrations.SqlServer.Data.Migrations
                 oldComment: "Default urls_role, pretty much the urls controllers openrequest now uses");
 
             migrationBuilder.AlterTable(
-                name: "user",
-                oldComment: "Renamed users");
-
-            migrationBuilder.AlterTable(
-                name: "user_invite",
-                oldComment: "Not sure if still in use for merchant or platform level. Not in Migrations.PostgreSql (which might be used by PfmUserAdmin). Table exists but service not implemented yet");
-
-            migrationBuilder.AlterTable(
                 name: "user_role",
                 oldComment: "User Role, a role can be created at platform at platform, merchant, outlet, and terminal level");
 
             migrationBuilder.AlterTable(
                 name: "users");
-
-            migrationBuilder.AlterTable(
-                name: "voucher_code",
-                oldComment: "3rd Party PIN Code related like Flores, Cash In via Add topup MOR Card");
-
-            migrationBuilder.AlterTable(
-                name: "voucher_code_deleted",
-                oldComment: "Voucher Code deleted");
-
-            migrationBuilder.AlterTable(
-                name: "z_activity_log",
-                oldComment: "Not much in use. And z_prefix is for dev prototypes. Development activity log, tracking auths");
-
-            migrationBuilder.AlterTable(
-                name: "z_authorization",
-                oldComment: "Not much in use. And z_prefix is for dev prototypes. Content filter result. To be deleted");
-
-            migrationBuilder.AlterTable(
-                name: "z_merchant_biller",
-                oldComment: "Not much in use. And z_prefix is for dev prototypes. Under development");
-
-            migrationBuilder.AlterTable(
-                name: "z_outlet_biller",
-                oldComment: "Not much in use. And z_prefix is for dev prototypes. Under development");
-
-            migrationBuilder.AlterTable(
-                name: "z_role_action",
-                oldComment: "Not much in use. And z_prefix is for dev prototypes. Under development");
 
             migrationBuilder.AlterTable(
                 name: "voucher_code",
