@@ -2296,7 +2296,7 @@ namespace Migrations.SqlServer.Data.Migrations
             "z_merchant_biller", "z_outlet_biller", "z_role_action", "StockMovementTypes", "PackagingStocks"
         };
 
-        private static void CreateOtherProductTables(MigrationBuilder migrationBuilder)
+        internal static void CreateOtherProductTables(MigrationBuilder migrationBuilder)
         {
             // The last two get their own columns below.
             foreach (var name in OtherProductTables[..^2])
@@ -2369,6 +2369,13 @@ namespace Migrations.SqlServer.Data.Migrations
         /// <inheritdoc />
         protected override void Down(MigrationBuilder migrationBuilder)
         {
+            // The other product's tables, made last in Up.
+            foreach (var name in OtherProductTables)
+            {
+                migrationBuilder.DropTable(
+                    name: name);
+            }
+
             migrationBuilder.DropTable(
                 name: "BOMLines");
 

@@ -189,6 +189,11 @@ namespace Migrations.SqlServer.Data.Migrations
         /// <inheritdoc />
         protected override void Down(MigrationBuilder migrationBuilder)
         {
+            // The other product's tables again, as InitialCreate made them and FixCodeUniqueIndexInTerminalType altered them
+            // (with the comment it gives `locations`).
+            InitialCreate.CreateOtherProductTables(migrationBuilder);
+            migrationBuilder.Operations.AddRange(new FixCodeUniqueIndexInTerminalType().UpOperations);
+
             migrationBuilder.UpdateData(
                 table: "DocumentTypes",
                 keyColumns: new[] { "Id" },
@@ -252,6 +257,9 @@ namespace Migrations.SqlServer.Data.Migrations
             migrationBuilder.DropColumn(
                 name: "UOMName",
                 table: "PackagingMaterialAllocations");
+
+            // Allocations made since have no pack spec or material, nor maybe a product, for the earlier columns.
+            migrationBuilder.Sql("DELETE FROM [PackagingMaterialAllocations];");
 
             migrationBuilder.AlterColumn<Guid>(
                 name: "ProductId",
