@@ -1,5 +1,6 @@
 using Shared.Data.Common;
 using Shared.Data.Entities;
+using Shared.Data.Filters;
 using Shared.DB.Services;
 using Shared.Interfaces;
 using Shared.Util;
@@ -66,6 +67,30 @@ namespace Tests.Data
 			await handlingUnits.SyncManyAsync([new HandlingUnit { Id = first, LabelCode = "NEW", UpdatedAt = DateTime.Now.AddMinutes(1) }]);
 			Assert.Equal("NEW", (await handlingUnits.FindByLabelCodeAsync("NEW"))!.LabelCode);
 			Assert.Null(await handlingUnits.FindByLabelCodeAsync("P1"));
+		}
+
+		[Fact]
+		public async Task PagesCountOnlyTheFilteredRowsAndFailedQueriesThrow()
+		{
+			using var data = new DataServices();
+			var md = await MasterData.CreateAsync(data);
+			var products = data.Get<IProductService>();
+			await products.AddAsync(new Product { Reference = "OVO12", UOMId = md.Unit.Id, ActivityStatusId = md.ActiveId, ProductTypeId = md.Eggs.ProductTypeId, BOMs = [new BOM { Name = "Dúzia", ActivityStatusId = md.ActiveId }] });
+			var suppliers = data.Get<ISupplierService>();
+			await suppliers.AddAsync(new Supplier { Code = "F2", Name = "Antiga", Active = false });
+			var locations = data.Get<ILocationService>();
+			await locations.AddAsync(new Location { Code = "FX", Name = "Fornecedor" });
+
+			var withBom = await products.GetPaginatedAsync(1, 10, null, new ProductFilter { HasBOM = true });
+			var withoutBom = await products.GetPaginatedAsync(1, 10, null, new ProductFilter { HasBOM = false });
+			Assert.Equal((1, "OVO12", 1, "OVO"), (withBom.TotalItems, withBom.Items.Single().Reference, withoutBom.TotalItems, withoutBom.Items.Single().Reference));
+			var active = await suppliers.GetPaginatedAsync(-1, 1, null, new SupplierFilter { Active = true });
+			Assert.Equal((1, 1, "Quinta"), (active.TotalItems, active.CurrentPage, active.Items.Single().Name));
+			var stock = await locations.GetPaginatedAsync(-1, 1, null, new LocationFilter { HasStock = true });
+			Assert.Equal((2, 2, "Armazém 2"), (stock.TotalItems, stock.CurrentPage, stock.Items.Single().Name));
+
+			await Assert.ThrowsAnyAsync<Exception>(() => products.GetPaginatedAsync(1, 10, includeProperties: ["Nothing"]));
+			await Assert.ThrowsAnyAsync<Exception>(() => suppliers.GetPaginatedAsync(1, 10, includes: ["Nothing"]));
 		}
 
 		[Fact]

@@ -7,5 +7,6 @@ namespace Shared.DB.Interfaces
     {
         Task<List<Location>> GetAllAsync(LocationFilter? filter = null, string[]? includes = null, bool includeDeleted = false);
         Task<List<Location>> GetPaginatedAsync(int pageNumber, int pageSize, string? search = null, LocationFilter? filter = null, string[]? includes = null);
+        Task<int> GetCountAsync(string? search = null, LocationFilter? filter = null);
     }
 }

@@ -11,6 +11,7 @@ namespace Shared.DB.Interfaces
         Task<Product?> FindBySupplierReferenceAsync(Guid supplierId, string reference, string[]? includes = null);
         Task<Product?> FindBySupplierGTINAsync(Guid supplierId, string gtin, string[]? includes = null);
         Task<List<Product>> GetAllAsync(ProductFilter? filter = null, string[]? includes = null);
+        Task<int> GetCountAsync(string? search = null, ProductFilter? filter = null);
         Task<List<Product>> GetPaginatedAsync(int pageNumber, int pageSize, string? search = null, ProductFilter? filter = null, string[]? includes = null);
     }
 }

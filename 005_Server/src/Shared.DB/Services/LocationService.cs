@@ -29,7 +29,7 @@ namespace Shared.DB.Services
             LocationFilter? filter = null,
             string[]? includes = null)
         {
-            int totalItemCount = await _repository.GetCountAsync(search);
+            int totalItemCount = await _locationRepository.GetCountAsync(search, filter);
 
             int totalPages = (int)Math.Ceiling((double)totalItemCount / pageSize);
             if (totalPages <= 0)

@@ -63,6 +63,11 @@ namespace Shared.DB.Repositories
             return query;
         }
 
+        public async Task<int> GetCountAsync(string? search = null, SupplierFilter? filter = null)
+        {
+            return await ApplyFilters(ApplySearch(_dbSet.AsNoTracking(), search), filter).CountAsync();
+        }
+
         public async Task<List<Supplier>> GetPaginatedAsync(
             int pageNumber,
             int pageSize,

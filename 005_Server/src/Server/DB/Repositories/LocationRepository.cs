@@ -43,6 +43,11 @@ public class DBLocationRepository : DBBaseEntityRepository<Location>, ILocationR
         return query;
     }
 
+    public async Task<int> GetCountAsync(string? search = null, LocationFilter? filter = null)
+    {
+        return await ApplyFilters(ApplySearch(_dbSet.AsNoTracking(), search), filter).CountAsync();
+    }
+
     public async Task<List<Location>> GetAllAsync(
         LocationFilter? filter = null,
         string[]? includes = null,

@@ -127,12 +127,17 @@ public class DBProductRepository : DBBaseEntityRepository<Product>, IProductRepo
             query = query.Where(p => p.UOMId == filter.UOMId);
 
         if (filter.HasBOM.HasValue)
-            query = query.Where(p => p.BOMs != null && p.BOMs.Count > 0);
+            query = query.Where(p => (p.BOMs != null && p.BOMs.Count > 0) == filter.HasBOM.Value);
 
         if (filter.ExcludedProductIds != null && filter.ExcludedProductIds.Count > 0)
             query = query.Where(p => p.Id != null && !filter.ExcludedProductIds.Contains(p.Id.Value));
 
         return query;
+    }
+
+    public async Task<int> GetCountAsync(string? search = null, ProductFilter? filter = null)
+    {
+        return await ApplyFilters(ApplySearch(_dbSet.AsNoTracking(), search), filter).CountAsync();
     }
 
     public async Task<List<Product>> GetAllAsync(

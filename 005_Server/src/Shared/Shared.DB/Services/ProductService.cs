@@ -98,7 +98,7 @@ namespace Shared.DB.Services
             string[]? includeProperties = null
         )
         {
-            int totalItemCount = await _repository.GetCountAsync(search);
+            int totalItemCount = await _productRepository.GetCountAsync(search, filter);
 
             int totalPages = (int)Math.Ceiling((double)totalItemCount / pageSize);
             if (totalPages <= 0)
@@ -132,6 +132,7 @@ namespace Shared.DB.Services
             catch (Exception e)
             {
                 Console.WriteLine(e);
+                throw;
             }
 
             return new PaginatedResult<Product>

@@ -39,7 +39,7 @@ public class SupplierService : BaseDBEntityService<Supplier>, ISupplierService
        string[] includes = null)
     {
         // Get total count from repository
-        var totalItemCount = await _repository.GetCountAsync(search);
+        var totalItemCount = await _supplierRepository.GetCountAsync(search, filter);
 
         // Calculate total pages
         var totalPages = (int)Math.Ceiling((int)totalItemCount / (double)pageSize);
@@ -63,6 +63,7 @@ public class SupplierService : BaseDBEntityService<Supplier>, ISupplierService
         catch (Exception ex)
         {
             Console.WriteLine(ex);
+            throw;
         }
         // Return the paginated result
         return new PaginatedResult<Supplier>
