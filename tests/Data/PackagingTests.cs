@@ -90,5 +90,30 @@ namespace Tests.Data
 			var updated = (await packSpecs.FindByIdAsync(added.Id!.Value, includes))!;
 			Assert.Equal((1, 12.0, 1), (updated.PackSpecLevels!.Single().LevelNumber, updated.PackSpecLevels!.Single().PackSpecMaterials!.Single().Quantity, updated.PackSpecProducts!.Count));
 		}
+
+		[Fact]
+		public async Task PackagingIsCountedInWholePackagesAndCanGoOnANewPallet()
+		{
+			using var data = new DataServices();
+			var md = await MasterData.CreateAsync(data);
+			Product box = await PackagingAsync(data, md, "CX6"), tray = await PackagingAsync(data, md, "TAB"), wrap = await PackagingAsync(data, md, "FILME");
+			PackSpecLevel Level(int number, Product product, double quantity) => new PackSpecLevel { LevelNumber = number, PackSpecMaterials = [new PackSpecMaterial { Product = product, Quantity = quantity, UOM = md.Unit }] };
+
+			// 185 eggs fill 30 boxes of 6 and part of a 31st; 31 boxes take 4 trays of 10; 1 wrap per pallet.
+			var packSpecProduct = new PackSpecProduct { TotalQuantityUOM = md.Unit, PackSpec = new PackSpec { PackSpecLevels = [Level(1, box, 6), Level(2, tray, 10), Level(3, wrap, 1)] } };
+			var materials = await data.Get<IPackagingMaterialService>().GetPackagingMaterialStockAsync(packSpecProduct, 185, md.Warehouse1.Id!.Value);
+			Assert.Equal([31.0, 4.0, 1.0], materials.Select(m => m.RequiredQuantity));
+
+			var yard = await data.Get<ILocationService>().AddAsync(new Location { Code = "FX", Name = "Fornecedor" });
+			var receipt = md.Receipt(Day, md.Finished, md.Allocation(30, md.Warehouse1, "L1"));
+			receipt.PackagingMaterialAllocations = [new PackagingMaterialAllocation
+			{
+				Product = box, UOM = md.Unit, Quantity = 10, StockMovementType = StockMovementType.IN, Lot = new Lot { Code = "CX1" }, OriginLocation = yard, DestinationLocation = md.Warehouse1, DestinationHandlingUnit = new HandlingUnit()
+			}];
+			var documents = data.Get<IDocumentService>();
+			var saved = await documents.SaveDocumentAsync(receipt);
+			var stored = (await documents.FindByIdAsync(saved.Id!.Value, ["PackagingMaterialAllocations.DestinationHandlingUnit"]))!.PackagingMaterialAllocations!.Single();
+			Assert.Equal("AW12503100002", stored.DestinationHandlingUnit!.LabelCode);
+		}
 	}
 }

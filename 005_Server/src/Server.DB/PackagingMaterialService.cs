@@ -42,7 +42,7 @@ namespace Shared.DB.Services
                     var perPackagingMaterialQuantity = material.Quantity * material.UOM.Factor;
                     var quantityInBaseUOM = quantity * packSpecProduct.TotalQuantityUOM.Factor;
 
-                    requiredQty = Math.Floor(quantityInBaseUOM / perPackagingMaterialQuantity);
+                    requiredQty = Math.Ceiling(quantityInBaseUOM / perPackagingMaterialQuantity);
                 }
                 else if (level.LevelNumber == packSpecLevels.Count())
                 {
@@ -51,7 +51,7 @@ namespace Shared.DB.Services
                 }
                 else
                 {
-                    requiredQty = previousLayerQuantity * material.Quantity;
+                    requiredQty = Math.Ceiling(previousLayerQuantity / material.Quantity);
                 }
 
                 var stockEntry = new PackagingMaterialStockModel

@@ -493,6 +493,7 @@ public class DocumentService : BaseDBEntityService<Document>, IDocumentService
         var handlingUnitsToCreate = documentLineAllocationsWithTemporaryHandlingUnit
             .Select(dla => dla.DestinationHandlingUnit!)
             .Select(hu => hu)
+            .Concat(packagingMaterialAllocationsWithTemporaryHandlingUnit.Select(pma => pma.DestinationHandlingUnit!))
             .Distinct()
             .ToList();
         foreach (var handlingUnitToCreate in handlingUnitsToCreate)
