@@ -61,13 +61,16 @@ namespace Tests.Data
 			var moved = (await inventory.GetStockLevelsAsync(new InventoryFilter { LocationId = warehouse2 })).Single();
 			Assert.Equal((20.0, pallet.Id), (moved.Quantity, moved.HandlingUnit!.Id));
 			Assert.Empty(await inventory.GetStockLevelsAsync(new InventoryFilter { LocationId = warehouse2, EndDate = Day }));
+			Assert.Equal(40.0, (await inventory.GetStockLevelsAsync(new InventoryFilter { LocationId = warehouse1, EndDate = Day.Date })).Sum(l => l.Quantity));
 			Assert.Equal([pallet.Id], (await inventory.GetHandlingUnitsInLocationAsync(warehouse2)).Select(h => h.Id));
 			Assert.Equal([levels[1].HandlingUnit!.Id], (await inventory.GetHandlingUnitsInLocationAsync(warehouse1)).Select(h => h.Id));
 			Assert.Equal(40.0, (await inventory.GetStockBalanceAsync(eggs)).OnHand);
 			Assert.Equal(40.0, (await inventory.GetCurrentStockForProductsAsync([eggs]))[eggs]);
 
 			// History: what enters a location counts positive there, what leaves it negative; identical movements each count.
+			// The receipt's origin (none) holds no stock, so it has no entries.
 			var history = await inventory.GetStockHistoryAsync(eggs);
+			Assert.All(history, m => Assert.NotNull(m.Location));
 			Assert.Equal([-20.0, 20.0, 20.0], history.Where(m => m.Location?.Id == warehouse1).Select(m => m.Quantity).Order());
 			Assert.Equal([20.0], history.Where(m => m.Location?.Id == warehouse2).Select(m => m.Quantity));
 		}

@@ -36,7 +36,7 @@ namespace Shared.DB.Repositories
             // Date
             if (filter.EndDate.HasValue)
             {
-                query = query.Where(dla => dla.Document.Date <= filter.EndDate.Value.Date);
+                query = query.Where(dla => dla.Document.Date < filter.EndDate.Value.Date.AddDays(1));
             }
 
             // Tracking Filters
@@ -256,7 +256,10 @@ namespace Shared.DB.Repositories
                     mapping.DocumentStatusId == dla.Document.DocumentStatus!.Id &&
                     (mapping.MovesStockIn || mapping.MovesStockOut)));
 
-            var query = allocations.Select(dla => new StockMovement
+            var query = allocations
+            .Where(dla => dla.OriginLocation!.Type!.HasStock && dla.Document.DocumentType!.DocumentTypeDocumentStatusMappings.Any(mapping =>
+                mapping.DocumentStatusId == dla.Document.DocumentStatus!.Id && mapping.MovesStockOut))
+            .Select(dla => new StockMovement
             {
                 Date = dla.Document.Date,
                 Quantity = -dla.Quantity * dla.UOMFactor / dla.Product.UOM.Factor,
@@ -264,7 +267,10 @@ namespace Shared.DB.Repositories
                 Document = dla.Document
             })
             .Concat(
-                allocations.Select(dla => new StockMovement
+                allocations
+                .Where(dla => dla.DestinationLocation!.Type!.HasStock && dla.Document.DocumentType!.DocumentTypeDocumentStatusMappings.Any(mapping =>
+                    mapping.DocumentStatusId == dla.Document.DocumentStatus!.Id && mapping.MovesStockIn))
+                .Select(dla => new StockMovement
                 {
                     Date = dla.Document.Date,
                     Quantity = dla.Quantity * dla.UOMFactor / dla.Product.UOM.Factor,
