@@ -67,6 +67,12 @@ namespace Tests.Data
 			await handlingUnits.SyncManyAsync([new HandlingUnit { Id = first, LabelCode = "NEW", UpdatedAt = DateTime.Now.AddMinutes(1) }]);
 			Assert.Equal("NEW", (await handlingUnits.FindByLabelCodeAsync("NEW"))!.LabelCode);
 			Assert.Null(await handlingUnits.FindByLabelCodeAsync("P1"));
+
+			// Copies keep the dates they were edited at, so each later edit from another terminal still counts as newer.
+			var third = Guid.NewGuid();
+			foreach (var (label, hoursAgo) in new[] { ("P3", 3), ("P3B", 2), ("P3C", 1) })
+				await handlingUnits.SyncManyAsync([new HandlingUnit { Id = third, LabelCode = label, CreatedAt = DateTime.Now.AddHours(-3), UpdatedAt = DateTime.Now.AddHours(-hoursAgo) }]);
+			Assert.Equal(["P3C"], (await handlingUnits.GetByIdsAsync([third])).Select(h => h.LabelCode));
 		}
 
 		[Fact]

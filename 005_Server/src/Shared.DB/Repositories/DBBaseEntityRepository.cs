@@ -143,8 +143,8 @@ namespace Shared.DB.Repositories
             return true;
         }
 
-        // Upsert of entities coming from another terminal: new ones are added (keeping their id),
-        // existing ones are updated only when the incoming copy is newer than the stored one.
+        // Upsert of entities coming from another terminal: new ones are added (keeping their id and dates; now when they have none),
+        // existing ones are updated (keeping the incoming UpdatedAt) only when the incoming copy is newer than the stored one.
         public virtual async Task<List<T>> SyncManyAsync(List<T> entities)
         {
             var transaction = _dbContext.Database.CurrentTransaction == null
@@ -163,9 +163,20 @@ namespace Shared.DB.Repositories
                         : null;
 
                     if (stored == null)
-                        result.Add(await AddAsync(entity));
+                    {
+                        entity.Id ??= Guid.NewGuid();
+                        if (entity.CreatedAt == default)
+                            entity.CreatedAt = DateTime.Now;
+                        if (entity.UpdatedAt == default)
+                            entity.UpdatedAt = entity.CreatedAt;
+                        await SaveRootAsync(entity, EntityState.Added);
+                        result.Add(entity);
+                    }
                     else if (entity.UpdatedAt > stored.UpdatedAt)
-                        result.Add(await UpdateAsync(entity));
+                    {
+                        await SaveRootAsync(entity, EntityState.Modified);
+                        result.Add(entity);
+                    }
                     else
                         result.Add(entity);
                 }

@@ -1121,13 +1121,13 @@ public class DocumentService : BaseDBEntityService<Document>, IDocumentService
             else
             {
                 // do synchronization
-                document = await _documentRepository.UpdateAsync(document);
+                document = (await _documentRepository.SyncManyAsync([document]))[0];
             }
         }
         else
         {
             // do synchronization
-            document = await _documentRepository.AddAsync(document);
+            document = (await _documentRepository.SyncManyAsync([document]))[0];
         }
 
         await SyncDocumentLines(document, documentLines);
