@@ -241,7 +241,7 @@ public class DocumentService : BaseDBEntityService<Document>, IDocumentService
 
         foreach (var documentLine in document.DocumentLines)
         {
-            if (documentLine.LineType != "section")
+            if (documentLine.LineType != "section" && documentLine.LineType != "note")
             {
                 if (documentLine.Product != null)
                 {
