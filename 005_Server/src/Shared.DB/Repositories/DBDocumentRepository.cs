@@ -300,9 +300,9 @@ namespace Shared.DB.Repositories
             if (currentEntity == null)
                 return null;
 
-            var query = _dbSet.AsQueryable().AsNoTracking().Where(d => d.DocumentTypeId == documentTypeId && d.SeriesId == seriesId && d.Number == currentEntity.Number + 1);
+            var query = ApplyIncludes(_dbSet.AsQueryable().AsNoTracking(), includes).Where(d => d.DocumentTypeId == documentTypeId && d.SeriesId == seriesId && d.Number > currentEntity.Number);
 
-            return await query.FirstOrDefaultAsync();
+            return await query.OrderBy(d => d.Number).FirstOrDefaultAsync();
         }
 
         public async Task<Shared.Data.Entities.Document> GetPreviousAsync(Guid documentTypeId, Guid seriesId, Guid currentId, List<OrderCriterion<Shared.Data.Entities.Document>>? orderCriteria = null, string[]? includes = null)
@@ -310,7 +310,7 @@ namespace Shared.DB.Repositories
             var currentEntity = await FindByIdAsync(currentId);
             if (currentEntity == null)
                 return null;
-            return await _dbSet.AsQueryable().AsNoTracking().Where(d => d.DocumentTypeId == documentTypeId && d.SeriesId == seriesId && d.Number == currentEntity.Number - 1).FirstOrDefaultAsync();
+            return await ApplyIncludes(_dbSet.AsQueryable().AsNoTracking(), includes).Where(d => d.DocumentTypeId == documentTypeId && d.SeriesId == seriesId && d.Number < currentEntity.Number).OrderByDescending(d => d.Number).FirstOrDefaultAsync();
         }
     }
 }

@@ -939,7 +939,8 @@ public class DocumentService : BaseDBEntityService<Document>, IDocumentService
         }
         catch
         {
-            await transaction.RollbackAsync();
+            if (_dbContext.Database.CurrentTransaction != null)
+                await transaction.RollbackAsync();
             throw;
         }
     }
@@ -1001,6 +1002,7 @@ public class DocumentService : BaseDBEntityService<Document>, IDocumentService
         catch (Exception ex)
         {
             Console.WriteLine(ex);
+            throw;
         }
 
         return new PaginatedResult<Document>

@@ -15,7 +15,7 @@ namespace Shared.DB.Services
         public async Task<UOM?> GetSystemBaseUnitAsync(string[]? includes = null)
         {
             var uoms = await base.GetAllAsync();
-            return uoms.First(u => u.IsSystemBaseUnit);
+            return uoms.FirstOrDefault(u => u.IsSystemBaseUnit);
         }
     }
 }

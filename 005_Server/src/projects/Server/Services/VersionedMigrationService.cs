@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
@@ -22,6 +23,6 @@ public class VersionedMigrationService(AppDbContext appDbContext)
 
     private bool MigrationBelongsToVersion(string? migrationName, Version? targetVersion)
     {
-        return migrationName.Contains(targetVersion.ToString(3));
+        return Regex.IsMatch(migrationName, $@"(?<!\d){Regex.Escape(targetVersion.ToString(3))}(?!\d)");
     }
 }

@@ -87,6 +87,7 @@ namespace Shared.DB.Services
             catch (Exception ex)
             {
                 System.Console.WriteLine(ex);
+                throw;
             }
 
             return new PaginatedResult<TEntity>
@@ -125,6 +126,7 @@ namespace Shared.DB.Services
             catch (Exception ex)
             {
                 System.Console.WriteLine(ex);
+                throw;
             }
 
             return new PaginatedResult<TEntity>
@@ -218,7 +220,8 @@ namespace Shared.DB.Services
             }
             catch
             {
-                await transaction.RollbackAsync();
+                if (_dbContext.Database.CurrentTransaction != null)
+                    await transaction.RollbackAsync();
                 throw;
             }
         }
