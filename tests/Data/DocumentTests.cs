@@ -19,6 +19,7 @@ namespace Tests.Data
 			var second = md.Receipt(Day.AddHours(1), md.Open, md.Allocation(2, md.Warehouse1, "L2"));
 			second.DocumentLines![0].UOM = md.Dozen;
 			second.DocumentLines[0].DocumentLineAllocations![0].UOM = md.Dozen;
+			second.DocumentLines.Add(new DocumentLine { LineType = "note", Description = "Entregue à tarde" });
 			second = await documents.SaveDocumentAsync(second);
 
 			Assert.Equal((1, "RM.A000001", "RM", "A", "Quinta", "Armazém 1"),
@@ -38,7 +39,9 @@ namespace Tests.Data
 			var pallets = await data.Get<IHandlingUnitService>().GetByIdsAsync(allocations.Select(a => a.DestinationHandlingUnitId!.Value));
 			Assert.Equal(["AW12503100001", "AW12503100002"], pallets.Select(p => p.LabelCode).Order());
 
-			var dozen = (await documents.FindByIdAsync(second.Id!.Value, ["DocumentLines.DocumentLineAllocations"]))!.DocumentLines!.Single();
+			var secondLines = (await documents.FindByIdAsync(second.Id!.Value, ["DocumentLines.DocumentLineAllocations"]))!.DocumentLines!;
+			Assert.Equal("Entregue à tarde", secondLines.Single(l => l.LineType == "note").Description);
+			var dozen = secondLines.Single(l => l.LineType != "note");
 			Assert.Equal((24.0, 24.0, 12.0), (dozen.BaseQuantity, dozen.DocumentLineAllocations!.Single().BaseQuantity, dozen.UOMFactor));
 
 			// Saved again as the scan terminal does after loading it: the 20-egg pallet dropped, a 5-egg one added.

@@ -14,7 +14,7 @@ namespace Shared.Common.Validators
 			var allocations = documentLine.DocumentLineAllocations ?? new List<DocumentLineAllocation>();
 
 
-			if (documentLine.LineType == "section") return ValidationResult.Success();
+			if (documentLine.LineType == "section" || documentLine.LineType == "note") return ValidationResult.Success();
 
 			if (documentLine.Product == null)
 				return ValidationResult.Fail("Existem linhas sem produto");
