@@ -1,3 +1,4 @@
+using System.Reflection;
 using Bunit;
 using Microsoft.AspNetCore.Components;
 using MudBlazor;
@@ -8,6 +9,10 @@ using Server.Client.Models;
 using Server.Client.Pages;
 using Shared.Data.Entities;
 using Shared.Data.Filters;
+using Shared.Events;
+using Shared.Events.Interfaces;
+using Shared.Events.Models;
+using Shared.Events.Services;
 using Shared.Interfaces;
 using Tests.Client;
 using Tests.Server;
@@ -144,6 +149,64 @@ namespace Tests.ScanTerminal
 			await SearchAsync<ProductSearchDialog>("Ovos L " + data.Tag, data.LargeEggs.Name!, data.Eggs.Name!);
 			await SearchAsync<SupplierSearchDialog>(data.Supplier.Name!, data.Supplier.Name!, otherSupplier.Name!);
 			await SearchAsync<CustomerSearchDialog>(customer.Code!, customer.Name!, otherCustomer.Name!);
+		}
+
+		[Fact]
+		public async Task Cancelled_dialogs_answer_cancelled_and_leave_the_terminal_as_it_was()
+		{
+			await using var client = await TestClient.StartAsync(Port);
+			var data = await ScanTerminalData.CreateAsync(client, _server);
+			await using var app = await ScanTerminalApp.StartAsync(Port, data.Terminal.Id);
+			var layout = app.Render<Home>();
+			layout.WaitForAssertion(() => Assert.Contains("Operações Disponíveis", layout.Markup), Wait);
+			var dialogs = app.Get<IDialogService>();
+
+			async Task<DialogResult> CancelAsync<TDialog>(DialogParameters parameters, Func<Task>? edit = null) where TDialog : IComponent
+			{
+				var dialog = await layout.InvokeAsync(() => dialogs.ShowAsync<TDialog>(null, parameters));
+				layout.WaitForComponent<TDialog>(Wait);
+				if (edit != null)
+					await edit();
+				ClickButton(layout, "Cancelar");
+				return (await dialog.Result.WaitAsync(Wait))!;
+			}
+
+			Assert.True((await CancelAsync<ProductSearchDialog>(new DialogParameters<ProductSearchDialog> { { x => x.ProductFilter, new ProductFilter() } })).Canceled);
+			var stock = new InventoryFilter { ProductId = data.Eggs.Id, LocationId = data.WarehouseA.Id };
+			Assert.True((await CancelAsync<StockLevelSearchDialog>(new DialogParameters<StockLevelSearchDialog> { { x => x.InventoryFilter, stock } })).Canceled);
+
+			// The copies changed in the settings, then cancelled: the terminal the caller holds keeps its own.
+			var terminal = data.Terminal;
+			var kept = (terminal.LabelNumCopies, terminal.DocumentNumCopies);
+			var settings = await CancelAsync<TerminalSettingsDialog>(new DialogParameters<TerminalSettingsDialog> { { x => x.Terminal, terminal } }, async () =>
+			{
+				foreach (var copies in layout.FindComponents<MudNumericField<int>>())
+					await copies.InvokeAsync(() => copies.Instance.ValueChanged.InvokeAsync(4));
+			});
+			Assert.True(settings.Canceled);
+			Assert.Equal(kept, (terminal.LabelNumCopies, terminal.DocumentNumCopies));
+		}
+
+		[Fact]
+		public async Task A_closed_terminal_selection_dialog_no_longer_listens_for_terminal_changes()
+		{
+			await using var client = await TestClient.StartAsync(Port);
+			var data = await ScanTerminalData.CreateAsync(client, _server);
+			await using var app = await ScanTerminalApp.StartAsync(Port, data.Terminal.Id);
+			var layout = app.Render<Home>();
+			layout.WaitForAssertion(() => Assert.Contains("Operações Disponíveis", layout.Markup), Wait);
+			var registrations = (List<EventHandlerRegistration>)typeof(EntityEventStore).GetField("_registrations", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(app.Get<IEntityEventStore>())!;
+			int Listeners() { lock (registrations) return registrations.Count(r => r.EventType == typeof(EntitiesChangedEvent<Terminal>)); }
+			var before = Listeners();
+
+			for (var i = 0; i < 2; i++)
+			{
+				var dialog = await layout.InvokeAsync(() => app.Get<IDialogService>().ShowAsync<SelectTerminalDialog>());
+				layout.WaitForComponent<SelectTerminalDialog>(Wait);
+				await layout.InvokeAsync(() => dialog.Close());
+				layout.WaitForAssertion(() => Assert.Empty(layout.FindComponents<SelectTerminalDialog>()), Wait);
+			}
+			Assert.Equal(before, Listeners());
 		}
 	}
 }

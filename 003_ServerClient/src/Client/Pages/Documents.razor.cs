@@ -14,7 +14,7 @@ namespace Server.Client.Pages
 
 {
     [Route($"/Documents/{{{nameof(DocType)}}}")]
-    public class Documents: ComponentBase
+    public class Documents: ComponentBase, IDisposable
     {
         private const string AddIconSvg = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19 13h-6v6h-2v-6H5v-2h6V5h2v6h6v2z\"/>";
         private const string HeaderButtonStyle = "width: 48px; height: 48px; min-width:0";
@@ -231,25 +231,36 @@ namespace Server.Client.Pages
             isLoading = true;
             ChangeLoaderVisibility(true);
             var docTypes = await DocumentTypeService.GetAllAsync();
-            documentType = docTypes.First(dt => dt.Code == DocType);
+            documentType = docTypes.FirstOrDefault(dt => dt.Code == DocType);
+            if (documentType == null)
+            {
+                Snackbar.Add("Erro interno: Tipo de documento não encontrado", Severity.Error, c => c.SnackbarVariant = Variant.Filled);
+                ChangeLoaderVisibility(false);
+                GoHome();
+                return;
+            }
 
             var openDocumentStatus = await DocumentStatusService.GetAllAsync();
             this.openDocumentStatus = openDocumentStatus.First(ds => ds.Code == "open");
 
             await RefreshDocuments();
 
-            EntityEventStore.RegisterHandler<EntityChangedEvent<Product>>(evt =>
-            {
-                InvokeAsync(async () =>
-                {
-                    await RefreshDocuments();
-                    StateHasChanged();
-                });
-            });
+            EntityEventStore.RegisterHandler<EntityChangedEvent<Document>>(HandleDocumentChanged);
 
             isLoading = false;
             ChangeLoaderVisibility(false);
         }
+
+        private void HandleDocumentChanged(EntityChangedEvent<Document> evt)
+        {
+            InvokeAsync(async () =>
+            {
+                await RefreshDocuments();
+                StateHasChanged();
+            });
+        }
+
+        public void Dispose() => EntityEventStore.UnregisterHandler<EntityChangedEvent<Document>>(HandleDocumentChanged);
 
 
 

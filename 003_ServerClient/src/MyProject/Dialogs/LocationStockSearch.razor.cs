@@ -27,6 +27,10 @@ namespace Server.Client.Dialogs
 
         public StockLevel? selectedStockLevel { get; set; }
 
+        private MudTable<StockLevel> table = default!;
+
+        private string? searchString;
+
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenComponent<MudDialog>(0);
@@ -60,6 +64,7 @@ namespace Server.Client.Dialogs
                     toolbar.AddComponentParameter(24, "AdornmentIcon", Icons.Material.Filled.Search);
                     toolbar.AddComponentParameter(25, "IconSize", Size.Medium);
                     toolbar.AddComponentParameter(26, "Class", "mt-0");
+                    toolbar.AddComponentParameter(81, "ValueChanged", EventCallback.Factory.Create<string>(this, OnSearch));
                     toolbar.CloseComponent();
                 }));
                 content.AddAttribute(27, "HeaderContent", (RenderFragment)(header =>
@@ -113,6 +118,7 @@ namespace Server.Client.Dialogs
                     pager.AddComponentParameter(67, "InfoFormat", "{first_item}-{last_item} de {all_items}");
                     pager.CloseComponent();
                 }));
+                content.AddComponentReferenceCapture(82, value => table = (MudTable<StockLevel>)value);
                 content.CloseComponent();
             }));
             builder.AddAttribute(68, "DialogActions", (RenderFragment)(actions =>
@@ -136,14 +142,17 @@ namespace Server.Client.Dialogs
         {
             if (!InventoryFilter.ProductId.HasValue || !InventoryFilter.LocationId.HasValue)
             {
-                MudDialog.Close();
+                MudDialog.Cancel();
             }
 
         }
 
         private async Task<TableData<StockLevel>> ServerReload(TableState state, CancellationToken token)
         {
-            var fetchedItems = await InventoryService.GetStockLevelsAsync(InventoryFilter);
+            var fetchedItems = (await InventoryService.GetStockLevelsAsync(InventoryFilter))
+                .Where(s => string.IsNullOrWhiteSpace(searchString)
+                    || (s.Lot?.Code?.Contains(searchString, StringComparison.OrdinalIgnoreCase) ?? false)
+                    || (s.HandlingUnit?.LabelCode?.Contains(searchString, StringComparison.OrdinalIgnoreCase) ?? false));
             var totalItems = fetchedItems.Count();
             var pagedItems = fetchedItems.Skip(state.Page * state.PageSize)
                                              .Take(state.PageSize)
@@ -154,6 +163,12 @@ namespace Server.Client.Dialogs
                 TotalItems = totalItems,
                 Items = pagedItems
             };
+        }
+
+        private Task OnSearch(string text)
+        {
+            searchString = text;
+            return table.ReloadServerData();
         }
 
         private string SelectedRowClassFunc(StockLevel element, int rowNumber)
@@ -169,7 +184,7 @@ namespace Server.Client.Dialogs
         }
         private void Cancel()
         {
-            MudDialog.Close();
+            MudDialog.Cancel();
         }
 
         private void Confirm()

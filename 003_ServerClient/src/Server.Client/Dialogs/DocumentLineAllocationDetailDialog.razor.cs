@@ -383,7 +383,7 @@ namespace Server.Client.Dialogs
 
         private void Cancel()
         {
-            MudDialog.Close();
+            MudDialog.Cancel();
         }
 
         private void Confirm()

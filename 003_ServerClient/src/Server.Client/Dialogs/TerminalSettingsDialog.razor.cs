@@ -24,6 +24,12 @@ public class TerminalSettingsDialog : ComponentBase
     public TerminalPrinter? SelectedLabelTerminalPrinter;
     TerminalPrinter? SelectedDocumentTerminalPrinter;
 
+    // The terminal's reports and copies as edited here; they reach the terminal only when saved.
+    string? LabelReport;
+    int LabelNumCopies;
+    string? DocumentReport;
+    int DocumentNumCopies;
+
     [Inject]
     private ITerminalPrinterService TerminalPrinterService { get; set; } = null!;
 
@@ -52,15 +58,15 @@ public class TerminalSettingsDialog : ComponentBase
                 RenderSettingsItem(grid, 0, 6, "Impressora Etiquetas",
                     field => RenderPrinterSelect(field, SelectedLabelTerminalPrinter, value => SelectedLabelTerminalPrinter = value));
                 RenderSettingsItem(grid, 10, 3, "Relatório Etiquetas",
-                    field => RenderReportSelect(field, LabelReports, Terminal.LabelReport, value => Terminal.LabelReport = value));
+                    field => RenderReportSelect(field, LabelReports, LabelReport, value => LabelReport = value));
                 RenderSettingsItem(grid, 20, 3, "Nº Cópias",
-                    field => RenderCopiesField(field, Terminal.LabelNumCopies, value => Terminal.LabelNumCopies = value));
+                    field => RenderCopiesField(field, LabelNumCopies, value => LabelNumCopies = value));
                 RenderSettingsItem(grid, 30, 6, "Impressora Documentos",
                     field => RenderPrinterSelect(field, SelectedDocumentTerminalPrinter, value => SelectedDocumentTerminalPrinter = value));
                 RenderSettingsItem(grid, 40, 3, "Relatório Documento",
-                    field => RenderReportSelect(field, DocumentReports, Terminal.DocumentReport, value => Terminal.DocumentReport = value));
+                    field => RenderReportSelect(field, DocumentReports, DocumentReport, value => DocumentReport = value));
                 RenderSettingsItem(grid, 50, 3, "Nº Cópias",
-                    field => RenderCopiesField(field, Terminal.DocumentNumCopies, value => Terminal.DocumentNumCopies = value));
+                    field => RenderCopiesField(field, DocumentNumCopies, value => DocumentNumCopies = value));
             }));
             content.CloseComponent();
         }));
@@ -149,6 +155,10 @@ public class TerminalSettingsDialog : ComponentBase
 
     protected override async Task OnInitializedAsync()
     {
+        LabelReport = Terminal.LabelReport;
+        LabelNumCopies = Terminal.LabelNumCopies;
+        DocumentReport = Terminal.DocumentReport;
+        DocumentNumCopies = Terminal.DocumentNumCopies;
         await RefreshTerminalPrinters();
         await RefreshLabelReports();
         await RefreshDocumentReports();
@@ -202,7 +212,7 @@ public class TerminalSettingsDialog : ComponentBase
         StateHasChanged();
     }
 
-    private void Cancel() => MudDialog.Close();
+    private void Cancel() => MudDialog.Cancel();
 
     private void Confirm()
     {
@@ -210,6 +220,10 @@ public class TerminalSettingsDialog : ComponentBase
         Terminal.LabelPrinter = SelectedLabelTerminalPrinter?.Name;
         Terminal.DocumentPrinterTerminalId = SelectedDocumentTerminalPrinter?.TerminalId;
         Terminal.DocumentPrinter = SelectedDocumentTerminalPrinter?.Name;
+        Terminal.LabelReport = LabelReport;
+        Terminal.LabelNumCopies = LabelNumCopies;
+        Terminal.DocumentReport = DocumentReport;
+        Terminal.DocumentNumCopies = DocumentNumCopies;
         MudDialog.Close(DialogResult.Ok(Terminal));
     }
 

@@ -42,7 +42,7 @@ public partial class CustomerSearchDialog
         }
     }
 
-    private void Cancel() => MudDialog.Close();
+    private void Cancel() => MudDialog.Cancel();
 
     private void Confirm()
     {

@@ -4,6 +4,8 @@ namespace Shared.Events.Interfaces
 	{
 		void RegisterHandler<TEvent>(Action<TEvent> handler);
 
+		void UnregisterHandler<TEvent>(Action<TEvent> handler);
+
 		Task Raise<TEvent>(TEvent evt);
 	}
 }

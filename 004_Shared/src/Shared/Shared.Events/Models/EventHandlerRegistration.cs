@@ -6,6 +6,8 @@ namespace Shared.Events.Models
 
 		public Action<object> Handler { get; }
 
+		public Delegate Source { get; init; }
+
 		public EventHandlerRegistration(Type eventType, Action<object> handler)
 		{
 			EventType = eventType;

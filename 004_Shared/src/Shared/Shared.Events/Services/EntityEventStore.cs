@@ -11,7 +11,16 @@ namespace Shared.Events.Services
 		{
 			lock (_registrations)
 			{
-				_registrations.Add(new EventHandlerRegistration(typeof(TEvent), evt => handler((TEvent)evt)));
+				_registrations.Add(new EventHandlerRegistration(typeof(TEvent), evt => handler((TEvent)evt)) { Source = handler });
+			}
+		}
+
+		// Removes what RegisterHandler added for this handler (e.g. when the component that registered it is disposed).
+		public void UnregisterHandler<TEvent>(Action<TEvent> handler)
+		{
+			lock (_registrations)
+			{
+				_registrations.RemoveAll(r => Equals(r.Source, handler));
 			}
 		}
 

@@ -179,7 +179,7 @@ namespace Server.Client.Dialogs
 
         void Cancel()
         {
-            MudDialog.Close();
+            MudDialog.Cancel();
         }
 
         void Confirm()

@@ -13,7 +13,7 @@ using System.Collections.Generic;
 
 namespace Server.Client.Dialogs
 {
-    public class SelectTerminalDialog : ComponentBase
+    public class SelectTerminalDialog : ComponentBase, IDisposable
     {
         [CascadingParameter]
         private IMudDialogInstance MudDialog { get; set; }
@@ -61,12 +61,23 @@ namespace Server.Client.Dialogs
 
         protected override async Task OnInitializedAsync()
         {
-            entityEventStore.RegisterHandler<EntitiesChangedEvent<Terminal>>(evt =>
-            {
-                RefreshTerminals();
-            });
+            entityEventStore.RegisterHandler<EntitiesChangedEvent<Terminal>>(HandleTerminalsChanged);
             await RefreshTerminals();
         }
+
+        private async void HandleTerminalsChanged(EntitiesChangedEvent<Terminal> evt)
+        {
+            try
+            {
+                await InvokeAsync(RefreshTerminals);
+            }
+            catch (Exception ex)
+            {
+                snackbar.Add("Erro: " + ex.Message, Severity.Error, c => c.SnackbarVariant = Variant.Filled);
+            }
+        }
+
+        public void Dispose() => entityEventStore.UnregisterHandler<EntitiesChangedEvent<Terminal>>(HandleTerminalsChanged);
 
         [Inject] IEntityEventStore entityEventStore { get; set; }
 
