@@ -6,7 +6,9 @@ using Server.Client.Components;
 using Server.Client.Dialogs;
 using Server.Client.Layout;
 using Server.Client.Pages;
+using Shared.Client.Models;
 using Shared.Data.Entities;
+using Shared.Data.Enums;
 using Shared.Interfaces;
 using Tests.Client;
 using Tests.Server;
@@ -273,6 +275,112 @@ namespace Tests.ScanTerminal
 			var kept = Assert.Single(saved.DocumentLines!.SelectMany(l => l.DocumentLineAllocations!)).Lot!;
 			Assert.Equal((data.Supplier.Id, "LOT3", data.ProducerCode), (saved.SupplierId, kept.Code, kept.EggProducerCode));
 			Assert.Contains($"{data.Types["RM"].Description} {saved.Barcode}", layout.Markup);
+		}
+
+		// A finished receipt's pallet in the warehouse: its label.
+		private static async Task<string> ReceivePalletAsync(TestClient client, ScanTerminalData data, Location warehouse)
+		{
+			var receipt = await data.SaveDocumentAsync(client, "RM", "finished", null, warehouse);
+			var read = await client.Get<IDocumentService>().FindByIdAsync(receipt.Id!.Value, ["DocumentLines", "DocumentLines.DocumentLineAllocations", "DocumentLines.DocumentLineAllocations.DestinationHandlingUnit"]);
+			return read!.DocumentLines!.Single().DocumentLineAllocations!.Single().DestinationHandlingUnit!.LabelCode!;
+		}
+
+		[Fact]
+		public async Task A_delivery_to_a_customer_is_saved_with_its_pallets_leaving_the_origin()
+		{
+			await using var client = await TestClient.StartAsync(Port);
+			var data = await ScanTerminalData.CreateAsync(client, _server);
+			var pallet = await ReceivePalletAsync(client, data, data.WarehouseA);
+			var customer = await client.ApiClient.Hub.Customer_AddAsync(new Customer { Code = "C" + data.Tag, Name = "Mercearia " + data.Tag, Active = true });
+			await using var app = await ScanTerminalApp.StartAsync(Port, data.Terminal.Id);
+
+			// Header: from warehouse A to the customer picked in its search dialog.
+			var layout = app.Render<DocumentPage>(("DocTypeCode", "GR"));
+			var header = layout.WaitForComponent<DocumentHeaderDialog>(Wait);
+			Location? origin = null;
+			layout.WaitForAssertion(() => origin = header.Instance.OriginLocations.Values.SelectMany(l => l).Single(l => l.Id == data.WarehouseA.Id), Wait);
+			await ChooseAsync(layout.FindComponent<MudSelect<Location>>(), origin);
+			layout.WaitForAssertion(() => layout.Find(".mud-dialog .fa-list").Click(), Wait);
+			layout.WaitForAssertion(() => layout.FindAll("tr").First(row => row.TextContent.Contains(customer.Name!)).Click(), Wait);
+			ClickButton(layout, "Confirmar");
+			WaitForText(layout, customer.Name!);
+			ClickButton(layout, "Confirmar");
+			layout.WaitForAssertion(() => Assert.Empty(layout.FindComponents<DocumentHeaderDialog>()), Wait);
+
+			await Scan(layout, pallet);
+			WaitForText(layout, pallet);
+			ClickButton(layout, "Gravar");
+			WaitForText(layout, "Documento Atualizado!");
+			var saved = Assert.Single(await client.Get<IDocumentService>().GetAllOfType(data.Types["GR"].Id!.Value, ["DocumentLines", "DocumentLines.DocumentLineAllocations"]), d => d.SeriesId == data.Series.Id);
+			Assert.Equal(data.WarehouseA.Id, Assert.Single(saved.DocumentLines!.SelectMany(l => l.DocumentLineAllocations!)).OriginLocationId);
+		}
+
+		[Fact]
+		public async Task A_receipt_that_failed_to_finish_stays_open_when_then_saved()
+		{
+			await using var client = await TestClient.StartAsync(Port);
+			var data = await ScanTerminalData.CreateAsync(client, _server);
+			var receipt = await data.SaveDocumentAsync(client, "RM", "open", null, data.WarehouseA);
+			await using var app = await ScanTerminalApp.StartAsync(Port, data.Terminal.Id);
+
+			// A product read without its lot: finishing is refused; the user removes that line and saves.
+			var layout = app.Render<DocumentPage>(("DocTypeCode", "RM"), ("Barcode", receipt.Barcode!));
+			WaitForText(layout, data.Eggs.Name!);
+			await Scan(layout, data.SupplierReference);
+			WaitForText(layout, data.LargeEggs.Name!);
+			ClickButton(layout, "Finalizar");
+			WaitForText(layout, "Existem detalhes de linha sem Lote atribuido");
+			layout.WaitForAssertion(() => layout.FindAll("button").Last(b => b.QuerySelector(".fa-trash") != null).Click(), Wait);
+			layout.WaitForAssertion(() => Assert.DoesNotContain(data.LargeEggs.Name!, layout.Markup), Wait);
+			ClickButton(layout, "Gravar");
+			WaitForText(layout, "Documento Atualizado!");
+
+			Assert.Equal("open", (await client.Get<IDocumentService>().FindByIdAsync(receipt.Id!.Value, ["DocumentStatus"]))!.DocumentStatus!.Code);
+		}
+
+		[Fact]
+		public async Task A_transport_guide_header_offers_the_other_sites_warehouses_and_drops_a_destination_the_new_origin_rules_out()
+		{
+			await using var client = await TestClient.StartAsync(Port);
+			var data = await ScanTerminalData.CreateAsync(client, _server);
+			// A stock-holding warehouse of no site.
+			var stockType = (await client.ApiClient.Hub.LocationType_GetAllAsync()).Single(t => t.HasStock);
+			await client.Get<ILocationService>().AddAsync(new Location { Code = "D" + data.Tag, Name = "Armazém D " + data.Tag, Active = true, TypeId = stockType.Id });
+			await using var app = await ScanTerminalApp.StartAsync(Port, data.Terminal.Id);
+
+			var layout = app.Render<DocumentPage>(("DocTypeCode", "GT"));
+			var header = layout.WaitForComponent<DocumentHeaderDialog>(Wait);
+			Location Offered(Dictionary<Location, List<Location>> groups, Location location) => groups.Values.SelectMany(l => l).Single(l => l.Id == location.Id);
+			Location? origin = null;
+			layout.WaitForAssertion(() => origin = Offered(header.Instance.OriginLocations, data.WarehouseA), Wait);
+			await ChooseAsync(layout.FindComponents<MudSelect<Location>>()[0], origin);
+			Location? destination = null;
+			layout.WaitForAssertion(() => destination = Offered(header.Instance.DestinationLocations, data.OtherSiteWarehouse), Wait);
+			await ChooseAsync(layout.FindComponents<MudSelect<Location>>()[1], destination);
+
+			// The origin moved to the destination's site.
+			await ChooseAsync(layout.FindComponents<MudSelect<Location>>()[0], Offered(header.Instance.OriginLocations, data.OtherSiteWarehouse));
+			layout.WaitForAssertion(() => Assert.Contains(header.Instance.DestinationLocations.Values.SelectMany(l => l), l => l.Id == data.WarehouseA.Id), Wait);
+			Assert.Null(header.Instance.Document.DestinationLocation);
+		}
+
+		private sealed class LineProbe : DocumentLineComponent
+		{
+			public void AddRemaining(DocumentLineAllocationModel allocation) => AddRemainingQuantity(allocation);
+		}
+
+		[Fact]
+		public void Adding_the_remaining_quantity_to_one_allocation_fills_the_line_up_to_the_ordered_quantity()
+		{
+			var line = new DocumentLineModel { OrderedQuantity = 10 };
+			var first = new DocumentLineAllocationModel { Quantity = 4 };
+			var second = new DocumentLineAllocationModel { Quantity = 2 };
+			line.DocumentLineAllocations.Add(first);
+			line.DocumentLineAllocations.Add(second);
+			line.Quantity = 6;
+
+			new LineProbe { OperationType = OperationType.Receive, DocumentLine = line, OnAddDocumentLineAllocationClick = default, OnEditDocumentLineAllocationClick = default }.AddRemaining(second);
+			Assert.Equal((4.0, 6.0, 10.0), (first.Quantity, second.Quantity, line.Quantity));
 		}
 	}
 }

@@ -864,7 +864,15 @@ namespace Server.Client.Pages
             }
 
 
-            Shared.Data.Entities.Product? product = await ProductService.FindBySupplierGTINAsync(documentModel.Supplier.Id.Value, gtin);
+            if (documentModel.Supplier == null)
+            {
+                return false;
+            }
+
+            // Without a GTIN the code is read for the selected line's product.
+            Shared.Data.Entities.Product? product = String.IsNullOrWhiteSpace(gtin)
+                ? documentLine?.Product
+                : await ProductService.FindBySupplierGTINAsync(documentModel.Supplier.Id.Value, gtin);
 
             if (product == null)
             {
@@ -1214,7 +1222,8 @@ namespace Server.Client.Pages
                     foreach (var documentLineAllocation in documentLine.DocumentLineAllocations ?? [])
                     {
                         if (documentModel.DocumentType.OperationType == OperationType.Output
-                            || documentModel.DocumentType.OperationType == OperationType.Input)
+                            || documentModel.DocumentType.OperationType == OperationType.Input
+                            || documentModel.DocumentType.OperationType == OperationType.Move)
                         {
                             documentLineAllocation.OriginLocation = documentModel.OriginLocation;
                         }
@@ -1313,8 +1322,13 @@ namespace Server.Client.Pages
                 }
             }
 
+            DocumentStatus? previousDocumentStatus = documentModel.DocumentStatus;
             documentModel.DocumentStatus = finishedDocumentStatus;
             Document? savedDocument = await this.Save();
+            if (savedDocument == null)
+            {
+                documentModel.DocumentStatus = previousDocumentStatus;
+            }
 
             if (savedDocument != null)
             {
@@ -1370,8 +1384,13 @@ namespace Server.Client.Pages
                 }
             }
 
+            DocumentStatus? previousDocumentStatus = documentModel.DocumentStatus;
             documentModel.DocumentStatus = inTransitDocumentStatus;
             Document? savedDocument = await this.Save();
+            if (savedDocument == null)
+            {
+                documentModel.DocumentStatus = previousDocumentStatus;
+            }
 
             if (savedDocument != null)
             {

@@ -85,7 +85,7 @@ public partial class DocumentLineComponent
 
     protected void AddRemainingQuantity(DocumentLineAllocationModel documentLineAllocation)
     {
-        documentLineAllocation.Quantity = DocumentLine.OrderedQuantity;
+        documentLineAllocation.Quantity += RemainingQuantity;
         DocumentLine.Quantity = DocumentLine.DocumentLineAllocations.Sum(dla => dla.Quantity);
     }
 

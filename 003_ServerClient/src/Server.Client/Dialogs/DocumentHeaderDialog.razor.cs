@@ -245,6 +245,7 @@ public class DocumentHeaderDialog : ComponentBase
             Console.WriteLine("OnOriginLocationChanged - Document.OriginLocation: " + Document.OriginLocation?.Name);
 
             DestinationLocations = new();
+            Document.DestinationLocation = null;
 
             if (Document.OriginLocation == null)
             {
@@ -282,7 +283,7 @@ public class DocumentHeaderDialog : ComponentBase
                 }, new[] { "Parent" });
 
                 DestinationLocations = locations
-                    .Where(l => l.ParentId != Document.OriginLocation.ParentId)
+                    .Where(l => l.Parent != null && l.ParentId != Document.OriginLocation.ParentId)
                     .GroupBy(l => l.Parent.Id)
                     .ToDictionary(
                         g => g.First().Parent,
@@ -343,7 +344,7 @@ public class DocumentHeaderDialog : ComponentBase
         Document.Customer = customer;
     }
 
-    void Cancel() => MudDialog.Close();
+    void Cancel() => MudDialog.Cancel();
 
     private bool ValidateFields()
     {
