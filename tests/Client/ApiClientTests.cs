@@ -30,13 +30,25 @@ namespace Tests.Client
 
 			await client.ApiClient.DisconnectAsync();
 			Assert.False(client.ApiClient.IsConnected);
-			Assert.True(disconnected >= 1);
+			Assert.Equal(1, disconnected);
 			await Assert.ThrowsAnyAsync<Exception>(() => client.Get<ILotTypeService>().GetAllAsync());
 
 			await client.ApiClient.ReconnectAsync();
 			Assert.True(client.ApiClient.IsConnected);
-			Assert.Equal(2, connected);
+			Assert.Equal((2, 2), (connected, disconnected));
 			Assert.NotEmpty(await client.Get<ILotTypeService>().GetAllAsync());
+		}
+
+		[Fact]
+		public async Task StartReconnectionTask_connects_again_after_an_earlier_reconnection_has_finished()
+		{
+			await using var client = await TestClient.StartAsync(_port, connect: false);
+			client.ApiClient.StartReconnectionTask();
+			await Eventually.True(() => client.ApiClient.IsConnected, "the first reconnection");
+
+			await client.ApiClient.DisconnectAsync();
+			client.ApiClient.StartReconnectionTask();
+			await Eventually.True(() => client.ApiClient.IsConnected, "the second reconnection");
 		}
 
 		[Fact]

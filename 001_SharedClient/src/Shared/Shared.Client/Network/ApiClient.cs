@@ -75,7 +75,9 @@ public class ApiClient : IApiClient
 
         _connection.Closed += async (error) =>
         {
-            await RaiseDisconnectedAsync();
+            // A close without error is DisconnectAsync's own stop, which raises Disconnected itself
+            if (error != null)
+                await RaiseDisconnectedAsync();
             await Task.CompletedTask;
         };
 
@@ -183,6 +185,8 @@ public class ApiClient : IApiClient
 
             await Task.Delay(10000, cancellationToken);
         }
+
+        _isReconnecting = false;
     }
 }
 
