@@ -12,9 +12,8 @@ namespace Shared.Client.Models
         public ObservableCollection<SupplierLayingHouseModel> SupplierLayingHouses { get; } = [];
         public ObservableCollection<SupplierProductType> SupplierProductTypes { get; } = [];
 
-        public SupplierModel()
+        public SupplierModel() : this(new Supplier())
         {
-            _supplier = new Supplier();
         }
 
         public SupplierModel(Supplier supplier)
@@ -37,6 +36,10 @@ namespace Shared.Client.Models
         private void SupplierLayingHouses_CollectionChanged(object? sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
             _supplier.SupplierLayingHouses ??= new List<SupplierLayingHouse>();
+            if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
+            {
+                _supplier.SupplierLayingHouses.Clear();
+            }
             if (e.NewItems != null)
             {
                 foreach (SupplierLayingHouseModel newItem in e.NewItems)
@@ -55,6 +58,10 @@ namespace Shared.Client.Models
         private void SupplierProductTypes_CollectionChanged(object? sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
             _supplier.SupplierProductTypes ??= new List<SupplierProductType>();
+            if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
+            {
+                _supplier.SupplierProductTypes.Clear();
+            }
             if (e.NewItems != null)
             {
                 foreach (SupplierProductType newItem in e.NewItems)

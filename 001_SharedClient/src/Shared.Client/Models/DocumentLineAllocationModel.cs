@@ -109,6 +109,8 @@ public class DocumentLineAllocationModel : ObservableObject {
 
       set {
          SetProperty( this._documentLineAllocation.Lot, value, this._documentLineAllocation, (u, n) => u.Lot = n);
+         this._documentLineAllocation.LotId = value?.Id;
+         OnPropertyChanged(nameof(OriginName));
       }
    }
 

@@ -49,6 +49,9 @@ namespace Shared.Client.Models
 
         private void DocumentModel_PropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
+            if (e.PropertyName is nameof(HasChanges) or nameof(IsSelected))
+                return;
+
             HasChanges = true;
         }
 
@@ -63,6 +66,12 @@ namespace Shared.Client.Models
             if (_document.DocumentLines == null)
             {
                 _document.DocumentLines = new List<DocumentLine>();
+            }
+
+            // Handle a reset (Clear), which has no old items
+            if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
+            {
+                _document.DocumentLines.Clear();
             }
 
             // Handle added items
@@ -83,6 +92,8 @@ namespace Shared.Client.Models
                     _document.DocumentLines.Remove(docLine);
                 }
             }
+
+            HasChanges = true;
         }
 
         private void PackagingMaterialAllocations_CollectionChanged(object? sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
@@ -91,6 +102,12 @@ namespace Shared.Client.Models
             if (_document.PackagingMaterialAllocations == null)
             {
                 _document.PackagingMaterialAllocations = new List<PackagingMaterialAllocation>();
+            }
+
+            // Handle a reset (Clear), which has no old items
+            if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
+            {
+                _document.PackagingMaterialAllocations.Clear();
             }
 
             // Handle added items
@@ -111,6 +128,8 @@ namespace Shared.Client.Models
                     _document.PackagingMaterialAllocations.Remove(allocation);
                 }
             }
+
+            HasChanges = true;
         }
 
         public Guid? Id => _document.Id;

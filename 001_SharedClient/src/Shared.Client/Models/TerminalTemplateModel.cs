@@ -10,9 +10,8 @@ public class TerminalTemplateModel : ObservableValidator
     
     private readonly TerminalTemplate _terminalTemplate;
 
-    public TerminalTemplateModel()
+    public TerminalTemplateModel() : this(new TerminalTemplate())
     {
-        _terminalTemplate = new TerminalTemplate();
     }
 
     public TerminalTemplateModel(TerminalTemplate terminalTemplate)
@@ -30,6 +29,11 @@ public class TerminalTemplateModel : ObservableValidator
     private void TerminalTemplateScreens_CollectionChanged(object? sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
     {
         _terminalTemplate.TerminalTemplateScreens ??= [];
+
+        if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
+        {
+            _terminalTemplate.TerminalTemplateScreens.Clear();
+        }
 
         if (e.NewItems != null)
         {

@@ -39,7 +39,7 @@ public class TerminalTemplateScreenModel : ObservableValidator
         set
         {
             SetProperty(_terminalTemplateScreen.TerminalScreen, value, _terminalTemplateScreen, (u, n) => u.TerminalScreen = n);
-            SetProperty(_terminalTemplateScreen.TerminalScreenId, value?.Id, _terminalTemplateScreen, (u, n) => u.TerminalScreenId = n, nameof(TerminalScreen));
+            SetProperty(_terminalTemplateScreen.TerminalScreenId, value?.Id, _terminalTemplateScreen, (u, n) => u.TerminalScreenId = n, nameof(TerminalScreenId));
         }
     }
 

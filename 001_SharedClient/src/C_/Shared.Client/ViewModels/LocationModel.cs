@@ -41,6 +41,10 @@ public class LocationModel : ObservableValidator
         {
             this.location.Children = [];
         }
+        if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
+        {
+            this.location.Children.Clear();
+        }
         if (e.NewItems != null)
         {
             foreach (LocationModel newItem in e.NewItems)
@@ -62,6 +66,10 @@ public class LocationModel : ObservableValidator
         if (this.location.Terminals == null)
         {
             this.location.Terminals = [];
+        }
+        if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
+        {
+            this.location.Terminals.Clear();
         }
         if (e.NewItems != null)
         {

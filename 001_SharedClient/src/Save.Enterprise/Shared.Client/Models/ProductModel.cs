@@ -66,6 +66,10 @@ namespace Shared.Client.Models
             {
                 this._product.BOMs = [];
             }
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                this._product.BOMs.Clear();
+            }
 
             if (e.NewItems != null)
             {
@@ -88,6 +92,10 @@ namespace Shared.Client.Models
             if (this._product.ProductSuppliers == null)
             {
                 this._product.ProductSuppliers = [];
+            }
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                this._product.ProductSuppliers.Clear();
             }
 
             if (e.NewItems != null)
@@ -112,6 +120,10 @@ namespace Shared.Client.Models
             {
                 this._product.ProductHandlingUnitTypeMappings = [];
             }
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                this._product.ProductHandlingUnitTypeMappings.Clear();
+            }
 
             if (e.NewItems != null)
             {
@@ -134,6 +146,10 @@ namespace Shared.Client.Models
             if (this._product.PackSpecProducts == null)
             {
                 this._product.PackSpecProducts = [];
+            }
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                this._product.PackSpecProducts.Clear();
             }
 
             if (e.NewItems != null)

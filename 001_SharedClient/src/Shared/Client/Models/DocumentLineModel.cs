@@ -43,6 +43,11 @@ public partial class DocumentLineModel : ObservableValidator
             _documentLine.DocumentLineAllocations = new List<DocumentLineAllocation>();
         }
 
+        if (e.Action == NotifyCollectionChangedAction.Reset)
+        {
+            _documentLine.DocumentLineAllocations.Clear();
+        }
+
         if (e.NewItems != null)
         {
             foreach (DocumentLineAllocationModel item in e.NewItems)

@@ -38,6 +38,9 @@ public partial class BOMModel : ObservableValidator
         if (_bom.Lines == null)
             _bom.Lines = new System.Collections.Generic.List<BOMLine>();
 
+        if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
+            _bom.Lines.Clear();
+
         if (e.NewItems != null)
         {
             foreach (BOMLineModel newItem in e.NewItems)

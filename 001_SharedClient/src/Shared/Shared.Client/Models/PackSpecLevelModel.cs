@@ -36,6 +36,10 @@ namespace Shared.Client.Models
             {
                 _packSpecLevel.PackSpecMaterials = new List<PackSpecMaterial>();
             }
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                _packSpecLevel.PackSpecMaterials.Clear();
+            }
             if (e.NewItems != null)
             {
                 foreach (var item in e.NewItems)

@@ -106,7 +106,12 @@ namespace Shared.Client.Models
         public Lot? Lot 
         { 
             get => _packagingMaterialAllocation.Lot; 
-            set => SetProperty(_packagingMaterialAllocation.Lot, value, _packagingMaterialAllocation, (u,n) => u.Lot = n);
+            set 
+            {
+                SetProperty(_packagingMaterialAllocation.Lot, value, _packagingMaterialAllocation, (u,n) => u.Lot = n);
+                _packagingMaterialAllocation.LotId = value?.Id;
+                OnPropertyChanged(nameof(OriginName));
+            }
         }
 
         public HandlingUnit? DestinationHandlingUnit 

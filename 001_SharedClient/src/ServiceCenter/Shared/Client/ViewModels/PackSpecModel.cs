@@ -45,6 +45,9 @@ namespace Shared.Client.Models
             if (_packSpec.PackSpecLevels == null)
                 _packSpec.PackSpecLevels = new();
             
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+                _packSpec.PackSpecLevels.Clear();
+            
             if (e.NewItems != null)
             {
                 foreach (PackSpecLevelModel item in e.NewItems)
@@ -68,6 +71,9 @@ namespace Shared.Client.Models
         {
             if (_packSpec.PackSpecProducts == null)
                 _packSpec.PackSpecProducts = new();
+            
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+                _packSpec.PackSpecProducts.Clear();
             
             if (e.NewItems != null)
             {
