@@ -60,6 +60,30 @@ namespace Tests.Client
 		}
 
 		[Fact]
+		public async Task Events_carry_the_entity_the_server_saved_and_no_deletion_it_refused()
+		{
+			await using var client = await TestClient.StartAsync(_port);
+			var tag = Guid.NewGuid().ToString("N")[..6];
+
+			async Task Check<T>(T unsaved, Func<T, Task<T>> add, Func<T, Task<bool>> delete) where T : BaseDBEntity
+			{
+				var events = new List<EntityChangedEvent<T>>();
+				client.Events.RegisterHandler<EntityChangedEvent<T>>(events.Add);
+				var saved = await add(unsaved);
+				Assert.Same(saved, Assert.IsType<EntityCreatedEvent<T>>(Assert.Single(events)).Entity);
+				Assert.NotNull(saved.Id);
+				Assert.False(await delete(unsaved)); // never saved: it has no id
+				Assert.Single(events);
+			}
+
+			await Check(new Location { Code = "L" + tag, Name = "Cais", Active = true }, client.Get<ILocationService>().AddAsync, client.Get<ILocationService>().DeleteAsync);
+			await Check(new Customer { Code = "C" + tag, Name = "Mercado", Active = true }, client.Get<ICustomerService>().AddAsync, client.Get<ICustomerService>().DeleteAsync);
+			await Check(new Driver { Name = "Motorista", Active = true }, client.Get<IDriverService>().AddAsync, client.Get<IDriverService>().DeleteAsync);
+			await Check(new Employee { Code = "E" + tag, Name = "Ana", IsActive = true }, client.Get<IEmployeeService>().AddAsync, client.Get<IEmployeeService>().DeleteAsync);
+			await Check(new HandlingUnitType { Code = "H" + tag, Name = "Caixa", Active = true }, client.Get<IHandlingUnitTypeService>().AddAsync, client.Get<IHandlingUnitTypeService>().DeleteAsync);
+		}
+
+		[Fact]
 		public async Task Documents_round_trip_through_the_client_services()
 		{
 			await using var client = await TestClient.StartAsync(_port);

@@ -31,6 +31,10 @@ namespace Tests.Client
 			services.AddSingleton<IApiClient, ApiClient>();
 			services.AddSingleton<IApiHubClient, BaseApiHubClient>();
 			services.AddSingleton<ICompanyService, CompanyService>();
+			services.AddSingleton<ICustomerService, CustomerService>();
+			services.AddSingleton<IDriverService, DriverService>();
+			services.AddSingleton<IEmployeeService, EmployeeService>();
+			services.AddSingleton<IHandlingUnitTypeService, HandlingUnitTypeService>();
 			services.AddSingleton<IDocumentService, DocumentService>();
 			services.AddSingleton<IDocumentTypeService, DocumentTypeService>();
 			services.AddSingleton<IDocumentStatusService, DocumentStatusService>();

@@ -81,14 +81,14 @@ namespace Shared.Client.Services
         public async Task<Customer> AddAsync(Customer customer)
         {
             var resultItem = await _apiClient.Hub.Customer_AddAsync(customer);
-            _entityEventStore.Raise(new EntityCreatedEvent<Customer>(customer));
+            await _entityEventStore.Raise(new EntityCreatedEvent<Customer>(resultItem));
             return resultItem;
         }
 
         public async Task<Customer> UpdateAsync(Customer customer)
         {
             var resultItem = await _apiClient.Hub.Customer_UpdateAsync(customer);
-            _entityEventStore.Raise(new EntityUpdatedEvent<Customer>(customer));
+            await _entityEventStore.Raise(new EntityUpdatedEvent<Customer>(resultItem));
             return resultItem;
         }
 
@@ -112,14 +112,15 @@ namespace Shared.Client.Services
         public async Task<bool> DeleteAsync(Customer customer)
         {
             var deleted = await _apiClient.Hub.Customer_DeleteAsync(customer);
-            _entityEventStore.Raise(new EntityDeletedEvent<Customer>(customer));
+            if (deleted)
+                await _entityEventStore.Raise(new EntityDeletedEvent<Customer>(customer));
             return deleted;
         }
 
         public async Task<(int createdCount, int updatedCount)> SaveManyAsync(List<Customer> customers)
         {
             var result = await _apiClient.Hub.Customer_SaveManyAsync(customers);
-            _entityEventStore.Raise(new EntitiesChangedEvent<Customer>(result.Item1, result.Item2));
+            await _entityEventStore.Raise(new EntitiesChangedEvent<Customer>(result.Item1, result.Item2));
             return result;
         }
     }

@@ -98,7 +98,7 @@ namespace Shared.Client.Services
         public async Task<Document> SetDocumentStatusAsync(Guid documentId, string documentStatusCode)
         {
             var document = await _apiClient.Hub.Document_SetDocumentStatusAsync(documentId, documentStatusCode);
-            _entityEventStore.Raise(new EntityUpdatedEvent<Document>(document));
+            await _entityEventStore.Raise(new EntityUpdatedEvent<Document>(document));
 
             return document;
         }
@@ -106,7 +106,7 @@ namespace Shared.Client.Services
         public async Task<Document> SaveDocumentAsync(Document document)
         {
             var resultDocument = await _apiClient.Hub.Document_SaveDocumentAsync(document);
-            _entityEventStore.Raise(new EntityCreatedEvent<Document>(resultDocument));
+            await _entityEventStore.Raise(new EntityCreatedEvent<Document>(resultDocument));
             return resultDocument;
         }
 

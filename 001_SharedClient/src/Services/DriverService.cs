@@ -61,14 +61,14 @@ namespace Shared.Client.Services
         public async Task<Driver> AddAsync(Driver driver)
         {
             var resultItem = await _apiClient.Hub.Driver_AddAsync(driver);
-            _entityEventStore.Raise(new EntityCreatedEvent<Driver>(driver));
+            await _entityEventStore.Raise(new EntityCreatedEvent<Driver>(resultItem));
             return resultItem;
         }
 
         public async Task<Driver> UpdateAsync(Driver driver)
         {
             var resultItem = await _apiClient.Hub.Driver_UpdateAsync(driver);
-            _entityEventStore.Raise(new EntityUpdatedEvent<Driver>(driver));
+            await _entityEventStore.Raise(new EntityUpdatedEvent<Driver>(resultItem));
             return resultItem;
         }
 
@@ -92,7 +92,8 @@ namespace Shared.Client.Services
         public async Task<bool> DeleteAsync(Driver driver)
         {
             var deleted = await _apiClient.Hub.Driver_DeleteAsync(driver);
-            _entityEventStore.Raise(new EntityDeletedEvent<Driver>(driver));
+            if (deleted)
+                await _entityEventStore.Raise(new EntityDeletedEvent<Driver>(driver));
             return deleted;
         }
 

@@ -40,21 +40,22 @@ public class EggGraderProductionSystemMappingService : IEggGraderProductionSyste
     public async Task<EggGraderProductionSystemMapping> AddAsync(EggGraderProductionSystemMapping eggGraderProductionSystemMapping)
     {
         var result = await _apiClient.Hub.EggGraderProductionSystemMapping_AddAsync(eggGraderProductionSystemMapping);
-        await _entityEventStore.Raise(new EntityCreatedEvent<EggGraderProductionSystemMapping>(eggGraderProductionSystemMapping));
+        await _entityEventStore.Raise(new EntityCreatedEvent<EggGraderProductionSystemMapping>(result));
         return result;
     }
 
     public async Task<EggGraderProductionSystemMapping> UpdateAsync(EggGraderProductionSystemMapping eggGraderProductionSystemMapping)
     {
         var result = await _apiClient.Hub.EggGraderProductionSystemMapping_UpdateAsync(eggGraderProductionSystemMapping);
-        await _entityEventStore.Raise(new EntityUpdatedEvent<EggGraderProductionSystemMapping>(eggGraderProductionSystemMapping));
+        await _entityEventStore.Raise(new EntityUpdatedEvent<EggGraderProductionSystemMapping>(result));
         return result;
     }
 
     public async Task<bool> DeleteAsync(EggGraderProductionSystemMapping eggGraderProductionSystemMapping)
     {
         var result = await _apiClient.Hub.EggGraderProductionSystemMapping_DeleteAsync(eggGraderProductionSystemMapping);
-        await _entityEventStore.Raise(new EntityDeletedEvent<EggGraderProductionSystemMapping>(eggGraderProductionSystemMapping));
+        if (result)
+            await _entityEventStore.Raise(new EntityDeletedEvent<EggGraderProductionSystemMapping>(eggGraderProductionSystemMapping));
         return result;
     }
 }

@@ -41,21 +41,22 @@ public class EggGraderService : IEggGraderService
     public async Task<EggGrader> AddAsync(EggGrader eggGrader)
     {
         var newEggGrader = await _apiClient.Hub.EggGrader_AddAsync(eggGrader);
-        await _entityEventStore.Raise(new EntityCreatedEvent<EggGrader>(eggGrader));
+        await _entityEventStore.Raise(new EntityCreatedEvent<EggGrader>(newEggGrader));
         return newEggGrader;
     }
 
     public async Task<EggGrader> UpdateAsync(EggGrader eggGrader)
     {
         var updatedEggGrader = await _apiClient.Hub.EggGrader_UpdateAsync(eggGrader);
-        await _entityEventStore.Raise(new EntityUpdatedEvent<EggGrader>(eggGrader));
+        await _entityEventStore.Raise(new EntityUpdatedEvent<EggGrader>(updatedEggGrader));
         return updatedEggGrader;
     }
 
     public async Task<bool> DeleteAsync(EggGrader eggGrader)
     {
         var result = await _apiClient.Hub.EggGrader_DeleteAsync(eggGrader);
-        await _entityEventStore.Raise(new EntityDeletedEvent<EggGrader>(eggGrader));
+        if (result)
+            await _entityEventStore.Raise(new EntityDeletedEvent<EggGrader>(eggGrader));
         return result;
     }
 }

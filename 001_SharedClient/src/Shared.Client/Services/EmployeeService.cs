@@ -67,14 +67,14 @@ public class EmployeeService : IEmployeeService
     public async Task<Employee> AddAsync(Employee employee)
     {
         var newEmployee = await _apiClient.Hub.Employee_AddAsync(employee);
-        _entityEventStore.Raise(new EntityCreatedEvent<Employee>(employee));
+        await _entityEventStore.Raise(new EntityCreatedEvent<Employee>(newEmployee));
         return newEmployee;
     }
 
     public async Task<Employee> UpdateAsync(Employee employee)
     {
         var updatedEmployee = await _apiClient.Hub.Employee_UpdateAsync(employee);
-        _entityEventStore.Raise(new EntityUpdatedEvent<Employee>(employee));
+        await _entityEventStore.Raise(new EntityUpdatedEvent<Employee>(updatedEmployee));
         return updatedEmployee;
     }
 
@@ -93,14 +93,15 @@ public class EmployeeService : IEmployeeService
     public async Task<bool> DeleteAsync(Employee employee)
     {
         var result = await _apiClient.Hub.Employee_DeleteAsync(employee);
-        _entityEventStore.Raise(new EntityDeletedEvent<Employee>(employee));
+        if (result)
+            await _entityEventStore.Raise(new EntityDeletedEvent<Employee>(employee));
         return result;
     }
 
     public async Task<(int createdCount, int updatedCount)> SaveManyAsync(List<Employee> employees)
     {
         var result = await _apiClient.Hub.Employee_SaveManyAsync(employees);
-        _entityEventStore.Raise(new EntitiesChangedEvent<Employee>(result.Item1, result.Item2, 0));
+        await _entityEventStore.Raise(new EntitiesChangedEvent<Employee>(result.Item1, result.Item2, 0));
         return result;
     }
 }

@@ -62,14 +62,14 @@ public class HandlingUnitTypeService : IHandlingUnitTypeService
     public async Task<HandlingUnitType> AddAsync(HandlingUnitType handlingUnitType)
     {
         var newHandlingUnitType = await _apiClient.Hub.HandlingUnitType_AddAsync(handlingUnitType);
-        _entityEventStore.Raise(new EntityCreatedEvent<HandlingUnitType>(handlingUnitType));
+        await _entityEventStore.Raise(new EntityCreatedEvent<HandlingUnitType>(newHandlingUnitType));
         return newHandlingUnitType;
     }
 
     public async Task<HandlingUnitType> UpdateAsync(HandlingUnitType handlingUnitType)
     {
         var updatedHandlingUnitType = await _apiClient.Hub.HandlingUnitType_UpdateAsync(handlingUnitType);
-        _entityEventStore.Raise(new EntityUpdatedEvent<HandlingUnitType>(handlingUnitType));
+        await _entityEventStore.Raise(new EntityUpdatedEvent<HandlingUnitType>(updatedHandlingUnitType));
         return updatedHandlingUnitType;
     }
 
@@ -88,7 +88,8 @@ public class HandlingUnitTypeService : IHandlingUnitTypeService
     public async Task<bool> DeleteAsync(HandlingUnitType handlingUnitType)
     {
         var result = await _apiClient.Hub.HandlingUnitType_DeleteAsync(handlingUnitType);
-        _entityEventStore.Raise(new EntityDeletedEvent<HandlingUnitType>(handlingUnitType));
+        if (result)
+            await _entityEventStore.Raise(new EntityDeletedEvent<HandlingUnitType>(handlingUnitType));
         return result;
     }
 }

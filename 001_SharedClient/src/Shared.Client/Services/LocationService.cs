@@ -63,14 +63,14 @@ public class LocationService : ILocationService
     public async Task<Location> AddAsync(Location location)
     {
         var newLocation = await _apiClient.Hub.Location_AddAsync(location);
-        _entityEventStore.Raise(new EntityCreatedEvent<Location>(location));
+        await _entityEventStore.Raise(new EntityCreatedEvent<Location>(newLocation));
         return newLocation;
     }
 
     public async Task<Location> UpdateAsync(Location location)
     {
         var updatedLocation = await _apiClient.Hub.Location_UpdateAsync(location);
-        _entityEventStore.Raise(new EntityUpdatedEvent<Location>(location));
+        await _entityEventStore.Raise(new EntityUpdatedEvent<Location>(updatedLocation));
         return updatedLocation;
     }
 
@@ -89,7 +89,8 @@ public class LocationService : ILocationService
     public async Task<bool> DeleteAsync(Location location)
     {
         var result = await _apiClient.Hub.Location_DeleteAsync(location);
-        _entityEventStore.Raise(new EntityDeletedEvent<Location>(location));
+        if (result)
+            await _entityEventStore.Raise(new EntityDeletedEvent<Location>(location));
         return result;
     }
 }

@@ -102,7 +102,8 @@ namespace Shared.Client.Services
         public async Task<bool> DeleteAsync(Product product)
         {
             var deleted = await _apiClient.Hub.Product_DeleteAsync(product);
-            await _entityEventStore.Raise(new EntityDeletedEvent<Product>(product));
+            if (deleted)
+                await _entityEventStore.Raise(new EntityDeletedEvent<Product>(product));
             return deleted;
         }
 

@@ -64,7 +64,8 @@ namespace Shared.Client.Services
         public async Task<bool> DeleteAsync(ReportFile reportFile)
         {
             var deleted = await _apiClient.Hub.ReportFile_DeleteAsync(reportFile);
-            await _entityEventStore.Raise(new EntityDeletedEvent<ReportFile>(reportFile));
+            if (deleted)
+                await _entityEventStore.Raise(new EntityDeletedEvent<ReportFile>(reportFile));
             return deleted;
         }
 

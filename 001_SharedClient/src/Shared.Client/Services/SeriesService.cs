@@ -81,7 +81,8 @@ namespace Shared.Client.Services
         public async Task<bool> DeleteAsync(Series series)
         {
             var deleted = await _apiClient.Hub.Series_DeleteAsync(series);
-            await _entityEventStore.Raise(new EntityDeletedEvent<Series>(series));
+            if (deleted)
+                await _entityEventStore.Raise(new EntityDeletedEvent<Series>(series));
             return deleted;
         }
     }

@@ -82,7 +82,8 @@ namespace Shared.Client.Services
         public async Task<bool> DeleteAsync(Supplier supplier)
         {
             var deleted = await _apiClient.Hub.Supplier_DeleteAsync(supplier);
-            await _entityEventStore.Raise(new EntityDeletedEvent<Supplier>(supplier));
+            if (deleted)
+                await _entityEventStore.Raise(new EntityDeletedEvent<Supplier>(supplier));
             return deleted;
         }
 

@@ -86,7 +86,8 @@ namespace Shared.Client.Services
         public async Task<bool> DeleteAsync(Terminal terminal)
         {
             var deleted = await _apiClient.Hub.Terminal_DeleteAsync(terminal);
-            await _entityEventStore.Raise(new EntityDeletedEvent<Terminal>(terminal));
+            if (deleted)
+                await _entityEventStore.Raise(new EntityDeletedEvent<Terminal>(terminal));
             return deleted;
         }
     }

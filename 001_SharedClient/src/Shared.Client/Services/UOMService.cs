@@ -76,14 +76,15 @@ namespace Shared.Client.Services
         public async Task<bool> DeleteAsync(UOM uom)
         {
             var deleted = await _apiClient.Hub.UOM_DeleteAsync(uom);
-            await _entityEventStore.Raise(new EntityDeletedEvent<UOM>(uom));
+            if (deleted)
+                await _entityEventStore.Raise(new EntityDeletedEvent<UOM>(uom));
             return deleted;
         }
 
         public async Task<UOM?> GetSystemBaseUnitAsync(string[]? includes = null)
         {
             var uoms = await GetAllAsync(includes);
-            return uoms.First(u => u.IsSystemBaseUnit);
+            return uoms.FirstOrDefault(u => u.IsSystemBaseUnit);
         }
     }
 }

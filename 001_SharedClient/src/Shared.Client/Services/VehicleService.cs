@@ -81,7 +81,8 @@ namespace Shared.Client.Services
         public async Task<bool> DeleteAsync(Vehicle vehicle)
         {
             var deleted = await _apiClient.Hub.Vehicle_DeleteAsync(vehicle);
-            await _entityEventStore.Raise(new EntityDeletedEvent<Vehicle>(vehicle));
+            if (deleted)
+                await _entityEventStore.Raise(new EntityDeletedEvent<Vehicle>(vehicle));
             return deleted;
         }
 
