@@ -55,7 +55,7 @@ namespace Tests.Client
 		}
 
 		[Fact]
-		public async Task ReprintLabelsViewModel_lists_the_pallets_of_its_warehouse_and_date_and_prints_the_selected_ones_labels()
+		public async Task ReprintLabelsViewModel_lists_the_pallets_of_its_warehouse_and_date_and_prints_the_selected_ones_label()
 		{
 			await using var client = await TestClient.StartAsync(_port);
 			var (data, yesterday1, today1, today2, report) = await SetUpAsync(client, ReportType.PalletLabels);
@@ -78,7 +78,7 @@ namespace Tests.Client
 			await ui.Invoke(() => vm.PrintCommand.ExecuteAsync(null));
 			var print = Assert.Single(client.Prints("Zebra"));
 			Assert.Contains($"Barcode = {yesterday1.Barcode}", print);
-			Assert.Contains("HandlingUnits = [2 items]", print);
+			Assert.Contains("HandlingUnits = [1 items]", print);
 		}
 	}
 }

@@ -86,13 +86,17 @@ namespace Shared.Client.Services
             await reportManager.Print(reportFile, printer, numCopies, dataSets);
         }
 
-        public async Task PrintLabels(Guid documentId, string printer, string reportId, int numCopies)
+        public async Task PrintLabels(Guid documentId, string printer, string reportId, int numCopies, Guid? handlingUnitId = null)
         {
             var documentToPrint = await FindDocument(documentId);
             if (documentToPrint == null)
             {
                 throw new Exception("Documento não encontrado");
             }
+
+            // Only the given handling unit's label, when one is given
+            if (handlingUnitId != null)
+                documentToPrint.DocumentLines?.ForEach(dl => dl.DocumentLineAllocations?.RemoveAll(dla => dla.DestinationHandlingUnitId != handlingUnitId));
 
             var reportFile = await _reportFileService.FindByIdAsync(reportId, true);
             if (reportFile == null)

@@ -97,7 +97,7 @@ public partial class ReprintLabelsViewModel : ObservableObject
             return;
 
         var dm = SelectedHandlingUnit.Value.Key;
-        await _documentPrintingService.PrintLabels(dm.Id!.Value, _printer, _reportFile, 1);
+        await _documentPrintingService.PrintLabels(dm.Id!.Value, _printer, _reportFile, 1, SelectedHandlingUnit.Value.Value.Id);
     }
     bool CanPrint() => SelectedHandlingUnit.HasValue;
 
