@@ -56,6 +56,7 @@ namespace Tests.Server
 			var updated = await customerUpdated;
 			Assert.Equal((customer.Id, "Cliente Novo"), (updated.Id, updated.Name));
 
+			Assert.False(await editor.InvokeAsync<bool>("Customer_DeleteAsync", new Customer { Name = "Nunca gravado" })); // announced to nobody
 			Assert.True(await editor.InvokeAsync<bool>("Customer_DeleteAsync", customer));
 			Assert.Equal(customer.Id, (await customerDeleted).Id);
 		}

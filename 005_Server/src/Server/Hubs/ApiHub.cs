@@ -491,7 +491,8 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
     public async Task<bool> Customer_DeleteAsync(Customer customer)
     {
         var success = await _customerService.DeleteAsync(customer);
-        Clients.Others.Customer_Deleted(customer);
+        if (success)
+            Clients.Others.Customer_Deleted(customer);
 
         return success;
     }
@@ -759,7 +760,8 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
     public async Task<bool> Driver_DeleteAsync(Driver driver)
     {
         var success = await _driverService.DeleteAsync(driver);
-        Clients.Others.Driver_Deleted(driver);
+        if (success)
+            Clients.Others.Driver_Deleted(driver);
 
         return success;
     }
@@ -870,7 +872,8 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
     public async Task<bool> EggGrader_DeleteAsync(EggGrader eggGrader)
     {
         var success = await _eggGraderService.DeleteAsync(eggGrader);
-        Clients.Others.EggGrader_Deleted(eggGrader);
+        if (success)
+            Clients.Others.EggGrader_Deleted(eggGrader);
 
         return success;
     }
@@ -979,7 +982,8 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
     public async Task<bool> Employee_DeleteAsync(Employee employee)
     {
         var success = await _employeeService.DeleteAsync(employee);
-        Clients.Others.Employee_Deleted(employee);
+        if (success)
+            Clients.Others.Employee_Deleted(employee);
 
         return success;
     }
@@ -1084,7 +1088,8 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
     public async Task<bool> HandlingUnitType_DeleteAsync(HandlingUnitType handlingUnitType)
     {
         var success = await _handlingUnitTypeService.DeleteAsync(handlingUnitType);
-        Clients.Others.HandlingUnitType_Deleted(handlingUnitType);
+        if (success)
+            Clients.Others.HandlingUnitType_Deleted(handlingUnitType);
 
         return success;
     }
@@ -1173,7 +1178,8 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
     public async Task<bool> ProductHandlingUnitTypeMapping_DeleteAsync(ProductHandlingUnitTypeMapping handlingUnitType)
     {
         var success = await _productHandlingUnitTypeMappingService.DeleteAsync(handlingUnitType);
-        Clients.Others.ProductHandlingUnitTypeMapping_Deleted(handlingUnitType);
+        if (success)
+            Clients.Others.ProductHandlingUnitTypeMapping_Deleted(handlingUnitType);
 
         return success;
     }
@@ -1259,7 +1265,8 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
     public async Task<bool> Location_DeleteAsync(Location location)
     {
         var success = await _locationService.DeleteAsync(location);
-        Clients.Others.Location_Deleted(location);
+        if (success)
+            Clients.Others.Location_Deleted(location);
 
         return success;
     }
@@ -1387,7 +1394,8 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
     public async Task<bool> PackSpec_DeleteAsync(PackSpec driver)
     {
         var success = await _packSpecService.DeleteAsync(driver);
-        Clients.Others.PackSpec_Deleted(driver);
+        if (success)
+            Clients.Others.PackSpec_Deleted(driver);
 
         return success;
     }
@@ -1514,7 +1522,8 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
     public async Task<bool> Product_DeleteAsync(Product product)
     {
         var success = await _productService.DeleteAsync(product);
-        Clients.Others.Product_Deleted(product);
+        if (success)
+            Clients.Others.Product_Deleted(product);
 
         return success;
     }
@@ -1635,7 +1644,8 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
     public async Task<bool> Series_DeleteAsync(Series series)
     {
         var success = await _seriesService.DeleteAsync(series);
-        Clients.Others.Series_Deleted(series);
+        if (success)
+            Clients.Others.Series_Deleted(series);
 
         return success;
     }
@@ -1721,7 +1731,8 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
     public async Task<bool> Supplier_DeleteAsync(Supplier supplier)
     {
         var success = await _supplierService.DeleteAsync(supplier);
-        Clients.Others.Supplier_Deleted(supplier);
+        if (success)
+            Clients.Others.Supplier_Deleted(supplier);
 
         return success;
     }
@@ -1804,7 +1815,8 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
     public async Task<bool> Terminal_DeleteAsync(Terminal terminal)
     {
         var success = await _terminalService.DeleteAsync(terminal);
-        Clients.Others.Terminal_Deleted(terminal);
+        if (success)
+            Clients.Others.Terminal_Deleted(terminal);
 
         return success;
     }
@@ -1962,7 +1974,8 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
     public async Task<bool> TerminalTemplate_DeleteAsync(TerminalTemplate terminalTemplate)
     {
         var success = await _terminalTemplateService.DeleteAsync(terminalTemplate);
-        Clients.Others.TerminalTemplate_Deleted(terminalTemplate);
+        if (success)
+            Clients.Others.TerminalTemplate_Deleted(terminalTemplate);
 
         return success;
     }
@@ -2051,7 +2064,8 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
     public async Task<bool> UOM_DeleteAsync(UOM uom)
     {
         var success = await _uomService.DeleteAsync(uom);
-        Clients.Others.UOM_Deleted(uom);
+        if (success)
+            Clients.Others.UOM_Deleted(uom);
 
         return success;
     }
@@ -2143,7 +2157,8 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
     public async Task<bool> User_DeleteAsync(User customer)
     {
         var success = await _userService.DeleteAsync(customer);
-        Clients.Others.User_Deleted(customer);
+        if (success)
+            Clients.Others.User_Deleted(customer);
 
         return success;
     }
@@ -2215,7 +2230,8 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
     public async Task<bool> Vehicle_DeleteAsync(Vehicle vehicle)
     {
         var success = await _vehicleService.DeleteAsync(vehicle);
-        Clients.Others.Vehicle_Deleted(vehicle);
+        if (success)
+            Clients.Others.Vehicle_Deleted(vehicle);
 
         return success;
     }
@@ -2269,7 +2285,8 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
     public async Task<bool> ReportFile_DeleteAsync(ReportFile reportFile)
     {
         var success = await _reportFileService.DeleteAsync(reportFile);
-        Clients.Others.ReportFile_Deleted(reportFile);
+        if (success)
+            Clients.Others.ReportFile_Deleted(reportFile);
 
         return success;
     }
