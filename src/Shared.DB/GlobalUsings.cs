@@ -1,4 +1,4 @@
-// The repositories under src/Server/DB/Repositories are written against these usings of the data library.
+// The repositories are written against these usings of the data library.
 global using System.Linq.Expressions;
 global using Microsoft.EntityFrameworkCore;
 global using Shared.Data.DbContexts;
