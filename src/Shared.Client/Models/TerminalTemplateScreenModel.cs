@@ -12,9 +12,9 @@ public class TerminalTemplateScreenModel : ObservableValidator
         _terminalTemplateScreen = new TerminalTemplateScreen();
     }
 
-    public TerminalTemplateScreenModel(TerminalTemplateScreen vehicle)
+    public TerminalTemplateScreenModel(TerminalTemplateScreen terminalTemplateScreen)
     {
-        _terminalTemplateScreen = vehicle;
+        _terminalTemplateScreen = terminalTemplateScreen;
     }
 
 

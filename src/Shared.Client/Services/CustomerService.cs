@@ -52,10 +52,10 @@ namespace Shared.Client.Services
 
         public async Task<PaginatedResult<Customer>> GetPaginated2Async(int pageNumber, int pageSize, string search = null, List<OrderCriterion<Customer>> orderCriteria = null, string[] includes = null)
         {
-            var _orderCriteria = orderCriteria == null ? null
+            var serializableOrderCriteria = orderCriteria == null ? null
                 : orderCriteria.Select(oc => SerializableOrderCriterion.FromOrderCriterion(oc)).ToList();
 
-            return await _apiClient.Hub.Customer_GetPaginated2Async(pageNumber, pageSize, search, _orderCriteria, includes);
+            return await _apiClient.Hub.Customer_GetPaginated2Async(pageNumber, pageSize, search, serializableOrderCriteria, includes);
         }
 
         public async Task<Customer> GetFirstAsync(List<OrderCriterion<Customer>> orderCriteria = null, string[] includes = null)

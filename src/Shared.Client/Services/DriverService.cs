@@ -18,9 +18,9 @@ namespace Shared.Client.Services
             _entityEventStore = entityEventStore;
         }
 
-        public async Task<Driver> FindByIdAsync(Guid seriesId, string[] includes = null)
+        public async Task<Driver> FindByIdAsync(Guid id, string[] includes = null)
         {
-            return await _apiClient.Hub.Driver_FindByIdAsync(seriesId, includes);
+            return await _apiClient.Hub.Driver_FindByIdAsync(id, includes);
         }
 
         public async Task<List<Driver>> GetAllAsync(string[] includes = null, bool includeDeleted = false)

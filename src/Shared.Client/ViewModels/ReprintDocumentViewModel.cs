@@ -54,8 +54,8 @@ public partial class ReprintDocumentViewModel : ObservableObject
         if (refresh != _refreshCount)
             return; // a later refresh (another warehouse or date) has started: its answer is the one to show
         Documents.Clear();
-        foreach (var dt in data)
-            Documents.Add(dt);
+        foreach (var document in data)
+            Documents.Add(document);
     }
 
     #region Commands

@@ -72,9 +72,9 @@ public partial class ReprintLabelsViewModel : ObservableObject
         var data = await _documentService.GetAllOfTypeDateAndDestinationLocation(_documentType.Id!.Value, SelectedDate, SelectedWarehouse.Id!.Value, includes);
         if (refresh != _refreshCount)
             return; // a later refresh (another warehouse or date) has started: its answer is the one to show
-        foreach (var dt in data)
+        foreach (var document in data)
         {
-            var dm = new DocumentModel(dt);
+            var dm = new DocumentModel(document);
             foreach (var hu in dm.HandlingUnits)
                 handlingUnitPairs.Add(new KeyValuePair<DocumentModel, HandlingUnit>(dm, hu));
         }
