@@ -14,9 +14,9 @@ namespace Shared.Client.Services
         private readonly IApiClient _apiClient;
         private readonly IEntityEventStore _entityEventStore;
 
-        public CustomerService(IApiClient apiCLient, IEntityEventStore entityEventStore)
+        public CustomerService(IApiClient apiClient, IEntityEventStore entityEventStore)
         {
-            _apiClient = apiCLient;
+            _apiClient = apiClient;
             _entityEventStore = entityEventStore;
         }
 

@@ -9,9 +9,9 @@ namespace Shared.Client.Services
     {
         private readonly IApiClient _apiClient;
 
-        public DocumentLineAllocationService(IApiClient apiCLient)
+        public DocumentLineAllocationService(IApiClient apiClient)
         {
-            _apiClient = apiCLient;
+            _apiClient = apiClient;
         }
         public async Task<List<DocumentLineAllocation>> GetByDocumentLineIdAsync(Guid documentLineId, string[] includes = null)
         {

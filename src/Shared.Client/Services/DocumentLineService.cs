@@ -9,9 +9,9 @@ namespace Shared.Client.Services
     {
         private readonly IApiClient _apiClient;
 
-        public DocumentLineService(IApiClient apiCLient)
+        public DocumentLineService(IApiClient apiClient)
         {
-            _apiClient = apiCLient;
+            _apiClient = apiClient;
         }
 
         public async Task<List<DocumentLine>> GetByDocumentIdAsync(Guid documentId, string[] includes = null)

@@ -9,9 +9,9 @@ namespace Shared.Client.Services
     {
         private readonly IApiClient _apiClient;
 
-        public DocumentStatusService(IApiClient apiCLient)
+        public DocumentStatusService(IApiClient apiClient)
         {
-            _apiClient = apiCLient;
+            _apiClient = apiClient;
         }
 
         public async Task<DocumentStatus> FindByCodeAsync(string code, string[] includes = null)

@@ -12,9 +12,9 @@ namespace Shared.Client.Services
     {
         private readonly IApiClient _apiClient;
 
-        public DocumentTypeService(IApiClient apiCLient)
+        public DocumentTypeService(IApiClient apiClient)
         {
-            _apiClient = apiCLient;
+            _apiClient = apiClient;
         }
 
         public async Task<List<DocumentType>> GetAllAsync(string[] includes = null, bool includeDeleted = false)

@@ -12,9 +12,9 @@ namespace Shared.Client.Services
     {
         private readonly IApiClient _apiClient;
         private readonly IEntityEventStore _entityEventStore;
-        public DriverService(IApiClient apiCLient, IEntityEventStore entityEventStore)
+        public DriverService(IApiClient apiClient, IEntityEventStore entityEventStore)
         {
-            _apiClient = apiCLient;
+            _apiClient = apiClient;
             _entityEventStore = entityEventStore;
         }
 

@@ -15,8 +15,8 @@ public class EggGradeService
         return await _apiClient.Hub.EggGrade_GetAllAsync(includes, includeDeleted);
     }
 
-    public EggGradeService(IApiClient apiCLient)
+    public EggGradeService(IApiClient apiClient)
     {
-        _apiClient = apiCLient;
+        _apiClient = apiClient;
     }
 }

@@ -20,8 +20,8 @@ public class EggProductionSystemService : IEggProductionSystemService
         return await _apiClient.Hub.EggProductionSystem_GetUpdatedSinceAsync(dateTime, includes, includeDeleted);
     }
 
-    public EggProductionSystemService(IApiClient apiCLient)
+    public EggProductionSystemService(IApiClient apiClient)
     {
-        _apiClient = apiCLient;
+        _apiClient = apiClient;
     }
 }

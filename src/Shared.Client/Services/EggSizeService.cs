@@ -15,8 +15,8 @@ public class EggSizeService
         return await _apiClient.Hub.EggSize_GetAllAsync(includes, includeDeleted);
     }
 
-    public EggSizeService(IApiClient apiCLient)
+    public EggSizeService(IApiClient apiClient)
     {
-        _apiClient = apiCLient;
+        _apiClient = apiClient;
     }
 }

@@ -58,9 +58,9 @@ public class EmployeeService : IEmployeeService
         return await _apiClient.Hub.Employee_GetPreviousAsync(currentId, orderCriteria, includes);
     }
 
-    public EmployeeService(IApiClient apiCLient, IEntityEventStore entityEventStore)
+    public EmployeeService(IApiClient apiClient, IEntityEventStore entityEventStore)
     {
-        _apiClient = apiCLient;
+        _apiClient = apiClient;
         _entityEventStore = entityEventStore;
     }
 

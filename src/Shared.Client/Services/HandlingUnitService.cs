@@ -42,9 +42,9 @@ public class HandlingUnitService : IHandlingUnitService
         return await _apiClient.Hub.HandlingUnit_SyncManyAsync(handlingUnits);
     }
 
-    public HandlingUnitService(IApiClient apiCLient, IEntityEventStore entityEventStore)
+    public HandlingUnitService(IApiClient apiClient, IEntityEventStore entityEventStore)
     {
-        _apiClient = apiCLient;
+        _apiClient = apiClient;
         _entityEventStore = entityEventStore;
     }
 }

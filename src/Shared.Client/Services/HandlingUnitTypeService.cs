@@ -53,9 +53,9 @@ public class HandlingUnitTypeService : IHandlingUnitTypeService
         return await _apiClient.Hub.HandlingUnitType_GetPreviousAsync(currentId, orderCriteria, includes);
     }
 
-    public HandlingUnitTypeService(IApiClient apiCLient, IEntityEventStore entityEventStore)
+    public HandlingUnitTypeService(IApiClient apiClient, IEntityEventStore entityEventStore)
     {
-        _apiClient = apiCLient;
+        _apiClient = apiClient;
         _entityEventStore = entityEventStore;
     }
 

@@ -42,8 +42,8 @@ public class InventoryService : IInventoryService
         return await _apiClient.Hub.Inventory_GetCurrentStockForProductsAsync(productIds);
     }
 
-    public InventoryService(IApiClient apiCLient)
+    public InventoryService(IApiClient apiClient)
     {
-        _apiClient = apiCLient;
+        _apiClient = apiClient;
     }
 }

@@ -54,9 +54,9 @@ public class LocationService : ILocationService
         return await _apiClient.Hub.Location_GetPreviousAsync(currentId, orderCriteria, includes);
     }
 
-    public LocationService(IApiClient apiCLient, IEntityEventStore entityEventStore)
+    public LocationService(IApiClient apiClient, IEntityEventStore entityEventStore)
     {
-        _apiClient = apiCLient;
+        _apiClient = apiClient;
         _entityEventStore = entityEventStore;
     }
 

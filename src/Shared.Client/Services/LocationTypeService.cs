@@ -23,8 +23,8 @@ public class LocationTypeService : ILocationTypeService
         return await _apiClient.Hub.LocationType_GetUpdatedSinceAsync(dateTime, includes, includeDeleted);
     }
 
-    public LocationTypeService(IApiClient apiCLient)
+    public LocationTypeService(IApiClient apiClient)
     {
-        _apiClient = apiCLient;
+        _apiClient = apiClient;
     }
 }
