@@ -34,7 +34,7 @@ namespace Shared.Client.Models
                 PackSpecProducts.Add(new PackSpecProductModel(packSpecProduct));
             }
 
-            RefreshStuff();
+            RenumberLevels();
             
             PackSpecLevels.CollectionChanged += PackSpecLevels_CollectionChanged;
             PackSpecProducts.CollectionChanged += PackSpecProducts_CollectionChanged;
@@ -64,7 +64,7 @@ namespace Shared.Client.Models
                 }
             }
             
-            RefreshStuff();
+            RenumberLevels();
         }
         
         void PackSpecProducts_CollectionChanged(object? sender, NotifyCollectionChangedEventArgs e)
@@ -91,7 +91,7 @@ namespace Shared.Client.Models
                 }
             }
             
-            RefreshStuff();
+            RenumberLevels();
         }
 
         public PackSpec GetPackSpec() => _packSpec;
@@ -119,7 +119,7 @@ namespace Shared.Client.Models
             }
         }
 
-        void RefreshStuff()
+        void RenumberLevels()
         {
             var orderedLevels = PackSpecLevels.OrderBy(x => x.LevelNumber).ToList();
 
