@@ -60,8 +60,7 @@ public partial class DocumentLineModel : ObservableValidator
         {
             foreach (var item in e.OldItems)
             {
-                var x = ((DocumentLineAllocationModel)item).GetDocumentLineAllocation();
-                _documentLine.DocumentLineAllocations.Remove(x);
+                _documentLine.DocumentLineAllocations.Remove(((DocumentLineAllocationModel)item).GetDocumentLineAllocation());
             }
         }
     }
