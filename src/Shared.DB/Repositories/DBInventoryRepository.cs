@@ -66,10 +66,10 @@ namespace Shared.DB.Repositories
 
         private IQueryable<MovementProjection> BuildStockQuery(InventoryFilter filter, bool isOrigin)
         {
-            // 1. Start with allocations
+            // Start with allocations
             var allocations = _dbContext.DocumentLineAllocations.AsNoTracking();
 
-            // 2. Filter by Location Type HasStock
+            // Filter by Location Type HasStock
             if (isOrigin)
             {
                 allocations = allocations.Where(dla => dla.OriginLocation != null && dla.OriginLocation.Type != null && dla.OriginLocation.Type.HasStock);
@@ -79,10 +79,10 @@ namespace Shared.DB.Repositories
                 allocations = allocations.Where(dla => dla.DestinationLocation != null && dla.DestinationLocation.Type != null && dla.DestinationLocation.Type.HasStock);
             }
 
-            // 3. Apply generic filters
+            // Apply generic filters
             var filteredAllocations = ApplyFilters(allocations, filter, isOrigin, false);
 
-            // 4. Apply semantic status filtering and project
+            // Apply semantic status filtering and project
             var consolidatedTable = filteredAllocations
                 .Where(dla => dla.Document.DocumentType!.DocumentTypeDocumentStatusMappings.Any(mapping =>
                     mapping.DocumentStatusId == dla.Document.DocumentStatus!.Id &&

@@ -287,7 +287,7 @@ namespace Shared.DB.Services
             List<ProductSupplier> productSuppliers
         )
         {
-            // 1. Check for duplicates inside the incoming list itself.
+            // Check for duplicates inside the incoming list itself.
             // Fails the request before touching the database or triggering rollbacks later in the pipeline.
             bool hasDuplicates = productSuppliers
                 .GroupBy(ps => ps.SupplierId)
@@ -298,11 +298,11 @@ namespace Shared.DB.Services
                 throw new InvalidOperationException("Cannot have duplicate SupplierId values for the same product.");
             }
 
-            // 2. Fetch the current existing state from the database
+            // Fetch the current existing state from the database
             var existingProductSuppliers = await _productSupplierRepository
                 .GetAllOfProductAsync((Guid)product.Id);
 
-            // 3. Partition incoming records based on the presence of a key (Id)
+            // Partition incoming records based on the presence of a key (Id)
 
             // Records without an Id are new and need to be inserted
             List<ProductSupplier> productSuppliersToAdd = productSuppliers
@@ -314,7 +314,7 @@ namespace Shared.DB.Services
                 .Where(ps => ps.Id != null)
                 .ToList();
 
-            // 4. Remove from DB anything that exists in the database but wasn't included in the incoming payload
+            // Remove from DB anything that exists in the database but wasn't included in the incoming payload
             List<ProductSupplier> productSuppliersToRemove = existingProductSuppliers
                 .ExceptBy(
                     productSuppliersToUpdate.Select(ps => ps.Id),
@@ -327,14 +327,14 @@ namespace Shared.DB.Services
                 await _productSupplierRepository.DeleteAsync(productSupplierToRemove);
             }
 
-            // 5. Process explicit insertions of completely new links
+            // Process explicit insertions of completely new links
             foreach (var productSupplierToAdd in productSuppliersToAdd)
             {
                 productSupplierToAdd.ProductId = product.Id;
                 await SaveProductSupplierAsync(productSupplierToAdd);
             }
 
-            // 6. Process updates on existing links
+            // Process updates on existing links
             foreach (var productSupplierToUpdate in productSuppliersToUpdate)
             {
                 productSupplierToUpdate.ProductId = product.Id;
@@ -364,11 +364,11 @@ namespace Shared.DB.Services
             List<BOM> boms
         )
         {
-            // 1. Fetch the current existing state from the database
+            // Fetch the current existing state from the database
             var existingBoms = await _bomRepository
                 .GetByProductIdAsync((Guid)product.Id);
 
-            // 2. Partition incoming records based on the presence of a key (Id)
+            // Partition incoming records based on the presence of a key (Id)
 
             // Records without an Id are new and need to be inserted
             List<BOM> bomsToAdd = boms
@@ -380,7 +380,7 @@ namespace Shared.DB.Services
                 .Where(b => b.Id != null)
                 .ToList();
 
-            // 4. Remove from DB anything that exists in the database but wasn't included in the incoming payload
+            // Remove from DB anything that exists in the database but wasn't included in the incoming payload
             List<BOM> bomsToRemove = existingBoms
                 .ExceptBy(
                     bomsToUpdate.Select(b => b.Id),
@@ -393,14 +393,14 @@ namespace Shared.DB.Services
                 await _bomRepository.DeleteAsync(bomToRemove);
             }
 
-            // 5. Process explicit insertions of completely new links
+            // Process explicit insertions of completely new links
             foreach (var bomToAdd in bomsToAdd)
             {
                 bomToAdd.ProductId = (Guid)product.Id;
                 await SaveBOMAsync(bomToAdd);
             }
 
-            // 6. Process updates on existing links
+            // Process updates on existing links
             foreach (var bomToUpdate in bomsToUpdate)
             {
                 bomToUpdate.ProductId = (Guid)product.Id;
@@ -413,11 +413,11 @@ namespace Shared.DB.Services
             List<BOMLine> bomLines
         )
         {
-            // 1. Fetch the current existing state from the database
+            // Fetch the current existing state from the database
             var existingBomLines = await _bomLineRepository
                 .GetByBOMIdAsync((Guid)bom.Id);
 
-            // 2. Partition incoming records based on the presence of a key (Id)
+            // Partition incoming records based on the presence of a key (Id)
 
             // Records without an Id are new and need to be inserted
             List<BOMLine> bomLinesToAdd = bomLines
@@ -429,7 +429,7 @@ namespace Shared.DB.Services
                 .Where(b => b.Id != null)
                 .ToList();
 
-            // 4. Remove from DB anything that exists in the database but wasn't included in the incoming payload
+            // Remove from DB anything that exists in the database but wasn't included in the incoming payload
             List<BOMLine> bomLinesToRemove = existingBomLines
                 .ExceptBy(
                     bomLinesToUpdate.Select(b => b.Id),
@@ -442,14 +442,14 @@ namespace Shared.DB.Services
                 await _bomLineRepository.DeleteAsync(bomLineToRemove);
             }
 
-            // 5. Process explicit insertions of completely new links
+            // Process explicit insertions of completely new links
             foreach (var bomLineToAdd in bomLinesToAdd)
             {
                 bomLineToAdd.BOMId = (Guid)bom.Id;
                 await SaveBOMLineAsync(bomLineToAdd);
             }
 
-            // 6. Process updates on existing links
+            // Process updates on existing links
             foreach (var bomLineToUpdate in bomLinesToUpdate)
             {
                 bomLineToUpdate.BOMId = (Guid)bom.Id;
@@ -532,7 +532,7 @@ namespace Shared.DB.Services
             List<ProductHandlingUnitTypeMapping> recordsToSync
         )
         {
-            // 1. Check for duplicates inside the incoming list itself.
+            // Check for duplicates inside the incoming list itself.
             // Fails the request before touching the database or triggering rollbacks later in the pipeline.
             bool hasDuplicates = recordsToSync
                 .GroupBy(phutm => new { phutm.HandlingUnitTypeId, phutm.Quantity })
@@ -543,14 +543,14 @@ namespace Shared.DB.Services
                 throw new InvalidOperationException("Quantidade repetida.");
             }
 
-            // 2. Fetch the current existing state from the database
+            // Fetch the current existing state from the database
             var existingRecords = await _productHandlingUnitTypeMappingRepository
                 .GetAllAsync(filter: new()
                 {
                     ProductId = (Guid)product.Id
                 });
 
-            // 3. Partition incoming records based on the presence of a key (Id)
+            // Partition incoming records based on the presence of a key (Id)
 
             // Records without an Id are new and need to be inserted
             List<ProductHandlingUnitTypeMapping> recordsToAdd = recordsToSync
@@ -562,7 +562,7 @@ namespace Shared.DB.Services
                 .Where(phutm => phutm.Id != null)
                 .ToList();
 
-            // 4. Remove from DB anything that exists in the database but wasn't included in the incoming payload
+            // Remove from DB anything that exists in the database but wasn't included in the incoming payload
             List<ProductHandlingUnitTypeMapping> recordsToRemove = existingRecords
                 .ExceptBy(
                     recordsToUpdate.Select(ps => ps.Id),
@@ -575,14 +575,14 @@ namespace Shared.DB.Services
                 await _productHandlingUnitTypeMappingRepository.DeleteAsync(recordToRemove);
             }
 
-            // 5. Process explicit insertions of completely new links
+            // Process explicit insertions of completely new links
             foreach (var recordToAdd in recordsToAdd)
             {
                 recordToAdd.ProductId = product.Id;
                 await SaveProductHandlingUnitTypeMappingAsync(recordToAdd);
             }
 
-            // 6. Process updates on existing links
+            // Process updates on existing links
             foreach (var recordToUpdate in recordsToUpdate)
             {
                 recordToUpdate.ProductId = product.Id;
@@ -633,14 +633,14 @@ namespace Shared.DB.Services
             List<ProductEggSizeMapping> productEggSizeMappings
         )
         {
-            // 2. Fetch the current existing state from the database
+            // Fetch the current existing state from the database
             var existingRecords = await _productEggSizeMappingRepository
                 .GetAllAsync(filter: new()
                 {
                     ProductId = (Guid)product.Id
                 });
 
-            // 3. Partition incoming records based on the presence of a key (Id)
+            // Partition incoming records based on the presence of a key (Id)
 
             // Records without an Id are new and need to be inserted
             List<ProductEggSizeMapping> productEggSizeMappingsToAdd = productEggSizeMappings
@@ -652,7 +652,7 @@ namespace Shared.DB.Services
                 .Where(ps => ps.Id != null)
                 .ToList();
 
-            // 4. Remove from DB anything that exists in the database but wasn't included in the incoming payload
+            // Remove from DB anything that exists in the database but wasn't included in the incoming payload
             List<ProductEggSizeMapping> productEggSizeMappingsToRemove = existingRecords
                 .ExceptBy(
                     productEggSizeMappingsToUpdate.Select(ps => ps.Id),
@@ -665,14 +665,14 @@ namespace Shared.DB.Services
                 await _productEggSizeMappingRepository.DeleteAsync(productEggSizeMappingToRemove);
             }
 
-            // 5. Process explicit insertions of completely new links
+            // Process explicit insertions of completely new links
             foreach (var productEggSizeMappingToAdd in productEggSizeMappingsToAdd)
             {
                 productEggSizeMappingToAdd.ProductId = product.Id;
                 await SaveProductEggSizeMappingAsync(productEggSizeMappingToAdd);
             }
 
-            // 6. Process updates on existing links
+            // Process updates on existing links
             foreach (var productEggSizeMappingToUpdate in productEggSizeMappingsToUpdate)
             {
                 productEggSizeMappingToUpdate.ProductId = product.Id;
@@ -701,13 +701,13 @@ namespace Shared.DB.Services
             List<PackSpecProduct> recordsToSync
         )
         {
-            // 2. Fetch the current existing state from the database
+            // Fetch the current existing state from the database
             var existingRecords = await _dbContext.Set<PackSpecProduct>()
                 .AsNoTracking()
                 .Where(psp => psp.ProductId == product.Id)
                 .ToListAsync();
 
-            // 3. Partition incoming records based on the presence of a key (Id)
+            // Partition incoming records based on the presence of a key (Id)
 
             // Records without an Id are new and need to be inserted
             List<PackSpecProduct> recordsToAdd = recordsToSync
@@ -719,7 +719,7 @@ namespace Shared.DB.Services
                 .Where(ps => ps.Id != null)
                 .ToList();
 
-            // 4. Remove from DB anything that exists in the database but wasn't included in the incoming payload
+            // Remove from DB anything that exists in the database but wasn't included in the incoming payload
             List<PackSpecProduct> recordsToRemove = existingRecords
                 .ExceptBy(
                     recordsToUpdate.Select(ps => ps.Id),
@@ -732,14 +732,14 @@ namespace Shared.DB.Services
                 await _packSpecProductRepository.DeleteAsync(recordToRemove);
             }
 
-            // 5. Process explicit insertions of completely new links
+            // Process explicit insertions of completely new links
             foreach (var recordToAdd in recordsToAdd)
             {
                 recordToAdd.ProductId = product.Id;
                 await SavePackSpecProductAsync(recordToAdd);
             }
 
-            // 6. Process updates on existing links
+            // Process updates on existing links
             foreach (var recordToUpdate in recordsToUpdate)
             {
                 recordToUpdate.ProductId = product.Id;

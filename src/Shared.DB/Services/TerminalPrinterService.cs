@@ -24,10 +24,10 @@ public class TerminalPrinterService(
             {
                 var terminalPrinters = await _terminalPrinterRepository.GetByTerminalIdAsync(terminalId);
 
-                // Step 1: Identify printers to remove
+                // Identify printers to remove
                 var printersToRemove = terminalPrinters.Where(tp => !printers.Contains(tp.Name)).ToList();
 
-                // Step 2: Identify printers to add
+                // Identify printers to add
                 var currentPrinterNames = terminalPrinters.Select(tp => tp.Name).ToList();
                 var terminalPrintersToAdd = printers
                     .Where(p => !currentPrinterNames.Contains(p))
@@ -38,13 +38,13 @@ public class TerminalPrinterService(
                     })
                     .ToList();
 
-                // Step 3: Apply removals
+                // Apply removals
                 foreach (var printerToRemove in printersToRemove)
                 {
                     await _terminalPrinterRepository.DeleteAsync(printerToRemove);
                 }
 
-                // Step 4: Add new printers
+                // Add new printers
                 foreach (var terminalPrinterToAdd in terminalPrintersToAdd)
                 {
                     await _terminalPrinterRepository.AddAsync(terminalPrinterToAdd);
