@@ -40,9 +40,7 @@ namespace Shared.DB.Repositories
 
             query = ApplyOrderCriteria(query, DefaultOrder);
 
-            List<BOMLine> entitiesWithDetails = await query.ToListAsync();
-
-            return entitiesWithDetails;
+            return await query.ToListAsync();
         }
     }
 }

@@ -43,9 +43,7 @@ namespace Shared.DB.Repositories
 
             query = ApplyOrderCriteria(query, DefaultOrder);
 
-            List<BOM> entitiesWithDetails = await query.ToListAsync();
-
-            return entitiesWithDetails;
+            return await query.ToListAsync();
         }
     }
 }

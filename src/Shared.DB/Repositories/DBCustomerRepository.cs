@@ -48,9 +48,7 @@ namespace Shared.DB.Repositories
                 }
             }
 
-            Customer? entityWithDetails = await query.FirstOrDefaultAsync();
-
-            return entityWithDetails;
+            return await query.FirstOrDefaultAsync();
         }
 
         public async Task<Customer?> FindByVatNumberAsync(string vatNumber, string[]? includes = null)
@@ -66,9 +64,7 @@ namespace Shared.DB.Repositories
                 }
             }
 
-            Customer? entityWithDetails = await query.FirstOrDefaultAsync();
-
-            return entityWithDetails;
+            return await query.FirstOrDefaultAsync();
         }
     }
 }

@@ -46,9 +46,7 @@ namespace Shared.DB.Repositories
 
             query = ApplyOrderCriteria(query, DefaultOrder);
 
-            List<DocumentLine> entitiesWithDetails = await query.ToListAsync();
-
-            return entitiesWithDetails;
+            return await query.ToListAsync();
         }
     }
 }

@@ -217,9 +217,7 @@ namespace Shared.DB.Repositories
             if (seriesId.HasValue)
                 query = query.Where(d => d.SeriesId == seriesId);
 
-            DateTime? lastDate = await query.MaxAsync(d => (DateTime?)d.Date);
-
-            return lastDate;
+            return await query.MaxAsync(d => (DateTime?)d.Date);
         }
 
         public async Task<DateTime?> GetLastUpdatedAtAsync(Guid? seriesId = null, Guid? destinationLocationId = null, bool includeDeleted = false)
@@ -236,8 +234,7 @@ namespace Shared.DB.Repositories
                 query = query.IgnoreQueryFilters();
             }
 
-            DateTime? lastUpdatedAt = await query.MaxAsync(d => (DateTime?)d.UpdatedAt);
-            return lastUpdatedAt;
+            return await query.MaxAsync(d => (DateTime?)d.UpdatedAt);
         }
 
         public async Task<List<Shared.Data.Entities.Document>> GetUpdatedSinceAsync(DateTime dateTime, Guid? seriesId, string[]? includes = null, bool includeDeleted = false)

@@ -43,8 +43,7 @@ namespace Shared.DB.Repositories
                 }
             }
 
-            DocumentStatus item = await query.FirstOrDefaultAsync();
-            return item;
+            return await query.FirstOrDefaultAsync();
         }
     }
 }

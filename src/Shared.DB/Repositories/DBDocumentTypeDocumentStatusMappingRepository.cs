@@ -34,9 +34,7 @@ namespace Shared.DB.Repositories
 
             query = ApplyOrderCriteria(query, DefaultOrder);
 
-            List<DocumentTypeDocumentStatusMapping> entitiesWithDetails = await query.ToListAsync();
-
-            return entitiesWithDetails;
+            return await query.ToListAsync();
         }
     }
 }

@@ -41,8 +41,7 @@ namespace Shared.DB.Repositories
                 }
             }
 
-            List<EggGraderProductionSystemMapping> items = await query.ToListAsync();
-            return items;
+            return await query.ToListAsync();
         }
 
     }

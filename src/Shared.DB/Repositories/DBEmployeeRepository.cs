@@ -42,9 +42,7 @@ namespace Shared.DB.Repositories
                 }
             }
 
-            Employee? entityWithDetails = await query.FirstOrDefaultAsync();
-
-            return entityWithDetails;
+            return await query.FirstOrDefaultAsync();
         }
     }
 }

@@ -44,9 +44,7 @@ namespace Shared.DB.Repositories
                 }
             }
 
-            HandlingUnit? entityWithDetails = await query.FirstOrDefaultAsync();
-
-            return entityWithDetails;
+            return await query.FirstOrDefaultAsync();
         }
 
         // Highest counter used for the labels of this series, location and day (deleted ones too, so a label code is never reused).
@@ -84,9 +82,7 @@ namespace Shared.DB.Repositories
 
             query = ApplyOrderCriteria(query, DefaultOrder);
 
-            List<HandlingUnit> entitiesWithDetails = await query.ToListAsync();
-
-            return entitiesWithDetails;
+            return await query.ToListAsync();
         }
 
         public async Task<DateTime?> GetLastUpdatedAtAsync(HandlingUnitFilter? filter = null, bool includeDeleted = false)
@@ -98,9 +94,7 @@ namespace Shared.DB.Repositories
                 query = query.IgnoreQueryFilters();
             }
 
-            DateTime? lastUpdatedAt = await query.MaxAsync(entity => (DateTime?)entity.UpdatedAt);
-
-            return lastUpdatedAt;
+            return await query.MaxAsync(entity => (DateTime?)entity.UpdatedAt);
         }
 
         public async Task<List<HandlingUnit>> GetUpdatedSinceAsync(DateTime dateTime, HandlingUnitFilter? filter = null, string[]? includes = null, bool includeDeleted = false)
@@ -121,9 +115,7 @@ namespace Shared.DB.Repositories
                 query = query.IgnoreQueryFilters();
             }
 
-            List<HandlingUnit> entitiesWithDetails = await query.ToListAsync();
-
-            return entitiesWithDetails;
+            return await query.ToListAsync();
         }
     }
 }

@@ -41,8 +41,7 @@ namespace Shared.DB.Repositories
                 }
             }
 
-            Lot item = await query.FirstOrDefaultAsync();
-            return item;
+            return await query.FirstOrDefaultAsync();
         }
 
         private IQueryable<Lot> ApplyFilters(IQueryable<Lot> query, LotFilter filter)
@@ -77,8 +76,7 @@ namespace Shared.DB.Repositories
                 }
             }
 
-            List<Lot> items = await initialQuery.ToListAsync();
-            return items;
+            return await initialQuery.ToListAsync();
         }
 
         public async Task<DateTime?> GetLastUpdatedAtAsync(LotFilter filter = null, bool includeDeleted = false)
@@ -95,9 +93,7 @@ namespace Shared.DB.Repositories
                 queryable = queryable.IgnoreQueryFilters();
             }
 
-            DateTime? lastUpdatedAt = await queryable.MaxAsync(entity => (DateTime?)entity.UpdatedAt);
-
-            return lastUpdatedAt;
+            return await queryable.MaxAsync(entity => (DateTime?)entity.UpdatedAt);
         }
 
         public async Task<List<Lot>> GetUpdatedSinceAsync(DateTime dateTime, LotFilter filter = null, string[] includes = null, bool includeDeleted = false)
@@ -124,9 +120,7 @@ namespace Shared.DB.Repositories
                 initialQuery = initialQuery.IgnoreQueryFilters();
             }
 
-            List<Lot> items = await initialQuery.ToListAsync();
-
-            return items;
+            return await initialQuery.ToListAsync();
         }
     }
 }

@@ -39,8 +39,7 @@ namespace Shared.DB.Repositories
                 }
             }
 
-            List<PackSpecMaterial> items = await query.ToListAsync();
-            return items;
+            return await query.ToListAsync();
         }
 
     }

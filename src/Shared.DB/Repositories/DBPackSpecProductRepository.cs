@@ -39,8 +39,7 @@ namespace Shared.DB.Repositories
                 }
             }
 
-            List<PackSpecProduct> items = await query.ToListAsync();
-            return items;
+            return await query.ToListAsync();
         }
 
         /// <summary>
@@ -62,8 +61,7 @@ namespace Shared.DB.Repositories
                 }
             }
 
-            List<PackSpecProduct> items = await query.ToListAsync();
-            return items;
+            return await query.ToListAsync();
         }
 
     }

@@ -42,8 +42,7 @@ namespace Shared.DB.Repositories
                 }
             }
 
-            List<ProductEggSizeMapping> items = await query.ToListAsync();
-            return items;
+            return await query.ToListAsync();
         }
 
         private IQueryable<ProductEggSizeMapping> ApplyFilters(IQueryable<ProductEggSizeMapping> query, ProductEggSizeMappingFilter filter)
@@ -74,8 +73,7 @@ namespace Shared.DB.Repositories
             if (includeDeleted)
                 initialQuery = initialQuery.IgnoreQueryFilters();
 
-            List<ProductEggSizeMapping> items = await initialQuery.ToListAsync();
-            return items;
+            return await initialQuery.ToListAsync();
         }
     }
 }

@@ -53,8 +53,7 @@ namespace Shared.DB.Repositories
             if (includeDeleted)
                 initialQuery = initialQuery.IgnoreQueryFilters();
 
-            List<ProductHandlingUnitTypeMapping> items = await initialQuery.ToListAsync();
-            return items;
+            return await initialQuery.ToListAsync();
         }
     }
 }

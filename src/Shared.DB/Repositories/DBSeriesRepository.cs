@@ -41,9 +41,7 @@ namespace Shared.DB.Repositories
                 }
             }
 
-            Series? entityWithDetails = await query.FirstOrDefaultAsync();
-
-            return entityWithDetails;
+            return await query.FirstOrDefaultAsync();
         }
     }
 }

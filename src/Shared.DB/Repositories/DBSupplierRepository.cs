@@ -97,12 +97,10 @@ namespace Shared.DB.Repositories
 
             query = ApplyOrderCriteria(query, DefaultOrder);
 
-            var results = await query
+            return await query
                 .Skip((pageNumber - 1) * pageSize)
                 .Take(pageSize)
                 .ToListAsync();
-
-            return results;
         }
 
         public async Task<Supplier?> FindByCodeAsync(string code, string[]? includes = null)
@@ -118,9 +116,7 @@ namespace Shared.DB.Repositories
                 }
             }
 
-            Supplier? entityWithDetails = await query.FirstOrDefaultAsync();
-
-            return entityWithDetails;
+            return await query.FirstOrDefaultAsync();
         }
     }
 }

@@ -42,9 +42,7 @@ namespace Shared.DB.Repositories
                 }
             }
 
-            Terminal? entityWithDetails = await query.FirstOrDefaultAsync();
-
-            return entityWithDetails;
+            return await query.FirstOrDefaultAsync();
         }
 
         public async Task<List<Terminal>> GetByTerminalTypeCodeAsync(string terminalTypeCode, string[]? includes = null)
@@ -60,9 +58,7 @@ namespace Shared.DB.Repositories
                 }
             }
 
-            List<Terminal> entitiesWithDetails = await query.ToListAsync();
-
-            return entitiesWithDetails;
+            return await query.ToListAsync();
         }
     }
 }

@@ -44,9 +44,7 @@ namespace Shared.DB.Repositories
                 }
             }
 
-            User? entityWithDetails = await query.FirstOrDefaultAsync();
-
-            return entityWithDetails;
+            return await query.FirstOrDefaultAsync();
         }
 
         public async Task<User?> FindByPinCodeAsync(string pinCode, string[]? includes = null)
@@ -62,9 +60,7 @@ namespace Shared.DB.Repositories
                 }
             }
 
-            User? entityWithDetails = await query.FirstOrDefaultAsync();
-
-            return entityWithDetails;
+            return await query.FirstOrDefaultAsync();
         }
 
         public async Task<bool> PinCodeExistsAsync(string pinCode, Guid? userId = null)
@@ -77,9 +73,7 @@ namespace Shared.DB.Repositories
                 query = query.Where(entity => entity.Id != userId);
             }
 
-            bool entityExists = await query.AnyAsync();
-
-            return entityExists;
+            return await query.AnyAsync();
         }
     }
 }

@@ -14,7 +14,6 @@ public class BOMService(AppDbContext dbContext, IBOMRepository bomRepository, IE
 
     public async Task<List<BOM>> GetByProductIdAsync(Guid productId, string[] includes = null)
     {
-        var bomCategories = await _bomRepository.GetByProductIdAsync(productId, includes);
-        return bomCategories;
+        return await _bomRepository.GetByProductIdAsync(productId, includes);
     }
 }

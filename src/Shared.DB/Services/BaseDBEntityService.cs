@@ -28,16 +28,14 @@ namespace Shared.DB.Services
         }
         public async Task<TEntity?> FindByIdAsync(Guid id, string[]? includes = null)
         {
-            var result = await _repository.FindByIdAsync(id, includes);
-            return result;
+            return await _repository.FindByIdAsync(id, includes);
 
         }
         public async Task<List<TEntity>> GetByIdsAsync(
             IEnumerable<Guid> ids,
             string[]? includes = null)
         {
-            var result = await _repository.GetByIdsAsync(ids, includes);
-            return result;
+            return await _repository.GetByIdsAsync(ids, includes);
         }
 
         public async Task<List<TEntity>> GetUpdatedSinceAsync(
@@ -45,22 +43,19 @@ namespace Shared.DB.Services
             string[]? includes = null,
             bool includeDeleted = false)
         {
-            var result = await _repository.GetUpdatedSinceAsync(dateTime, includes, includeDeleted);
-            return result;
+            return await _repository.GetUpdatedSinceAsync(dateTime, includes, includeDeleted);
         }
         public async Task<List<TEntity>> GetAllAsync(
             string[]? includes = null,
             bool includeDeleted = false)
         {
-            var result = await _repository.GetAllAsync(includes, includeDeleted);
-            return result;
+            return await _repository.GetAllAsync(includes, includeDeleted);
         }
 
         public async Task<int> GetCountAsync(
             string? search = null)
         {
-            var result = await _repository.GetCountAsync(search);
-            return result;
+            return await _repository.GetCountAsync(search);
         }
 
         public async Task<PaginatedResult<TEntity>> GetPaginatedAsync(
@@ -143,35 +138,30 @@ namespace Shared.DB.Services
             List<OrderCriterion<TEntity>>? orderCriteria = null,
             string[]? includes = null)
         {
-            var result = await _repository.GetFirstAsync(orderCriteria, includes);
-            return result;
+            return await _repository.GetFirstAsync(orderCriteria, includes);
         }
 
         public async Task<TEntity?> GetLastAsync(
             List<OrderCriterion<TEntity>>? orderCriteria = null,
             string[]? includes = null)
         {
-            var result = await _repository.GetLastAsync(orderCriteria, includes);
-            return result;
+            return await _repository.GetLastAsync(orderCriteria, includes);
         }
 
         public async Task<TEntity?> GetNextAsync(Guid currentId, List<OrderCriterion<TEntity>>? orderCriteria = null,
             string[]? includes = null)
         {
-            var result = await _repository.GetNextAsync(currentId, orderCriteria, includes);
-            return result;
+            return await _repository.GetNextAsync(currentId, orderCriteria, includes);
         }
 
         public async Task<TEntity?> GetPreviousAsync(Guid currentId, List<OrderCriterion<TEntity>>? orderCriteria = null,
             string[]? includes = null)
         {
-            var result = await _repository.GetPreviousAsync(currentId, orderCriteria, includes);
-            return result;
+            return await _repository.GetPreviousAsync(currentId, orderCriteria, includes);
         }
         public virtual async Task<List<TEntity>> SyncManyAsync(List<TEntity> entities)
         {
-            var result = await _repository.SyncManyAsync(entities);
-            return result;
+            return await _repository.SyncManyAsync(entities);
         }
         public virtual async Task<TEntity> AddAsync(TEntity entity)
         {

@@ -94,9 +94,7 @@ public class DocumentService : BaseDBEntityService<Document>, IDocumentService
 
     public async Task<List<Document>> GetAllAsync(Guid? seriesId = null, string[]? includes = default, bool includeDeleted = false)
     {
-        List<Document> documents = await _documentRepository.GetAllAsync(seriesId, includes, includeDeleted);
-
-        return documents;
+        return await _documentRepository.GetAllAsync(seriesId, includes, includeDeleted);
     }
 
     public async Task<Document> SetDocumentStatusAsync(Guid documentId, string documentStatusCode)
@@ -107,9 +105,7 @@ public class DocumentService : BaseDBEntityService<Document>, IDocumentService
         document.DocumentStatus = documentStatus;
         document.DocumentStatusId = documentStatus.Id!.Value;
 
-        var savedDocument = await UpdateAsync(document);
-
-        return savedDocument;
+        return await UpdateAsync(document);
     }
 
     private async Task FillRedundantFields(Document document)
@@ -1032,68 +1028,57 @@ public class DocumentService : BaseDBEntityService<Document>, IDocumentService
 
     public async Task<Document?> FindByBarcodeAsync(string barcode, string[]? includes = default)
     {
-        var document = await _documentRepository.FindByBarcodeAsync(barcode, includes);
-        return document;
+        return await _documentRepository.FindByBarcodeAsync(barcode, includes);
     }
 
     public async Task<Document?> FindByRelatedDocumentIdAsync(Guid id, string[]? includes = default)
     {
-        var document = await _documentRepository.FindByRelatedDocumentIdAsync(id, includes);
-        return document;
+        return await _documentRepository.FindByRelatedDocumentIdAsync(id, includes);
     }
 
     public async Task<List<Document>> GetAllOfType(Guid documentTypeId, string[]? includes = default)
     {
-        var documents = await _documentRepository.GetAllOfType(documentTypeId, includes);
-        return documents;
+        return await _documentRepository.GetAllOfType(documentTypeId, includes);
     }
 
     public async Task<List<Document>> GetAllOfTypeAndDate(Guid documentTypeId, DateTime date, string[]? includes = default)
     {
-        var documents = await _documentRepository.GetAllOfTypeAndDate(documentTypeId, date, includes);
-        return documents;
+        return await _documentRepository.GetAllOfTypeAndDate(documentTypeId, date, includes);
     }
 
     public async Task<List<Document>> GetAllOfTypeDateAndDestinationLocation(Guid documentTypeId, DateTime date, Guid locationId, string[]? includes = default)
     {
-        var documents = await _documentRepository.GetAllOfTypeDateAndDestinationLocation(documentTypeId, date, locationId, includes);
-        return documents;
+        return await _documentRepository.GetAllOfTypeDateAndDestinationLocation(documentTypeId, date, locationId, includes);
     }
 
     public async Task<List<Document>> GetAllOfTypeSeriesAndSupplier(Guid documentTypeId, Guid? seriesId, Guid? supplierId, string[]? includes = default)
     {
-        var documents = await _documentRepository.GetAllOfTypeSeriesAndSupplier(documentTypeId, seriesId, supplierId, includes);
-        return documents;
+        return await _documentRepository.GetAllOfTypeSeriesAndSupplier(documentTypeId, seriesId, supplierId, includes);
     }
 
     public async Task<List<Document>> GetAllOfTypeSeriesAndCustomer(Guid documentTypeId, Guid? seriesId, Guid? customerId, string[]? includes = default)
     {
-        var documents = await _documentRepository.GetAllOfTypeSeriesAndCustomer(documentTypeId, seriesId, customerId, includes);
-        return documents;
+        return await _documentRepository.GetAllOfTypeSeriesAndCustomer(documentTypeId, seriesId, customerId, includes);
     }
 
     public async Task<Document?> GetFirstAsync(Guid documentTypeId, Guid seriesId, List<OrderCriterion<Document>>? orderCriteria = null, string[]? includes = default)
     {
-        var document = await _documentRepository.GetFirstAsync(documentTypeId, seriesId, orderCriteria, includes);
-        return document;
+        return await _documentRepository.GetFirstAsync(documentTypeId, seriesId, orderCriteria, includes);
     }
 
     public async Task<Document?> GetLastAsync(Guid documentTypeId, Guid seriesId, List<OrderCriterion<Document>>? orderCriteria = null, string[]? includes = default)
     {
-        var document = await _documentRepository.GetLastAsync(documentTypeId, seriesId, orderCriteria, includes);
-        return document;
+        return await _documentRepository.GetLastAsync(documentTypeId, seriesId, orderCriteria, includes);
     }
 
     public async Task<Document?> GetNextAsync(Guid documentTypeId, Guid seriesId, Guid currentId, List<OrderCriterion<Document>>? orderCriteria = null, string[]? includes = default)
     {
-        var document = await _documentRepository.GetNextAsync(documentTypeId, seriesId, currentId, orderCriteria, includes);
-        return document;
+        return await _documentRepository.GetNextAsync(documentTypeId, seriesId, currentId, orderCriteria, includes);
     }
 
     public async Task<Document?> GetPreviousAsync(Guid documentTypeId, Guid seriesId, Guid currentId, List<OrderCriterion<Document>>? orderCriteria = null, string[]? includes = default)
     {
-        var document = await _documentRepository.GetPreviousAsync(documentTypeId, seriesId, currentId, orderCriteria, includes);
-        return document;
+        return await _documentRepository.GetPreviousAsync(documentTypeId, seriesId, currentId, orderCriteria, includes);
     }
 
     public async Task<Document> SyncAsync(Document document)

@@ -17,19 +17,16 @@ public class LotService(
 
     public async Task<List<Lot>> GetAllAsync(LotFilter? filter = null, string[]? includes = null)
     {
-        var result = await _lotRepository.GetAllAsync(filter, includes);
-        return result;
+        return await _lotRepository.GetAllAsync(filter, includes);
     }
 
     public async Task<DateTime?> GetLastUpdatedAtAsync(LotFilter? filter = null, bool includeDeleted = false)
     {
-        var result = await _lotRepository.GetLastUpdatedAtAsync(filter, includeDeleted);
-        return result;
+        return await _lotRepository.GetLastUpdatedAtAsync(filter, includeDeleted);
     }
 
     public async Task<List<Lot>> GetUpdatedSinceAsync(DateTime dateTime, LotFilter? filter = null, string[]? includes = null, bool includeDeleted = false)
     {
-        var result = await _lotRepository.GetUpdatedSinceAsync(dateTime, filter, includes, includeDeleted);
-        return result;
+        return await _lotRepository.GetUpdatedSinceAsync(dateTime, filter, includes, includeDeleted);
     }
 }

@@ -22,8 +22,7 @@ namespace Shared.DB.Services
 
         public async Task<List<PackSpecLevel>> GetByPackSpecIdAsync(Guid packSpecId, string[]? includes = null)
         {
-            var records = await _packSpecLevelRepository.GetByPackSpecIdAsync(packSpecId, includes);
-            return records;
+            return await _packSpecLevelRepository.GetByPackSpecIdAsync(packSpecId, includes);
         }
     }
 }

@@ -22,8 +22,7 @@ namespace Shared.DB.Services
         }
         public async Task<List<PackSpecProduct>> GetByProductIdAsync(Guid productId, string[]? includes = null)
         {
-            var records = await _packSpecProductRepository.GetByProductIdAsync(productId, includes);
-            return records;
+            return await _packSpecProductRepository.GetByProductIdAsync(productId, includes);
         }
     }
 }

@@ -19,14 +19,12 @@ public class ProductEggSizeMappingService(
 
     public async Task<List<ProductEggSizeMapping>> GetByProductIdAsync(Guid productId, string[] includes = null)
     {
-        var productCategories = await _ProductEggSizeMappingRepository.GetByProductIdAsync(productId, includes);
-        return productCategories;
+        return await _ProductEggSizeMappingRepository.GetByProductIdAsync(productId, includes);
     }
 
     public async Task<List<ProductEggSizeMapping>> GetAllAsync(ProductEggSizeMappingFilter? filter = null,
         string[] includes = null, bool includeDeleted = false)
     {
-        var records = await _ProductEggSizeMappingRepository.GetAllAsync(filter, includes, includeDeleted);
-        return records;
+        return await _ProductEggSizeMappingRepository.GetAllAsync(filter, includes, includeDeleted);
     }
 }

@@ -20,7 +20,6 @@ public class ProductHandlingUnitTypeMappingService(
         ProductHandlingUnitTypeMappingFilter? filter = null,
         string[]? includes = null, bool includeDeleted = false)
     {
-        var result = await _productHandlingUnitTypeMappingRepository.GetAllAsync(filter, includes, includeDeleted);
-        return result;
+        return await _productHandlingUnitTypeMappingRepository.GetAllAsync(filter, includes, includeDeleted);
     }
 }

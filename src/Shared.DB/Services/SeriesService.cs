@@ -15,8 +15,7 @@ public class SeriesService(AppDbContext dbContext, ISeriesRepository seriesRepos
 
     public async Task<Series?> FindByCodeAsync(string code, string[] includes = null)
     {
-        var record = await _seriesRepository.FindByCodeAsync(code, includes);
-        return record;
+        return await _seriesRepository.FindByCodeAsync(code, includes);
 
     }
 }

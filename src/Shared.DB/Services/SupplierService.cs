@@ -84,8 +84,7 @@ public class SupplierService : BaseDBEntityService<Supplier>, ISupplierService
     /// <returns>The found supplier or null if not found</returns>
     public async Task<Supplier?> FindByCodeAsync(string code, string[] includes = null)
     {
-        var supplier = await _supplierRepository.FindByCodeAsync(code, includes);
-        return supplier;
+        return await _supplierRepository.FindByCodeAsync(code, includes);
     }
 
     public override async Task<Supplier> AddAsync(Supplier supplier)

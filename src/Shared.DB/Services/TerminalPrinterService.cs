@@ -53,8 +53,7 @@ public class TerminalPrinterService(
                 // Commit the transaction after all operations succeed
                 await transaction.CommitAsync();
 
-                var records = await _terminalPrinterRepository.GetByTerminalIdAsync(terminalId);
-                return records;
+                return await _terminalPrinterRepository.GetByTerminalIdAsync(terminalId);
             }
             catch
             {

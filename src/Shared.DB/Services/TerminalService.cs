@@ -18,13 +18,11 @@ namespace Shared.DB.Services
 
         public async Task<Terminal> FindByCodeAsync(string code, string[]? includes = null)
         {
-            var result = await _terminalRepository.FindByCodeAsync(code, includes);
-            return result;
+            return await _terminalRepository.FindByCodeAsync(code, includes);
         }
         public async Task<List<Terminal>> GetByTerminalTypeCodeAsync(string terminalTypeCode, string[]? includes = null)
         {
-            var result = await _terminalRepository.GetByTerminalTypeCodeAsync(terminalTypeCode, includes);
-            return result;
+            return await _terminalRepository.GetByTerminalTypeCodeAsync(terminalTypeCode, includes);
         }
         public override async Task<Terminal> AddAsync(Terminal terminal)
         {

@@ -25,19 +25,16 @@ public class UserService(
     /// <returns>The found user or null if not found</returns>
     public async Task<User?> FindByUsernameAsync(string username, string[] includes = null)
     {
-        var user = await _userRepository.FindByUsernameAsync(username, includes);
-        return user;
+        return await _userRepository.FindByUsernameAsync(username, includes);
     }
 
     public async Task<User?> FindByPinCodeAsync(string pinCode, string[] includes = null)
     {
-        var user = await _userRepository.FindByPinCodeAsync(pinCode, includes);
-        return user;
+        return await _userRepository.FindByPinCodeAsync(pinCode, includes);
     }
 
     public async Task<bool> PinCodeExistsAsync(string pinCode, Guid? userId)
     {
-        var exists = await _userRepository.PinCodeExistsAsync(pinCode, userId);
-        return exists;
+        return await _userRepository.PinCodeExistsAsync(pinCode, userId);
     }
 }

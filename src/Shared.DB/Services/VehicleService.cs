@@ -21,8 +21,7 @@ namespace Shared.DB.Services
 
         public async Task<Vehicle> FindByLicensePlateAsync(string licensePlate, string[]? includes = null)
         {
-            var result = await _vehicleRepository.FindByLicensePlateAsync(licensePlate, includes);
-            return result;
+            return await _vehicleRepository.FindByLicensePlateAsync(licensePlate, includes);
         }
     }
 }
