@@ -488,7 +488,6 @@ public class DocumentService : BaseDBEntityService<Document>, IDocumentService
             .Where(dla => dla.DestinationHandlingUnit != null && dla.DestinationHandlingUnit.Id == null).ToList();
         var handlingUnitsToCreate = documentLineAllocationsWithTemporaryHandlingUnit
             .Select(dla => dla.DestinationHandlingUnit!)
-            .Select(hu => hu)
             .Concat(packagingMaterialAllocationsWithTemporaryHandlingUnit.Select(pma => pma.DestinationHandlingUnit!))
             .Distinct()
             .ToList();

@@ -42,7 +42,7 @@ public class SupplierService : BaseDBEntityService<Supplier>, ISupplierService
         var totalItemCount = await _supplierRepository.GetCountAsync(search, filter);
 
         // Calculate total pages
-        var totalPages = (int)Math.Ceiling((int)totalItemCount / (double)pageSize);
+        var totalPages = (int)Math.Ceiling(totalItemCount / (double)pageSize);
         if (totalPages <= 0) totalPages = 1;
 
         // Clamp page number to valid range
@@ -72,7 +72,7 @@ public class SupplierService : BaseDBEntityService<Supplier>, ISupplierService
             TotalPages = totalPages,
             CurrentPage = pageNumber,
             PageSize = pageSize,
-            TotalItems = (int)totalItemCount
+            TotalItems = totalItemCount
         };
     }
 
