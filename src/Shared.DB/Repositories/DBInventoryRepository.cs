@@ -83,12 +83,12 @@ namespace Shared.DB.Repositories
             var filteredAllocations = ApplyFilters(allocations, filter, isOrigin, false);
 
             // Apply semantic status filtering and project
-            var consolidatedTable = filteredAllocations
+            var movingAllocations = filteredAllocations
                 .Where(dla => dla.Document.DocumentType!.DocumentTypeDocumentStatusMappings.Any(mapping =>
                     mapping.DocumentStatusId == dla.Document.DocumentStatus!.Id &&
                     (isOrigin ? mapping.MovesStockOut : mapping.MovesStockIn)));
 
-            return consolidatedTable.Select(dla => new MovementProjection
+            return movingAllocations.Select(dla => new MovementProjection
             {
                 DocumentId = dla.DocumentId!.Value,
                 ProductId = dla.ProductId!.Value,
@@ -110,12 +110,12 @@ namespace Shared.DB.Repositories
             var filteredPackaging = ApplyFilters(packaging, filter, isOrigin, true);
 
             // Apply semantic status filtering and project
-            var consolidatedTable = filteredPackaging
+            var movingAllocations = filteredPackaging
                 .Where(dla => dla.Document.DocumentType!.DocumentTypeDocumentStatusMappings.Any(mapping =>
                     mapping.DocumentStatusId == dla.Document.DocumentStatus!.Id &&
                     (isOrigin ? mapping.MovesStockOut : mapping.MovesStockIn)));
 
-            return consolidatedTable.Select(dla => new MovementProjection
+            return movingAllocations.Select(dla => new MovementProjection
             {
                 DocumentId = dla.DocumentId!.Value,
                 ProductId = dla.ProductId!.Value,
@@ -345,8 +345,8 @@ namespace Shared.DB.Repositories
             var outgoing = await _dbContext.DocumentLines.AsNoTracking()
                 .Where(dl => dl.ProductId == productId)
                 .Where(dl => dl.Document != null && dl.Document.DocumentStatus != null && dl.Document.DocumentType != null)
-                .Where(dla => dla.Document.DocumentType!.DocumentTypeDocumentStatusMappings.Any(mapping =>
-                    mapping.DocumentStatusId == dla.Document.DocumentStatus!.Id &&
+                .Where(dl => dl.Document.DocumentType!.DocumentTypeDocumentStatusMappings.Any(mapping =>
+                    mapping.DocumentStatusId == dl.Document.DocumentStatus!.Id &&
                     mapping.MovesOutgoing))
                 .SumAsync(dl => dl.Quantity * dl.UOMFactor / dl.Product.UOM.Factor);
 
@@ -354,16 +354,16 @@ namespace Shared.DB.Repositories
             var incoming = await _dbContext.DocumentLines.AsNoTracking()
                 .Where(dl => dl.ProductId == productId)
                 .Where(dl => dl.Document != null && dl.Document.DocumentStatus != null && dl.Document.DocumentType != null)
-                .Where(dla => dla.Document.DocumentType!.DocumentTypeDocumentStatusMappings.Any(mapping =>
-                    mapping.DocumentStatusId == dla.Document.DocumentStatus!.Id &&
+                .Where(dl => dl.Document.DocumentType!.DocumentTypeDocumentStatusMappings.Any(mapping =>
+                    mapping.DocumentStatusId == dl.Document.DocumentStatus!.Id &&
                     mapping.MovesIncoming))
                 .SumAsync(dl => dl.Quantity * dl.UOMFactor / dl.Product.UOM.Factor);
 
             double inTransit = await _dbContext.DocumentLines.AsNoTracking()
                 .Where(dl => dl.ProductId == productId)
                 .Where(dl => dl.Document != null && dl.Document.DocumentStatus != null && dl.Document.DocumentStatus.Code == "in_transit" && dl.Document.DocumentType != null)
-                .Where(dla => dla.Document.DocumentType!.DocumentTypeDocumentStatusMappings.Any(mapping =>
-                    mapping.DocumentStatusId == dla.Document.DocumentStatus!.Id &&
+                .Where(dl => dl.Document.DocumentType!.DocumentTypeDocumentStatusMappings.Any(mapping =>
+                    mapping.DocumentStatusId == dl.Document.DocumentStatus!.Id &&
                     mapping.MovesStockOut))
                 .SumAsync(dl => dl.Quantity * dl.UOMFactor / dl.Product.UOM.Factor);
 
@@ -378,7 +378,7 @@ namespace Shared.DB.Repositories
 
         public async Task<Dictionary<Guid, double>> GetCurrentStockForProductsAsync(List<Guid> productIds)
         {
-            var validDocumentLines = _dbContext.DocumentLineAllocations
+            var allocationsIn = _dbContext.DocumentLineAllocations
                 .AsNoTracking()
                 .Where(dla => productIds.Contains(dla.ProductId!.Value))
                 .Where(dla => dla.Document != null && dla.Document.DocumentStatus != null)
@@ -392,7 +392,7 @@ namespace Shared.DB.Repositories
                     Quantity = (dla.Quantity * dla.UOMFactor / dla.Product.UOM.Factor)
                 });
 
-            var validDocumentLines2 = _dbContext.DocumentLineAllocations
+            var allocationsOut = _dbContext.DocumentLineAllocations
                 .AsNoTracking()
                 .Where(dla => productIds.Contains(dla.ProductId!.Value))
                 .Where(dla => dla.Document != null && dla.Document.DocumentStatus != null)
@@ -406,7 +406,7 @@ namespace Shared.DB.Repositories
                     Quantity = (-dla.Quantity * dla.UOMFactor / dla.Product.UOM.Factor)
                 });
 
-            var combinedQuery = validDocumentLines.Concat(validDocumentLines2);
+            var combinedQuery = allocationsIn.Concat(allocationsOut);
 
             var groupedResult = await combinedQuery
                 .GroupBy(x => x.ProductId)

@@ -332,7 +332,7 @@ public class DocumentService : BaseDBEntityService<Document>, IDocumentService
     private async Task AutoGenerateLots(Document document)
     {
         var lotTypes = await _lotTypeRepository.GetAllAsync();
-        var serieses = await _seriesRepository.GetAllAsync();
+        var allSeries = await _seriesRepository.GetAllAsync();
 
         foreach (var documentLine in document.DocumentLines)
         {
@@ -433,7 +433,7 @@ public class DocumentService : BaseDBEntityService<Document>, IDocumentService
                             else // lot not found, save the new lot
                             {
                                 var lotType = lotTypes.First(lt => lt.Id == originalLot.LotTypeId);
-                                var series = serieses.First(s => s.Id == originalLot.SeriesId);
+                                var series = allSeries.First(s => s.Id == originalLot.SeriesId);
                                 switch (lotType.Code)
                                 {
                                     case "hatchery":
@@ -467,8 +467,8 @@ public class DocumentService : BaseDBEntityService<Document>, IDocumentService
 
     private async Task AutoGenerateHandlingUnits(Document document)
     {
-        var serieses = await _seriesRepository.GetAllAsync();
-        var documentSeries = serieses.First(s => s.Id == document.SeriesId);
+        var allSeries = await _seriesRepository.GetAllAsync();
+        var documentSeries = allSeries.First(s => s.Id == document.SeriesId);
 
         var locations = await _locationRepository.GetAllAsync();
         Location? destinationLocation = null;
@@ -1095,10 +1095,10 @@ public class DocumentService : BaseDBEntityService<Document>, IDocumentService
         // use UpdatedAt field to validate if the document is already in the database and
         // to check which documentLines and packagingMaterialAllocations are already updated
         var includes = new string[] { "DocumentLines", "DocumentLines.DocumentLineAllocations", "PackagingMaterialAllocations" };
-        var document2 = await FindByIdAsync(document.Id!.Value, includes);
-        if (document2 != null)
+        var storedDocument = await FindByIdAsync(document.Id!.Value, includes);
+        if (storedDocument != null)
         {
-            if (document.UpdatedAt <= document2?.UpdatedAt)
+            if (document.UpdatedAt <= storedDocument?.UpdatedAt)
             {
                 // true result may indicate data is already synchronized OR that updates
                 // in clients and cloud were made to the same document in the same second

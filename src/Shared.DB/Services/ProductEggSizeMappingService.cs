@@ -9,22 +9,22 @@ namespace Shared.DB.Services;
 
 public class ProductEggSizeMappingService(
     AppDbContext dbContext,
-    IProductEggSizeMappingRepository ProductEggSizeMappingRepository,
+    IProductEggSizeMappingRepository productEggSizeMappingRepository,
     IEntityEventStore entityEventStore)
-    : BaseDBEntityService<ProductEggSizeMapping>(dbContext, ProductEggSizeMappingRepository, entityEventStore),
+    : BaseDBEntityService<ProductEggSizeMapping>(dbContext, productEggSizeMappingRepository, entityEventStore),
         IProductEggSizeMappingService
 {
-    private IProductEggSizeMappingRepository _ProductEggSizeMappingRepository =
-        ProductEggSizeMappingRepository;
+    private IProductEggSizeMappingRepository _productEggSizeMappingRepository =
+        productEggSizeMappingRepository;
 
     public async Task<List<ProductEggSizeMapping>> GetByProductIdAsync(Guid productId, string[] includes = null)
     {
-        return await _ProductEggSizeMappingRepository.GetByProductIdAsync(productId, includes);
+        return await _productEggSizeMappingRepository.GetByProductIdAsync(productId, includes);
     }
 
     public async Task<List<ProductEggSizeMapping>> GetAllAsync(ProductEggSizeMappingFilter? filter = null,
         string[] includes = null, bool includeDeleted = false)
     {
-        return await _ProductEggSizeMappingRepository.GetAllAsync(filter, includes, includeDeleted);
+        return await _productEggSizeMappingRepository.GetAllAsync(filter, includes, includeDeleted);
     }
 }

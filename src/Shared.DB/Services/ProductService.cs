@@ -27,7 +27,7 @@ namespace Shared.DB.Services
             IPackSpecProductRepository packSpecProductRepository,
             IProductRepository productRepository,
             IProductEggSizeMappingRepository productEggSizeMappingRepository,
-            IProductHandlingUnitTypeMappingRepository productHandlingUnitTypeMappingService,
+            IProductHandlingUnitTypeMappingRepository productHandlingUnitTypeMappingRepository,
             IProductSupplierRepository productSupplierRepository,
             IEntityEventStore entityEventStore
         )
@@ -38,7 +38,7 @@ namespace Shared.DB.Services
             _packSpecProductRepository = packSpecProductRepository;
             _productRepository = productRepository;
             _productEggSizeMappingRepository = productEggSizeMappingRepository;
-            _productHandlingUnitTypeMappingRepository = productHandlingUnitTypeMappingService;
+            _productHandlingUnitTypeMappingRepository = productHandlingUnitTypeMappingRepository;
             _productSupplierRepository = productSupplierRepository;
         }
 
