@@ -60,7 +60,7 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
     private readonly IPackSpecProductService _packSpecProductService;
     private readonly IProductService _productService;
     private readonly IProductTypeService _productTypeService;
-    private readonly IProductEggSizeMappingService _ProductEggSizeMappingService;
+    private readonly IProductEggSizeMappingService _productEggSizeMappingService;
     private readonly IProductHandlingUnitTypeMappingService _productHandlingUnitTypeMappingService;
     private readonly ProductCategoryService _productCategoryService;
     private readonly IProductionStateService _productionStateService;
@@ -125,7 +125,7 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
         IProductHandlingUnitTypeMappingService productHandlingUnitTypeMappingService,
         IProductTypeService productTypeService,
         IProductionStateService productionStateService,
-        IProductEggSizeMappingService ProductEggSizeMappingService,
+        IProductEggSizeMappingService productEggSizeMappingService,
         IProductService productService,
         ISeriesService seriesService,
         IStockTrackingTypeService stockTrackingTypeService,
@@ -182,7 +182,7 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
         _packSpecService = packSpecService;
         _productTypeService = productTypeService;
         _productCategoryService = productCategoryService;
-        _ProductEggSizeMappingService = ProductEggSizeMappingService;
+        _productEggSizeMappingService = productEggSizeMappingService;
         _productService = productService;
         _productionStateService = productionStateService;
         _seriesService = seriesService;
@@ -365,10 +365,10 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
 
     public async Task<Company> Company_UpdateAsync(Company company)
     {
-        var updatedCustomer = await _companyService.UpdateAsync(company);
+        var updatedCompany = await _companyService.UpdateAsync(company);
         Clients.Others.Company_Updated(company);
 
-        return updatedCustomer;
+        return updatedCompany;
     }
 
     public async Task<BOM?> BOM_FindByIdAsync(Guid id, string[]? includes = null)
@@ -700,9 +700,9 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
     }
 
 
-    public async Task<Driver?> Driver_FindByIdAsync(Guid seriesId, string[]? includes = null)
+    public async Task<Driver?> Driver_FindByIdAsync(Guid id, string[]? includes = null)
     {
-        return await _driverService.FindByIdAsync(seriesId, includes);
+        return await _driverService.FindByIdAsync(id, includes);
     }
 
     public async Task<List<Driver>> Driver_GetAllAsync(string[]? includes = null, bool includeDeleted = false)
@@ -1159,27 +1159,27 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
 
 
 
-    public async Task<ProductHandlingUnitTypeMapping> ProductHandlingUnitTypeMapping_AddAsync(ProductHandlingUnitTypeMapping handlingUnitType)
+    public async Task<ProductHandlingUnitTypeMapping> ProductHandlingUnitTypeMapping_AddAsync(ProductHandlingUnitTypeMapping productHandlingUnitTypeMapping)
     {
-        ProductHandlingUnitTypeMapping newHandlingUnitType = await _productHandlingUnitTypeMappingService.AddAsync(handlingUnitType);
-        Clients.Others.ProductHandlingUnitTypeMapping_Created(handlingUnitType);
+        ProductHandlingUnitTypeMapping newProductHandlingUnitTypeMapping = await _productHandlingUnitTypeMappingService.AddAsync(productHandlingUnitTypeMapping);
+        Clients.Others.ProductHandlingUnitTypeMapping_Created(productHandlingUnitTypeMapping);
 
-        return newHandlingUnitType;
+        return newProductHandlingUnitTypeMapping;
     }
 
-    public async Task<ProductHandlingUnitTypeMapping> ProductHandlingUnitTypeMapping_UpdateAsync(ProductHandlingUnitTypeMapping handlingUnitType)
+    public async Task<ProductHandlingUnitTypeMapping> ProductHandlingUnitTypeMapping_UpdateAsync(ProductHandlingUnitTypeMapping productHandlingUnitTypeMapping)
     {
-        var updatedHandlingUnitType = await _productHandlingUnitTypeMappingService.UpdateAsync(handlingUnitType);
-        Clients.Others.ProductHandlingUnitTypeMapping_Updated(handlingUnitType);
+        var updatedProductHandlingUnitTypeMapping = await _productHandlingUnitTypeMappingService.UpdateAsync(productHandlingUnitTypeMapping);
+        Clients.Others.ProductHandlingUnitTypeMapping_Updated(productHandlingUnitTypeMapping);
 
-        return updatedHandlingUnitType;
+        return updatedProductHandlingUnitTypeMapping;
     }
 
-    public async Task<bool> ProductHandlingUnitTypeMapping_DeleteAsync(ProductHandlingUnitTypeMapping handlingUnitType)
+    public async Task<bool> ProductHandlingUnitTypeMapping_DeleteAsync(ProductHandlingUnitTypeMapping productHandlingUnitTypeMapping)
     {
-        var success = await _productHandlingUnitTypeMappingService.DeleteAsync(handlingUnitType);
+        var success = await _productHandlingUnitTypeMappingService.DeleteAsync(productHandlingUnitTypeMapping);
         if (success)
-            Clients.Others.ProductHandlingUnitTypeMapping_Deleted(handlingUnitType);
+            Clients.Others.ProductHandlingUnitTypeMapping_Deleted(productHandlingUnitTypeMapping);
 
         return success;
     }
@@ -1375,27 +1375,27 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
     }
 
 
-    public async Task<PackSpec> PackSpec_AddAsync(PackSpec driver)
+    public async Task<PackSpec> PackSpec_AddAsync(PackSpec packSpec)
     {
-        PackSpec newPackSpec = await _packSpecService.AddAsync(driver);
-        Clients.Others.PackSpec_Created(driver);
+        PackSpec newPackSpec = await _packSpecService.AddAsync(packSpec);
+        Clients.Others.PackSpec_Created(packSpec);
 
         return newPackSpec;
     }
 
-    public async Task<PackSpec> PackSpec_UpdateAsync(PackSpec driver)
+    public async Task<PackSpec> PackSpec_UpdateAsync(PackSpec packSpec)
     {
-        var updatedPackSpec = await _packSpecService.UpdateAsync(driver);
-        Clients.Others.PackSpec_Updated(driver);
+        var updatedPackSpec = await _packSpecService.UpdateAsync(packSpec);
+        Clients.Others.PackSpec_Updated(packSpec);
 
         return updatedPackSpec;
     }
 
-    public async Task<bool> PackSpec_DeleteAsync(PackSpec driver)
+    public async Task<bool> PackSpec_DeleteAsync(PackSpec packSpec)
     {
-        var success = await _packSpecService.DeleteAsync(driver);
+        var success = await _packSpecService.DeleteAsync(packSpec);
         if (success)
-            Clients.Others.PackSpec_Deleted(driver);
+            Clients.Others.PackSpec_Deleted(packSpec);
 
         return success;
     }
@@ -1538,36 +1538,36 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
 
     public async Task<List<ProductEggSizeMapping>> ProductEggSizeMapping_GetAllAsync(ProductEggSizeMappingFilter? filter = null, string[]? includes = null, bool includeDeleted = false)
     {
-        return await _ProductEggSizeMappingService.GetAllAsync(filter, includes, includeDeleted);
+        return await _productEggSizeMappingService.GetAllAsync(filter, includes, includeDeleted);
     }
 
     public async Task<List<ProductEggSizeMapping>> ProductEggSizeMapping_GetUpdatedSinceAsync(DateTime dateTime, string[]? includes = null, bool includeDeleted = false)
     {
-        return await _ProductEggSizeMappingService.GetUpdatedSinceAsync(dateTime, includes, includeDeleted);
+        return await _productEggSizeMappingService.GetUpdatedSinceAsync(dateTime, includes, includeDeleted);
     }
 
     public async Task<ProductEggSizeMapping?> ProductEggSizeMapping_FindByIdAsync(Guid id, string[]? includes = null)
     {
-        return await _ProductEggSizeMappingService.FindByIdAsync(id, includes);
+        return await _productEggSizeMappingService.FindByIdAsync(id, includes);
     }
 
     public async Task<List<ProductEggSizeMapping>?> ProductEggSizeMapping_GetByProductIdAsync(Guid productId, string[]? includes = null)
     {
-        return await _ProductEggSizeMappingService.GetByProductIdAsync(productId, includes);
+        return await _productEggSizeMappingService.GetByProductIdAsync(productId, includes);
     }
-    public async Task<ProductEggSizeMapping> ProductEggSizeMapping_AddAsync(ProductEggSizeMapping ProductEggSizeMapping)
+    public async Task<ProductEggSizeMapping> ProductEggSizeMapping_AddAsync(ProductEggSizeMapping productEggSizeMapping)
     {
-        return await _ProductEggSizeMappingService.AddAsync(ProductEggSizeMapping);
-    }
-
-    public async Task<ProductEggSizeMapping> ProductEggSizeMapping_UpdateAsync(ProductEggSizeMapping ProductEggSizeMapping)
-    {
-        return await _ProductEggSizeMappingService.UpdateAsync(ProductEggSizeMapping);
+        return await _productEggSizeMappingService.AddAsync(productEggSizeMapping);
     }
 
-    public async Task<bool> ProductEggSizeMapping_DeleteAsync(ProductEggSizeMapping ProductEggSizeMapping)
+    public async Task<ProductEggSizeMapping> ProductEggSizeMapping_UpdateAsync(ProductEggSizeMapping productEggSizeMapping)
     {
-        return await _ProductEggSizeMappingService.DeleteAsync(ProductEggSizeMapping);
+        return await _productEggSizeMappingService.UpdateAsync(productEggSizeMapping);
+    }
+
+    public async Task<bool> ProductEggSizeMapping_DeleteAsync(ProductEggSizeMapping productEggSizeMapping)
+    {
+        return await _productEggSizeMappingService.DeleteAsync(productEggSizeMapping);
     }
 
 
@@ -2146,19 +2146,19 @@ public class ApiHub : Hub<IApiHubClient>, IApiHub
         return newUser;
     }
 
-    public async Task<User> User_UpdateAsync(User customer)
+    public async Task<User> User_UpdateAsync(User user)
     {
-        User updatedUser = await _userService.UpdateAsync(customer);
-        Clients.Others.User_Updated(customer);
+        User updatedUser = await _userService.UpdateAsync(user);
+        Clients.Others.User_Updated(user);
 
         return updatedUser;
     }
 
-    public async Task<bool> User_DeleteAsync(User customer)
+    public async Task<bool> User_DeleteAsync(User user)
     {
-        var success = await _userService.DeleteAsync(customer);
+        var success = await _userService.DeleteAsync(user);
         if (success)
-            Clients.Others.User_Deleted(customer);
+            Clients.Others.User_Deleted(user);
 
         return success;
     }
