@@ -396,14 +396,14 @@ namespace Shared.DB.Services
             // Process explicit insertions of completely new links
             foreach (var bomToAdd in bomsToAdd)
             {
-                bomToAdd.ProductId = (Guid)product.Id;
+                bomToAdd.ProductId = product.Id;
                 await SaveBOMAsync(bomToAdd);
             }
 
             // Process updates on existing links
             foreach (var bomToUpdate in bomsToUpdate)
             {
-                bomToUpdate.ProductId = (Guid)product.Id;
+                bomToUpdate.ProductId = product.Id;
                 await SaveBOMAsync(bomToUpdate);
             }
         }
@@ -445,14 +445,14 @@ namespace Shared.DB.Services
             // Process explicit insertions of completely new links
             foreach (var bomLineToAdd in bomLinesToAdd)
             {
-                bomLineToAdd.BOMId = (Guid)bom.Id;
+                bomLineToAdd.BOMId = bom.Id;
                 await SaveBOMLineAsync(bomLineToAdd);
             }
 
             // Process updates on existing links
             foreach (var bomLineToUpdate in bomLinesToUpdate)
             {
-                bomLineToUpdate.BOMId = (Guid)bom.Id;
+                bomLineToUpdate.BOMId = bom.Id;
                 await SaveBOMLineAsync(bomLineToUpdate);
             }
         }
