@@ -16,7 +16,6 @@ namespace Server.Client.Pages
     [Route($"/Documents/{{{nameof(DocType)}}}")]
     public class Documents: ComponentBase, IDisposable
     {
-        private const string AddIconSvg = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19 13h-6v6h-2v-6H5v-2h6V5h2v6h6v2z\"/>";
         private const string HeaderButtonStyle = "width: 48px; height: 48px; min-width:0";
 
         [CascadingParameter(Name="ChangeLoaderVisibility")]
@@ -165,7 +164,7 @@ namespace Server.Client.Pages
                 {
                     activatorBuilder.OpenComponent<MudFab>(76);
                     activatorBuilder.AddComponentParameter(77, "Color", Color.Primary);
-                    activatorBuilder.AddComponentParameter(78, "StartIcon", AddIconSvg);
+                    activatorBuilder.AddComponentParameter(78, "StartIcon", Icons.Material.Filled.Add);
                     activatorBuilder.AddComponentParameter(79, "Style", "background-color: #4B5563");
                     activatorBuilder.AddComponentParameter(80, "Class", "mb-3 mr-3");
                     activatorBuilder.CloseComponent();
@@ -188,7 +187,7 @@ namespace Server.Client.Pages
             {
                 builder.OpenComponent<MudFab>(89);
                 builder.AddComponentParameter(90, "Color", Color.Primary);
-                builder.AddComponentParameter(91, "StartIcon", AddIconSvg);
+                builder.AddComponentParameter(91, "StartIcon", Icons.Material.Filled.Add);
                 builder.AddComponentParameter(92, "Style", "position:absolute; bottom:0;right:0; background-color: #4B5563");
                 builder.AddComponentParameter(93, "Class", "m-3");
                 builder.AddComponentParameter(94, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, CreateDocument));
