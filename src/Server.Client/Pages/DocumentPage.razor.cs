@@ -796,7 +796,7 @@ namespace Server.Client.Pages
                 }
             }
 
-            Shared.Data.Entities.Product? product = await ProductService.FindByBarcodeAsync((string)barcodeText);
+            Shared.Data.Entities.Product? product = await ProductService.FindByBarcodeAsync(barcodeText);
             if (product != null)
             {
                 await LoadProductAsync(product.Id.Value, null, null, 1);
@@ -984,7 +984,7 @@ namespace Server.Client.Pages
             Shared.Data.Entities.Product? product = await ProductService.FindBySupplierReferenceAsync(documentModel.Supplier.Id.Value, barcodeText);
             if (product == null)
             {
-                product = await ProductService.FindByBarcodeAsync((string)barcodeText);
+                product = await ProductService.FindByBarcodeAsync(barcodeText);
             }
 
             if (product == null)

@@ -158,7 +158,7 @@ namespace Server.Client.Pages
             {
                 builder.OpenComponent<MudMenu>(71);
                 builder.AddComponentParameter(72, "Style", "position:absolute; bottom:0;right:0");
-                builder.AddComponentParameter(73, "AnchorOrigin", (Origin?)Origin.TopLeft);
+                builder.AddComponentParameter(73, "AnchorOrigin", Origin.TopLeft);
                 builder.AddComponentParameter(74, "TransformOrigin", Origin.BottomRight);
                 builder.AddAttribute(75, "ActivatorContent", (RenderFragment)(activatorBuilder =>
                 {
