@@ -236,9 +236,7 @@ namespace Server.Client.Pages
 
             DialogResult result = await dialog.Result;
             if (result == null || result.Data == null) return null;
-            Terminal? output = result.Data as Terminal;
-            if (output == null) return null;
-            return output;
+            return result.Data as Terminal;
         }
 
 
@@ -348,11 +346,7 @@ namespace Server.Client.Pages
 
             if (result == null || result.Data == null) return null;
 
-            var output = result.Data as DocumentLineAllocation;
-
-            if (output == null) return null;
-
-            return output;
+            return result.Data as DocumentLineAllocation;
         }
 
         private async Task<StockLevel?> SearchStockLevel(Shared.Data.Entities.Product product)
@@ -605,8 +599,7 @@ namespace Server.Client.Pages
             DialogResult result = await dialog.Result;
 
             if (result == null || result.Data == null) return null;
-            if (result.Data is not Document output) return null;
-            return output;
+            return result.Data as Document;
         }
         protected async Task PrepareNewDocument()
         {
@@ -1171,8 +1164,7 @@ namespace Server.Client.Pages
 
         protected bool ValidateHeader(Document document)
         {
-            ValidationResult validationResult;
-            validationResult = _documentValidator.ValidateHeader(document);
+            ValidationResult validationResult = _documentValidator.ValidateHeader(document);
 
             if (!validationResult.IsValid)
             {
@@ -1184,8 +1176,7 @@ namespace Server.Client.Pages
 
         protected bool ValidateLines(Document document)
         {
-            ValidationResult validationResult;
-            validationResult = _documentValidator.ValidateLines(document);
+            ValidationResult validationResult = _documentValidator.ValidateLines(document);
 
             if (!validationResult.IsValid)
             {

@@ -295,7 +295,6 @@ namespace Server.Client.Pages
             // Handle the keydown event
             if (e.Code == "Enter" || e.Key == "Enter")
             {
-                var data = barcodeText!;
                 CloseSettings();
                 Snackbar.Add("Não implementado", Severity.Info, c => c.SnackbarVariant = Variant.Filled);
             }

@@ -120,7 +120,7 @@ namespace Server.Client.Pages
 
         protected async Task ShowBarcodeDialog()
         {
-            var card = await (await DialogService.ShowAsync<DocumentBarcodeDialog>(null, new DialogParameters<DocumentBarcodeDialog>
+            await (await DialogService.ShowAsync<DocumentBarcodeDialog>(null, new DialogParameters<DocumentBarcodeDialog>
             {
             }, new DialogOptions()
                 {
@@ -133,7 +133,7 @@ namespace Server.Client.Pages
 
         protected async Task ShowIntegrationDialog()
         {
-            var card = await (await DialogService.ShowAsync<DocumentIntegrationDialog>(null, new DialogParameters<DocumentIntegrationDialog>
+            await (await DialogService.ShowAsync<DocumentIntegrationDialog>(null, new DialogParameters<DocumentIntegrationDialog>
             {
             }, new DialogOptions()
                 {
