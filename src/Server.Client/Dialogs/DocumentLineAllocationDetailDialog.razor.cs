@@ -366,12 +366,12 @@ namespace Server.Client.Dialogs
             var nextSequentialNumberToUse = HandlingUnits.Where(hu => hu.Id == null).Select(hu => (int?)hu.Counter).Max().GetValueOrDefault() + 1;
             var operationPrefix = Document.DocumentType.OperationType == OperationType.Inbound ? "SSCC" : "PAL";
             var numberFormat = Document.DocumentType.OperationType == OperationType.Inbound ? "D8" : "D4";
-            var labelFormat = String.Format("{0}{1}", operationPrefix, nextSequentialNumberToUse.ToString(numberFormat));
+            var labelCode = String.Format("{0}{1}", operationPrefix, nextSequentialNumberToUse.ToString(numberFormat));
             var createdHandlingUnit = new HandlingUnit()
                                              {
                                                  HandlingUnitTypeId = _palletHandlingUnitType.Id,
                                                  Counter = nextSequentialNumberToUse,
-                                                 LabelCode = labelFormat,
+                                                 LabelCode = labelCode,
                                              };
 
             this.HandlingUnits.Add(createdHandlingUnit);

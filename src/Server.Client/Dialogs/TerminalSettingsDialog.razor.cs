@@ -181,21 +181,21 @@ public class TerminalSettingsDialog : ComponentBase
         TerminalPrinters.Clear();
         var includeNames = new string[] { nameof(Terminal) };
         var terminalPrinters = await TerminalPrinterService.GetAllAsync(includeNames, asNoTracking: false);
-        var existingSelectedLabelTerminalPrinter = SelectedLabelTerminalPrinter?.Id;
-        var existingSelectedDocumentTerminalPrinter = SelectedDocumentTerminalPrinter?.Id;
+        var selectedLabelTerminalPrinterId = SelectedLabelTerminalPrinter?.Id;
+        var selectedDocumentTerminalPrinterId = SelectedDocumentTerminalPrinter?.Id;
         SelectedLabelTerminalPrinter = null;
         SelectedDocumentTerminalPrinter = null;
         foreach (var terminalPrinter in terminalPrinters)
         {
             TerminalPrinters.Add(terminalPrinter);
         }
-        if (existingSelectedLabelTerminalPrinter.HasValue)
+        if (selectedLabelTerminalPrinterId.HasValue)
         {
-            SelectedLabelTerminalPrinter = TerminalPrinters.FirstOrDefault(u => u.Id == existingSelectedLabelTerminalPrinter);
+            SelectedLabelTerminalPrinter = TerminalPrinters.FirstOrDefault(u => u.Id == selectedLabelTerminalPrinterId);
         }
-        if (existingSelectedDocumentTerminalPrinter.HasValue)
+        if (selectedDocumentTerminalPrinterId.HasValue)
         {
-            SelectedDocumentTerminalPrinter = TerminalPrinters.FirstOrDefault(u => u.Id == existingSelectedDocumentTerminalPrinter);
+            SelectedDocumentTerminalPrinter = TerminalPrinters.FirstOrDefault(u => u.Id == selectedDocumentTerminalPrinterId);
         }
         StateHasChanged();
     }

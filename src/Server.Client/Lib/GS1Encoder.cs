@@ -28,7 +28,7 @@ namespace Server.Client.Lib
         public async Task<bool> TrySetDataStr(string dataStr) => await _jsGS1Encoder.InvokeAsync<bool>("trySetDataStr", dataStr);
 
         public async Task SetAiDataStr(string aiDataStr) => await _jsGS1Encoder.InvokeVoidAsync("setAiDataStr", aiDataStr);
-        public async Task<bool> TrySetAiDataStr(string dataStr) => await _jsGS1Encoder.InvokeAsync<bool>("trySetAiDataStr", dataStr);
+        public async Task<bool> TrySetAiDataStr(string aiDataStr) => await _jsGS1Encoder.InvokeAsync<bool>("trySetAiDataStr", aiDataStr);
 
 
         public async Task<string[]> GetHRI() => await _jsGS1Encoder.InvokeAsync<string[]>("getHRI");

@@ -540,7 +540,7 @@ namespace Server.Client.Pages
             }
 
 
-            DocumentModel newDocuemntModel = new DocumentModel(new Document
+            DocumentModel newDocumentModel = new DocumentModel(new Document
             {
                 DocumentType = DocumentType,
                 Series = CurrentTerminal.Series,
@@ -549,7 +549,7 @@ namespace Server.Client.Pages
                 Supplier = originDocument.Supplier
             });
 
-            newDocuemntModel.DocumentLines.Add(new DocumentLineModel
+            newDocumentModel.DocumentLines.Add(new DocumentLineModel
             {
                 LineType = "section",
                 Description = "Referente ao documento " + originDocument.Barcode,
@@ -567,12 +567,12 @@ namespace Server.Client.Pages
                 line.OriginDocumentLineId = line.Id;
                 line.Id = null;
 
-                newDocuemntModel.DocumentLines.Add(new DocumentLineModel(line));
+                newDocumentModel.DocumentLines.Add(new DocumentLineModel(line));
             }
 
 
 
-            Document? newDocument = await ShowDocumentHeaderDialog(newDocuemntModel.GetDocument());
+            Document? newDocument = await ShowDocumentHeaderDialog(newDocumentModel.GetDocument());
             if (newDocument == null)
             {
                 GoBack();
@@ -603,7 +603,7 @@ namespace Server.Client.Pages
         }
         protected async Task PrepareNewDocument()
         {
-            DocumentModel newDocuemntModel = new DocumentModel(new Document
+            DocumentModel newDocumentModel = new DocumentModel(new Document
             {
                 DocumentType = DocumentType,
                 Series = CurrentTerminal.Series,
@@ -611,7 +611,7 @@ namespace Server.Client.Pages
                 Barcode = Barcode
             });
 
-            Document? newDocument = await ShowDocumentHeaderDialog(newDocuemntModel.GetDocument());
+            Document? newDocument = await ShowDocumentHeaderDialog(newDocumentModel.GetDocument());
             if (newDocument == null)
             {
                 GoBack();
@@ -679,7 +679,7 @@ namespace Server.Client.Pages
                 return;
             }
 
-            int max = HandlingUnits
+            int nextCounter = HandlingUnits
                 .Where(hu => hu.Id == null)
                 .Select(hu => (int?)hu.Counter)
                 .Max().GetValueOrDefault() + 1;
@@ -687,8 +687,8 @@ namespace Server.Client.Pages
             HandlingUnit handlingUnit = new HandlingUnit
             {
                 HandlingUnitTypeId = _palletHandlingUnitType.Id,
-                Counter = max,
-                LabelCode = "PACK" + max.ToString("D4")
+                Counter = nextCounter,
+                LabelCode = "PACK" + nextCounter.ToString("D4")
             };
 
             HandlingUnits.Add(handlingUnit);
@@ -744,8 +744,8 @@ namespace Server.Client.Pages
             if (e.Code != "Enter" && e.Key != "Enter") return;
             string text = barcodeText;
             CloseSettings();
-            bool output = await ProcessBarcode(text);
-            if (output) barcodeText = "";
+            bool processed = await ProcessBarcode(text);
+            if (processed) barcodeText = "";
             return;
         }
 
@@ -844,9 +844,9 @@ namespace Server.Client.Pages
                 lineQuantity = parsedQuantity;
             }
 
-            if (dictionary.TryGetValue("10", out var lotCode37) && lotCode37 != null)
+            if (dictionary.TryGetValue("10", out var lotCodeValue) && lotCodeValue != null)
             {
-                lotCode = lotCode37;
+                lotCode = lotCodeValue;
             }
 
 
@@ -1333,12 +1333,12 @@ namespace Server.Client.Pages
                     {
                         try
                         {
-                            bool output = await apiClient.Hub.Terminal_PrintLabelsAsync(CurrentTerminal.LabelPrinterTerminalId.Value,
+                            bool printed = await apiClient.Hub.Terminal_PrintLabelsAsync(CurrentTerminal.LabelPrinterTerminalId.Value,
                                 savedDocument.Id.Value,
                                     CurrentTerminal.LabelPrinter,
                                     CurrentTerminal.LabelReport,
                                     Math.Max(1, CurrentTerminal.LabelNumCopies));
-                            if (!output)
+                            if (!printed)
                             {
                                 Snackbar.Add("Ocorreu um erro ao imprimir as etiquetas", Severity.Error, c => c.SnackbarVariant = Variant.Filled);
                             }
@@ -1391,13 +1391,13 @@ namespace Server.Client.Pages
                 {
                     try
                     {
-                        bool output = await apiClient.Hub.Terminal_PrintDocumentAsync(
+                        bool printed = await apiClient.Hub.Terminal_PrintDocumentAsync(
                             CurrentTerminal.DocumentPrinterTerminalId.Value,
                             savedDocument.Id.Value,
                                 CurrentTerminal.DocumentPrinter,
                                 CurrentTerminal.DocumentReport,
                                 Math.Max(1, CurrentTerminal.DocumentNumCopies));
-                        if (!output)
+                        if (!printed)
                         {
                             Snackbar.Add("Ocorreu um erro ao imprimir o documento", Severity.Error, c => c.SnackbarVariant = Variant.Filled);
                         }

@@ -239,8 +239,8 @@ namespace Server.Client.Pages
                 return;
             }
 
-            var openDocumentStatus = await DocumentStatusService.GetAllAsync();
-            this.openDocumentStatus = openDocumentStatus.First(ds => ds.Code == "open");
+            var documentStatuses = await DocumentStatusService.GetAllAsync();
+            openDocumentStatus = documentStatuses.First(ds => ds.Code == "open");
 
             await RefreshDocuments();
 
