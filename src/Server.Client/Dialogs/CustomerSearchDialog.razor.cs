@@ -17,9 +17,9 @@ public partial class CustomerSearchDialog
     string searchString;
     private async Task<TableData<Customer>> ServerReload(TableState state, CancellationToken token)
     {
-        var all = await CustomerService.GetPaginatedAsync(state.Page + 1, state.PageSize, searchString);
-        var page = all.Items.ToArray();
-        int totalItems = all.TotalItems;
+        var paginatedCustomers = await CustomerService.GetPaginatedAsync(state.Page + 1, state.PageSize, searchString);
+        var page = paginatedCustomers.Items.ToArray();
+        int totalItems = paginatedCustomers.TotalItems;
 
         return new TableData<Customer>() { TotalItems = totalItems, Items = page };
     }

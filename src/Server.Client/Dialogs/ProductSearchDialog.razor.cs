@@ -140,9 +140,9 @@ namespace Server.Client.Dialogs
 
         private async Task<TableData<Product>> ServerReload(TableState state, CancellationToken token)
         {            
-            var productsCall = (await ProductService.GetPaginatedAsync(state.Page + 1, state.PageSize, searchString, ProductFilter));
-            var totalItems = productsCall.TotalItems;
-            var toDisplayProducts = productsCall.Items.ToArray();
+            var paginatedProducts = await ProductService.GetPaginatedAsync(state.Page + 1, state.PageSize, searchString, ProductFilter);
+            var totalItems = paginatedProducts.TotalItems;
+            var toDisplayProducts = paginatedProducts.Items.ToArray();
             return new TableData<Product>() { TotalItems = totalItems, Items = toDisplayProducts };
         }
 
