@@ -16,19 +16,19 @@ namespace Shared.Common
 			Direction = direction;
 		}
 
-		public static SerializableOrderCriterion FromOrderCriterion<TEntity>(OrderCriterion<TEntity> orderCriteria)
+		public static SerializableOrderCriterion FromOrderCriterion<TEntity>(OrderCriterion<TEntity> orderCriterion)
 		{
-			var expr = orderCriteria.KeySelector;
-			var direction = orderCriteria.Direction;
+			var expr = orderCriterion.KeySelector;
+			var direction = orderCriterion.Direction;
 			if(expr != null && expr.Body is System.Linq.Expressions.UnaryExpression unaryExpression && unaryExpression.Operand is System.Linq.Expressions.MemberExpression memberExpression)
 			{
 				var propertyName = memberExpression.Member.Name;
 				return new SerializableOrderCriterion(propertyName, direction);
 			}
 
-			if (expr != null && expr.Body is System.Linq.Expressions.MemberExpression memberExpression1)
+			if (expr != null && expr.Body is System.Linq.Expressions.MemberExpression bodyMemberExpression)
 			{
-				var propertyName = memberExpression1.Member.Name;
+				var propertyName = bodyMemberExpression.Member.Name;
 				return new SerializableOrderCriterion(propertyName, direction);
 			}
 

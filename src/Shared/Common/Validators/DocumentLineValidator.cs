@@ -29,9 +29,9 @@ namespace Shared.Common.Validators
 					return ValidationResult.Fail("Existem linhas sem quantidade");
 
 
-				var sum1 = allocations.Sum(x => x.Quantity);
+				var allocatedQuantity = allocations.Sum(x => x.Quantity);
 
-				if (documentLine.Quantity != sum1)
+				if (documentLine.Quantity != allocatedQuantity)
 					return ValidationResult.Fail("A quantidade da linha não corresponde à soma das alocações");
 			}
 		

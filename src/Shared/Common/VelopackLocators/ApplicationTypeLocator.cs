@@ -30,22 +30,22 @@ namespace Shared.Common.VelopackLocators
 
 		public override IProcessImpl Process { get; } = new DefaultProcessImpl(Velopack.Logging.NullVelopackLogger.Instance);
 
-		public ApplicationTypeLocator(ApplicationType applicationType, IAppHelperService appHelperServer, Microsoft.Extensions.Logging.ILogger logger)
+		public ApplicationTypeLocator(ApplicationType applicationType, IAppHelperService appHelperService, Microsoft.Extensions.Logging.ILogger logger)
         {
 
-			string dataDir = appHelperServer.PermanentDataDirectory;
+			string dataDir = appHelperService.PermanentDataDirectory;
 
 			string updateFile = Path.Combine(dataDir,"..", "Update.exe");
 
 			if (File.Exists(updateFile))
 			{
-				if (PackageManifest.TryParseFromFile(Path.Combine(appHelperServer.BaseDirectory, "sq.version"), out var manifest))
+				if (PackageManifest.TryParseFromFile(Path.Combine(appHelperService.BaseDirectory, "sq.version"), out var manifest))
 				{
 					AppId = manifest.Id;
 					CurrentlyInstalledVersion = manifest.Version;
 					RootAppDir = Path.GetDirectoryName(updateFile);
 					UpdateExePath = updateFile;
-					AppContentDir = appHelperServer.BaseDirectory;
+					AppContentDir = appHelperService.BaseDirectory;
 					Channel = manifest.Channel;
 				}
 			}
