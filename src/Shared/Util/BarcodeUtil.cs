@@ -13,8 +13,7 @@ namespace Shared.Util
 				return false;
 
 			var alg = new Modulus10_13Algorithm();
-			var isValid = alg.Validate(gtin);
-			return isValid;
+			return alg.Validate(gtin);
 		}
 	}
 }

@@ -27,19 +27,14 @@ namespace Shared.Common.JsonConverters
         {
             var expressionSerializer = new ExpressionSerializer(new Serialize.Linq.Serializers.JsonSerializer());
 
-			var jsonText = expressionSerializer.SerializeText(expression);
-
-
-            return jsonText; // Retorna a string JSON serializada
+			return expressionSerializer.SerializeText(expression); // Retorna a string JSON serializada
         }
 
         private Expression DeserializeExpression(string serializedExpression)
         {
             var expressionSerializer = new ExpressionSerializer(new Serialize.Linq.Serializers.JsonSerializer());
 
-			var parsed = expressionSerializer.DeserializeText(serializedExpression);
-
-			return parsed;
+			return expressionSerializer.DeserializeText(serializedExpression);
         }
     }
 }
