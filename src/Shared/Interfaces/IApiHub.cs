@@ -78,7 +78,7 @@ namespace Shared.Interfaces
 		Task<List<DocumentTypeDocumentStatusMapping>> DocumentTypeDocumentStatusMapping_GetAllAsync(string[]? includes = null, bool includeDeleted = false);
 		Task<List<DocumentTypeDocumentStatusMapping>> DocumentTypeDocumentStatusMapping_GetByDocumentTypeIdAsync(Guid documentTypeId, string[]? includes = null);
 		Task<List<DocumentTypeDocumentStatusMapping>> DocumentTypeDocumentStatusMapping_GetUpdatedSinceAsync(DateTime dateTime, string[]? includes = null, bool includeDeleted = false);
-		Task<Driver?> Driver_FindByIdAsync(Guid seriesId, string[]? includes = null);
+		Task<Driver?> Driver_FindByIdAsync(Guid id, string[]? includes = null);
 		Task<List<Driver>> Driver_GetAllAsync(string[]? includes = null, bool includeDeleted = false);
 		Task<List<Driver>> Driver_GetUpdatedSinceAsync(DateTime dateTime, string[]? includes = null, bool includeDeleted = false);
 		Task<Shared.Common.PaginatedResult<Driver>> Driver_GetPaginatedAsync(int pageNumber, int pageSize, string? search = null, string[]? includes = null);
@@ -153,9 +153,9 @@ namespace Shared.Interfaces
 		Task<ProductHandlingUnitTypeMapping?> ProductHandlingUnitTypeMapping_FindByIdAsync(Guid id, string[]? includes = null);
 		Task<List<ProductHandlingUnitTypeMapping>> ProductHandlingUnitTypeMapping_GetUpdatedSinceAsync(DateTime dateTime, string[]? includes = null, bool includeDeleted = false);
 		Task<Shared.Common.PaginatedResult<ProductHandlingUnitTypeMapping>> ProductHandlingUnitTypeMapping_GetPaginatedAsync(int pageNumber, int pageSize, string? search = null, string[]? includes = null);
-		Task<ProductHandlingUnitTypeMapping> ProductHandlingUnitTypeMapping_AddAsync(ProductHandlingUnitTypeMapping handlingUnitType);
-		Task<ProductHandlingUnitTypeMapping> ProductHandlingUnitTypeMapping_UpdateAsync(ProductHandlingUnitTypeMapping handlingUnitType);
-		Task<bool> ProductHandlingUnitTypeMapping_DeleteAsync(ProductHandlingUnitTypeMapping handlingUnitType);
+		Task<ProductHandlingUnitTypeMapping> ProductHandlingUnitTypeMapping_AddAsync(ProductHandlingUnitTypeMapping productHandlingUnitTypeMapping);
+		Task<ProductHandlingUnitTypeMapping> ProductHandlingUnitTypeMapping_UpdateAsync(ProductHandlingUnitTypeMapping productHandlingUnitTypeMapping);
+		Task<bool> ProductHandlingUnitTypeMapping_DeleteAsync(ProductHandlingUnitTypeMapping productHandlingUnitTypeMapping);
 		Task<LocationType?> LocationType_FindByIdAsync(Guid id, string[]? includes = null);
 		Task<List<LocationType>> LocationType_GetAllAsync(string[]? includes = null, bool includeDeleted = false);
 		Task<List<LocationType>> LocationType_GetUpdatedSinceAsync(DateTime dateTime, string[]? includes = null, bool includeDeleted = false);
@@ -189,9 +189,9 @@ namespace Shared.Interfaces
 		Task<PackSpec?> PackSpec_GetLastAsync(List<OrderCriterion<PackSpec>>? orderCriteria = null, string[]? includes = null);
 		Task<PackSpec?> PackSpec_GetNextAsync(Guid currentId, List<OrderCriterion<PackSpec>>? orderCriteria = null, string[]? includes = null);
 		Task<PackSpec?> PackSpec_GetPreviousAsync(Guid currentId, List<OrderCriterion<PackSpec>>? orderCriteria = null, string[]? includes = null);
-		Task<PackSpec> PackSpec_AddAsync(PackSpec driver);
-		Task<PackSpec> PackSpec_UpdateAsync(PackSpec driver);
-		Task<bool> PackSpec_DeleteAsync(PackSpec driver);
+		Task<PackSpec> PackSpec_AddAsync(PackSpec packSpec);
+		Task<PackSpec> PackSpec_UpdateAsync(PackSpec packSpec);
+		Task<bool> PackSpec_DeleteAsync(PackSpec packSpec);
 		Task<List<PackSpecLevel>> PackSpecLevel_GetAllAsync(string[]? includes = null, bool includeDeleted = false);
 		Task<List<PackSpecMaterial>> PackSpecMaterial_GetAllAsync(string[]? includes = null, bool includeDeleted = false);
 		Task<List<PackSpecProduct>> PackSpecProduct_GetAllAsync(string[]? includes = null, bool includeDeleted = false);
@@ -311,8 +311,8 @@ namespace Shared.Interfaces
 		Task<User?> User_GetNextAsync(Guid currentId, List<OrderCriterion<User>>? orderCriteria = null, string[]? includes = null);
 		Task<User?> User_GetPreviousAsync(Guid currentId, List<OrderCriterion<User>>? orderCriteria = null, string[]? includes = null);
 		Task<User> User_AddAsync(User user);
-		Task<User> User_UpdateAsync(User customer);
-		Task<bool> User_DeleteAsync(User customer);
+		Task<User> User_UpdateAsync(User user);
+		Task<bool> User_DeleteAsync(User user);
 		Task<List<Vehicle>> Vehicle_GetAllAsync(string[]? includes = null, bool includeDeleted = false);
 		Task<List<Vehicle>> Vehicle_GetUpdatedSinceAsync(DateTime dateTime, string[]? includes = null, bool includeDeleted = false);
 		Task<Shared.Common.PaginatedResult<Vehicle>> Vehicle_GetPaginatedAsync(int pageNumber, int pageSize, string? search = null, string[]? includeProperties = null);
