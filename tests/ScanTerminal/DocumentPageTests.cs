@@ -379,7 +379,7 @@ namespace Tests.ScanTerminal
 			line.DocumentLineAllocations.Add(second);
 			line.Quantity = 6;
 
-			new LineProbe { OperationType = OperationType.Receive, DocumentLine = line, OnAddDocumentLineAllocationClick = default, OnEditDocumentLineAllocationClick = default }.AddRemaining(second);
+			new LineProbe { OperationType = OperationType.Purchase, DocumentLine = line, OnAddDocumentLineAllocationClick = default, OnEditDocumentLineAllocationClick = default }.AddRemaining(second);
 			Assert.Equal((4.0, 6.0, 10.0), (first.Quantity, second.Quantity, line.Quantity));
 		}
 	}

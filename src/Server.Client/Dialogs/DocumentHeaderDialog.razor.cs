@@ -87,12 +87,12 @@ public class DocumentHeaderDialog : ComponentBase
     {
         var operationType = Document.DocumentType.OperationType;
 
-        if (operationType == OperationType.Entry)
+        if (operationType == OperationType.Purchase)
         {
             RenderSection(builder, 0, "Fornecedor", LookupField(Document.Supplier?.Name, SearchSupplier));
         }
 
-        if (operationType is OperationType.Exit or OperationType.Transfer or OperationType.Transport)
+        if (operationType is OperationType.Sale or OperationType.Transfer or OperationType.Displacement)
         {
             var originChanged = EventCallback.Factory.Create<Location>(this, async location =>
             {
@@ -103,19 +103,19 @@ public class DocumentHeaderDialog : ComponentBase
             RenderSection(builder, 1, "Armazem Origem", LocationSelect(Document.OriginLocation, originChanged, OriginLocations));
         }
 
-        if (operationType is OperationType.Transfer or OperationType.Transport or OperationType.Entry)
+        if (operationType is OperationType.Transfer or OperationType.Displacement or OperationType.Purchase)
         {
             var destinationChanged = EventCallback.Factory.Create<Location>(this, location => Document.DestinationLocation = location);
 
             RenderSection(builder, 2, "Armazem Destino", LocationSelect(Document.DestinationLocation, destinationChanged, DestinationLocations));
         }
 
-        if (operationType == OperationType.Exit)
+        if (operationType == OperationType.Sale)
         {
             RenderSection(builder, 3, "Cliente", LookupField(Document.Customer?.Name, SearchCustomer));
         }
 
-        if (operationType == OperationType.Transport)
+        if (operationType == OperationType.Displacement)
         {
             var driverChanged = EventCallback.Factory.Create<Driver>(this, driver => Document.Driver = driver);
             RenderSection(builder, 4, "Motorista", ItemSelect(Document.Driver, driverChanged, Drivers, d => d.Name));
@@ -223,7 +223,7 @@ public class DocumentHeaderDialog : ComponentBase
         Drivers = await DriverService.GetAllAsync();
         Vehicles = await VehicleService.GetAllAsync();
 
-        if (Document.DocumentType.OperationType == OperationType.Entry)
+        if (Document.DocumentType.OperationType == OperationType.Purchase)
         {
             // DESTINATION LOCATIONS
             var destinationLocations = await LocationService.GetAllAsync(new LocationFilter { HasStock = true }, new[] { "Parent" });
@@ -275,7 +275,7 @@ public class DocumentHeaderDialog : ComponentBase
                 StateHasChanged();
                 return;
             }
-            if (Document.DocumentType.OperationType == OperationType.Transport)
+            if (Document.DocumentType.OperationType == OperationType.Displacement)
             {
                 var locations = await LocationService.GetAllAsync(new LocationFilter
                 {
@@ -350,16 +350,16 @@ public class DocumentHeaderDialog : ComponentBase
     {
         return Document.DocumentType.OperationType switch
         {
-            OperationType.Entry => Document.Supplier is not null 
+            OperationType.Purchase => Document.Supplier is not null 
                                      && Document.DestinationLocation is not null,
 
-            OperationType.Exit => Document.OriginLocation is not null 
+            OperationType.Sale => Document.OriginLocation is not null 
                                     && Document.Customer is not null,
 
             OperationType.Transfer => Document.OriginLocation is not null 
                                         && Document.DestinationLocation is not null,
 
-            OperationType.Transport => Document.OriginLocation is not null
+            OperationType.Displacement => Document.OriginLocation is not null
                                         && Document.DestinationLocation is not null
                                         && Document.Driver is not null
                                         && Document.Vehicle is not null,

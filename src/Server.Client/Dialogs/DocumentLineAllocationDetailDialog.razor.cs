@@ -179,7 +179,7 @@ namespace Server.Client.Dialogs
 
             // Origin handling unit
             var operationType = Document.DocumentType.OperationType;
-            if (operationType == OperationType.Inbound || operationType == OperationType.Outbound || operationType == OperationType.Transfer || operationType == OperationType.Return)
+            if (operationType == OperationType.Purchase || operationType == OperationType.Sale || operationType == OperationType.Transfer || operationType == OperationType.Return)
             {
                 builder.OpenComponent<MudItem>(64);
                 builder.AddComponentParameter(65, "sm", 6);
@@ -364,8 +364,8 @@ namespace Server.Client.Dialogs
             }
 
             var nextSequentialNumberToUse = HandlingUnits.Where(hu => hu.Id == null).Select(hu => (int?)hu.Counter).Max().GetValueOrDefault() + 1;
-            var operationPrefix = Document.DocumentType.OperationType == OperationType.Inbound ? "SSCC" : "PAL";
-            var numberFormat = Document.DocumentType.OperationType == OperationType.Inbound ? "D8" : "D4";
+            var operationPrefix = Document.DocumentType.OperationType == OperationType.Purchase ? "SSCC" : "PAL";
+            var numberFormat = Document.DocumentType.OperationType == OperationType.Purchase ? "D8" : "D4";
             var labelCode = String.Format("{0}{1}", operationPrefix, nextSequentialNumberToUse.ToString(numberFormat));
             var createdHandlingUnit = new HandlingUnit()
                                              {

@@ -198,9 +198,9 @@ namespace Server.Client.Pages
                 }
 
                 string operationDescription = "Leia Código do Produto";
-                if (documentModel.DocumentType.OperationType == OperationType.Input
-                    || documentModel.DocumentType.OperationType == OperationType.Output
-                    || documentModel.DocumentType.OperationType == OperationType.Move)
+                if (documentModel.DocumentType.OperationType == OperationType.Transfer
+                    || documentModel.DocumentType.OperationType == OperationType.Displacement
+                    || documentModel.DocumentType.OperationType == OperationType.Sale)
                 {
                     operationDescription = "Leia Código do Produto/Volume";
                 }
@@ -247,9 +247,9 @@ namespace Server.Client.Pages
                 return;
             }
 
-            if (documentModel.DocumentType.OperationType == OperationType.Output
-                || documentModel.DocumentType.OperationType == OperationType.Input
-                || documentModel.DocumentType.OperationType == OperationType.Move)
+            if (documentModel.DocumentType.OperationType == OperationType.Displacement
+                || documentModel.DocumentType.OperationType == OperationType.Transfer
+                || documentModel.DocumentType.OperationType == OperationType.Sale)
             {
                 StockLevel? selectedStockLevel = await SearchStockLevel(documentLineModel.Product);
                 if (selectedStockLevel == null)
@@ -259,7 +259,7 @@ namespace Server.Client.Pages
 
                 await LoadProductAsync(selectedStockLevel.Product.Id.Value, selectedStockLevel.Lot, selectedStockLevel.HandlingUnit, selectedStockLevel.Quantity, true);
             }
-            else if (documentModel.DocumentType.OperationType == OperationType.Receive)
+            else if (documentModel.DocumentType.OperationType == OperationType.Purchase)
             {
                 DocumentLineAllocation? documentLineAllocation = await ShowDocumentLineAllocationDetailDialog(
                     new DocumentLineAllocation
@@ -1009,13 +1009,13 @@ namespace Server.Client.Pages
 
         protected async Task<bool> ProcessBarcode(string barcodeText)
         {
-            if (documentModel.DocumentType.OperationType == OperationType.Output
-                || documentModel.DocumentType.OperationType == OperationType.Input
-                || documentModel.DocumentType.OperationType == OperationType.Move)
+            if (documentModel.DocumentType.OperationType == OperationType.Displacement
+                || documentModel.DocumentType.OperationType == OperationType.Transfer
+                || documentModel.DocumentType.OperationType == OperationType.Sale)
             {
                 return await TryLoadLocalProduct(barcodeText);
             }
-            else if (documentModel.DocumentType.OperationType == OperationType.Receive)
+            else if (documentModel.DocumentType.OperationType == OperationType.Purchase)
             {
                 string[] hri = await gs1Encoder.TryParse(barcodeText);
                 if (hri.Count() > 0)
@@ -1116,7 +1116,7 @@ namespace Server.Client.Pages
 
 
             List<Guid> productTypeIds = new List<Guid>();
-            if (documentModel.DocumentType.OperationType == OperationType.Receive)
+            if (documentModel.DocumentType.OperationType == OperationType.Purchase)
             {
                 if (documentModel.Supplier == null)
                 {
@@ -1212,16 +1212,16 @@ namespace Server.Client.Pages
                 {
                     foreach (var documentLineAllocation in documentLine.DocumentLineAllocations ?? [])
                     {
-                        if (documentModel.DocumentType.OperationType == OperationType.Output
-                            || documentModel.DocumentType.OperationType == OperationType.Input
-                            || documentModel.DocumentType.OperationType == OperationType.Move)
+                        if (documentModel.DocumentType.OperationType == OperationType.Displacement
+                            || documentModel.DocumentType.OperationType == OperationType.Transfer
+                            || documentModel.DocumentType.OperationType == OperationType.Sale)
                         {
                             documentLineAllocation.OriginLocation = documentModel.OriginLocation;
                         }
 
-                        if (documentModel.DocumentType.OperationType == OperationType.Receive
-                            || documentModel.DocumentType.OperationType == OperationType.Output
-                            || documentModel.DocumentType.OperationType == OperationType.Input)
+                        if (documentModel.DocumentType.OperationType == OperationType.Purchase
+                            || documentModel.DocumentType.OperationType == OperationType.Displacement
+                            || documentModel.DocumentType.OperationType == OperationType.Transfer)
                         {
                             documentLineAllocation.DestinationLocation = documentModel.DestinationLocation;
                         }
@@ -1324,7 +1324,7 @@ namespace Server.Client.Pages
             if (savedDocument != null)
             {
 
-                if (DocumentType.OperationType == OperationType.Receive)
+                if (DocumentType.OperationType == OperationType.Purchase)
                 {
 
                     if (CurrentTerminal.LabelPrinterTerminalId.HasValue

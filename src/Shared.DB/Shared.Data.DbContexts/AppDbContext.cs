@@ -179,13 +179,13 @@ namespace Shared.Data.DbContexts
             var ms = new Guid("5e0d5a7a-0002-4000-8000-000000000003");
             var gr = new Guid("5e0d5a7a-0002-4000-8000-000000000005");
             modelBuilder.Entity<DocumentType>().HasData(
-                new DocumentType { Id = rm, Code = "RM", Description = "Recepção de Mercadoria", OperationType = OperationType.Entry, AffectsStock = true, CreatedAt = seedDate, UpdatedAt = seedDate },
-                new DocumentType { Id = gt, Code = "GT", Description = "Guia de Transporte", OperationType = OperationType.Transport, AffectsStock = true, CreatedAt = seedDate, UpdatedAt = seedDate },
+                new DocumentType { Id = rm, Code = "RM", Description = "Recepção de Mercadoria", OperationType = OperationType.Purchase, AffectsStock = true, CreatedAt = seedDate, UpdatedAt = seedDate },
+                new DocumentType { Id = gt, Code = "GT", Description = "Guia de Transporte", OperationType = OperationType.Displacement, AffectsStock = true, CreatedAt = seedDate, UpdatedAt = seedDate },
                 new DocumentType { Id = ms, Code = "MS", Description = "Movimento Interno", OperationType = OperationType.Transfer, AffectsStock = true, CreatedAt = seedDate, UpdatedAt = seedDate },
                 // Supplier requests, that a receipt can start from (DocumentRFSearchDialog).
                 new DocumentType { Id = new Guid("5e0d5a7a-0002-4000-8000-000000000004"), Code = "RF", Description = "Requisição a Fornecedor", OperationType = OperationType.Purchase, AffectsStock = false, CreatedAt = seedDate, UpdatedAt = seedDate },
                 // Deliveries to a customer (DocumentHeaderDialog's Exit branch).
-                new DocumentType { Id = gr, Code = "GR", Description = "Guia de Remessa", OperationType = OperationType.Exit, AffectsStock = true, CreatedAt = seedDate, UpdatedAt = seedDate });
+                new DocumentType { Id = gr, Code = "GR", Description = "Guia de Remessa", OperationType = OperationType.Sale, AffectsStock = true, CreatedAt = seedDate, UpdatedAt = seedDate });
 
             // Which status of which document type moves stock (DBInventoryRepository reads these).
             modelBuilder.Entity<DocumentTypeDocumentStatusMapping>().HasData(
