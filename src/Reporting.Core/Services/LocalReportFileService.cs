@@ -308,12 +308,12 @@ public class LocalReportFileService : IReportFileService
             throw new ArgumentNullException(nameof(reportFile.Content), "Report content cannot be null.");
         }
         
-        // 1. Update the LastWriteTime using the new 'LastModified' value
+        // Update the LastWriteTime using the new 'LastModified' value
         File.SetLastWriteTimeUtc(fullPath, reportFile.LastModified);
         
-        // 2. Conditionally update the CreationTime to ensure correct order if the file is new or was just changed earlier.
-        //    We check against the *new* LastModified time to see if the current CreationTime is later
-        //    than the LastModified time that was just assigned.
+        // Conditionally update the CreationTime to ensure correct order if the file is new or was just changed earlier.
+        // We check against the *new* LastModified time to see if the current CreationTime is later
+        // than the LastModified time that was just assigned.
         if (File.GetCreationTimeUtc(fullPath) > reportFile.LastModified)
         {
             // This happens if the file was just newly written (so CreationTime is "now"), 
