@@ -6,8 +6,8 @@ public class ReportTypeService
 {
     private readonly Lazy<List<ReportType>> _all = new Lazy<List<ReportType>>(() => new List<ReportType>()
     {
-        new() { Id = "documents", Name = "Documentos" },
-        new() { Id = "palletLabels", Name = "Etiquetas de Palete" }
+        new() { Id = ReportType.Documents, Name = "Documentos" },
+        new() { Id = ReportType.PalletLabels, Name = "Etiquetas de Palete" }
     });
 
     public Task<List<ReportType>> GetAllAsync()
